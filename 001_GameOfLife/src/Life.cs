@@ -2348,11 +2348,11 @@ namespace GameOfLife
             }
 
             // Draw Cells
-            foreach (Cell c in gameGrid.LivingCells)
+            foreach (Cell cell in gameGrid.LivingCells)
             {
                 // Old cells and newly born cells use different textures, which gives the survivor
                 // and newborn colours described in the tutorial.
-                spriteBatch.Draw(c.IsOld ? oldCellTexture : cellTexture, c.Vector, null, Color.White, 0, Vector2.Zero, fCellScale, SpriteEffects.None, 1);
+                spriteBatch.Draw(cell.IsOld ? oldCellTexture : cellTexture, cell.Vector, null, Color.White, 0, Vector2.Zero, fCellScale, SpriteEffects.None, 1);
             }
 
             // Information Numbers
