@@ -809,7 +809,7 @@ namespace GameOfLife.Life
 				{
 					setCurrState(State.kStateGameOver);
 					LifeEngine.Instance.InitModeEndgame(m_pPlayers, HUD, m_numPlayers, m_isPNP);
-					FGModeManager.Instance.pushMode("ModeEndGame");
+					FGModeManager.Instance.pushMode("ModeEndgame");
 					m_endGame = true;
 					return;
 				}
@@ -2913,7 +2913,7 @@ namespace GameOfLife.Life
 					} break;
 				case State.kStateMap:
 					{
-                        FGModeManager.Instance.pushMode("ModeMap");
+                        FGModeManager.Instance.pushMode("FGModeMap");
                     } break;
 				case State.kAnnouncingFreeLook:
 				{
@@ -3341,7 +3341,7 @@ namespace GameOfLife.Life
             
 			if (m_currState == State.kStateFreeLook)
 			{
-				FGModeManager.Instance.pushMode("ModeMap");
+				FGModeManager.Instance.pushMode("FGModeMap");
 			}
 			else
 			{
