@@ -349,11 +349,13 @@ namespace GameOfLife
             // Cell sprite scale uses only the X factors, so cell sprites stay square even when the
             // cell width and height differ.
             fCellScale = fDefaultCellScale / fGridToDefaultSizeXFactor * scalingFactorX;
-            fSplashScreenCellScale = fDefaultSplashScreenCellScale / fGridToDefaultSizeXFactor * scalingFactorX;
+            // The splash layout is built once in LoadContent, so its cell scale is set only before that.
+            if (splashScreen == null)
+                fSplashScreenCellScale = fDefaultSplashScreenCellScale / fGridToDefaultSizeXFactor * scalingFactorX;
             // Small grids would make the splash cells larger than their default scale. Whenever
             // that happens, they are reduced to 80 percent so they do not dominate the splash
             // screen.
-            if(fSplashScreenCellScale >= fDefaultSplashScreenCellScale )
+            if(splashScreen == null && fSplashScreenCellScale >= fDefaultSplashScreenCellScale )
                 fSplashScreenCellScale *= 0.8f;
 
             // Decide the picture sizes for the Tutorial Mode
@@ -1985,19 +1987,20 @@ namespace GameOfLife
             // Update life cycle
             iCyclesWaited++;
 
-            // Shift Array Down by One
-            for (int i = 0; i < 9; i++)
-                iNumCellsInScreensaver[i] = iNumCellsInScreensaver[i + 1];
-
-            // Set Last Array Value to Number of Living Cells
-            iNumCellsInScreensaver[9] = gameGrid.LivingCells.Count;
-
             if (gameState.CurrentState == GameState.State.ScreenSaver && iCyclesWaited >= gameGrid.WaitTime)
             {
                 // The trial generation limit also stops the screensaver at 100 generations.
                 if (!Guide.IsTrialMode || gameGrid.NumGenerations < iMaxTrialGenerations)
                 {
                     gameGrid.Update();
+
+                    // Shift Array Down by One
+                    for (int i = 0; i < 9; i++)
+                        iNumCellsInScreensaver[i] = iNumCellsInScreensaver[i + 1];
+
+                    // Set Last Array Value to Number of Living Cells
+                    iNumCellsInScreensaver[9] = gameGrid.LivingCells.Count;
+
                     // Stability is checked only after 10 generations have run, so the history
                     // array is full of real counts.
                     if (gameGrid.NumGenerations > iNumGenerationsToCheckForStability && FIsScreensaverStable())
