@@ -17,6 +17,9 @@ using System.Threading;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using GameOfLife;
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Control;
 
 namespace GameOfLife
 {

@@ -114,6 +114,12 @@ namespace Bindings
             public GameControl @this;
             public AutoResetEvent handle;
 
+            internal RenderAndSignal(GameControl @this, AutoResetEvent handle)
+            {
+                this.@this = @this;
+                this.handle = handle;
+            }
+
             /// <summary>
             /// This runs on the UI thread; the bitmap may only be touched there, and Invalidate
             /// makes the pixel changes show.
@@ -151,6 +157,12 @@ namespace Bindings
             public GameControl @this;
             public AutoResetEvent handle;
 
+            internal UpdateLoopStep(GameControl @this, AutoResetEvent handle)
+            {
+                this.@this = @this;
+                this.handle = handle;
+            }
+
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 // This step runs on the thread pool, so the new grid is computed off the UI thread
@@ -170,6 +182,12 @@ namespace Bindings
             public GameControl @this;
             public AutoResetEvent handle;
 
+            internal GameLoop(GameControl @this, AutoResetEvent handle)
+            {
+                this.@this = @this;
+                this.handle = handle;
+            }
+
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 FSharpAsyncBuilder builder = ExtraTopLevelOperators.DefaultAsyncBuilder;
@@ -184,6 +202,12 @@ namespace Bindings
             public GameControl @this;
             public AutoResetEvent handle;
 
+            internal SwitchToPoolStep(GameControl @this, AutoResetEvent handle)
+            {
+                this.@this = @this;
+                this.handle = handle;
+            }
+
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 // The switch comes only after the click, so the wait before it stays on the UI
@@ -197,6 +221,13 @@ namespace Bindings
             public GameControl @this;
             public FSharpRef<GameControl> control;
             public AutoResetEvent handle;
+
+            internal MouseClickWaiter(GameControl @this, FSharpRef<GameControl> control, AutoResetEvent handle)
+            {
+                this.@this = @this;
+                this.control = control;
+                this.handle = handle;
+            }
 
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {

@@ -11,8 +11,6 @@ using System.IO;
 using Microsoft.Xna.Framework.Graphics;
 using System.Diagnostics;
 
-using GameOfLifeLibrary;
-using StorageDemo;
 
 namespace GameOfLife.Life
 {

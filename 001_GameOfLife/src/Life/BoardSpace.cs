@@ -1,4 +1,3 @@
-using GameOfLifeLibrary;
 using Microsoft.Xna.Framework;
 using System;
 namespace GameOfLife.Life

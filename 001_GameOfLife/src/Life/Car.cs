@@ -3,10 +3,8 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using System.Collections.Generic;
 using System;
-using GameOfLifeLibrary;
 using Microsoft.Phone.Shell;
 using System.Diagnostics;
-using SkinnedModel;
 
 namespace GameOfLife.Life
 {
@@ -281,7 +279,7 @@ namespace GameOfLife.Life
 						{
 							SoundManager.Instance.PlaySound(SoundManager.Sounds.eCarHonk);
 
-							Car footCarInNextSpace = GetBoard().getCarInSpace(nextSpace);
+							Car footCarInNextSpace = GetBoard().getCarInSpace(nextSpace, true);
 							// A retired driver's car is never faded here, though the honk still
 							// plays when the next space is occupied.
 							if (footCarInNextSpace != null && !footCarInNextSpace.getDriver().isRetired())

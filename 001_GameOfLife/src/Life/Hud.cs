@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Media;
-using GameOfLifeLibrary;
 using System.Threading;
 using GameOfLife.Life.UI;
 
@@ -311,10 +310,10 @@ public class Hud
 
         // load textures
         m_bankTexture = content.Load<Texture2D>("ui/bankTab");
-        m_tabTextures[(int)Car.Color.kCarBlue] /*blue*/ = content.Load<Texture2D>("ui/TabBgBlue");
-        m_tabTextures[(int)Car.Color.kCarGreen] /*green*/ = content.Load<Texture2D>("ui/TabBgGreen");
-        m_tabTextures[(int)Car.Color.kCarRed] /*red*/ = content.Load<Texture2D>("ui/TabBgRed");
-        m_tabTextures[(int)Car.Color.kCarYellow] /*yellow*/ = content.Load<Texture2D>("ui/TabBgYellow");
+        m_tabTextures[(int)Car.Color.BLUE] /*blue*/ = content.Load<Texture2D>("ui/TabBgBlue");
+        m_tabTextures[(int)Car.Color.GREEN] /*green*/ = content.Load<Texture2D>("ui/TabBgGreen");
+        m_tabTextures[(int)Car.Color.RED] /*red*/ = content.Load<Texture2D>("ui/TabBgRed");
+        m_tabTextures[(int)Car.Color.YELLOW] /*yellow*/ = content.Load<Texture2D>("ui/TabBgYellow");
 
         m_charactersTextures[(int)Player.Character.kBob] /*Bob*/ = content.Load<Texture2D>("ui/TabBob");
         m_charactersTextures[(int)Player.Character.kJohn] /*John*/ = content.Load<Texture2D>("ui/TabJohn");

@@ -57,8 +57,8 @@ namespace GameOfLife.Life
 			
 			buttonBuy.SetOnClick(buttonBuy_Click);
 			
-			cashText = new UI.Text(new Vector2(10, 410), new Vector2(800, 50), Color.Black, "", Text.eTextStyle.border, Text.eTextAligment.left, "Funhouse", 0.0f, false);
-			m_title = new UI.Text(new Vector2(0, 30), new Vector2(800, 50), Color.White, "", Text.eTextStyle.orangeBorderAndShadow, Text.eTextAligment.center, "georgiaBold", 0.0f, false);
+			cashText = new UI.Text(new Vector2(10, 410), new Vector2(800, 50), Color.Black, "", Text.eTextStyle.border, Text.eTextAligment.left, "Funhouse", 0, false);
+			m_title = new UI.Text(new Vector2(0, 30), new Vector2(800, 50), Color.White, "", Text.eTextStyle.orangeBorderAndShadow, Text.eTextAligment.center, "georgiaBold", 0, false);
 			m_mainLayout.AddChild(m_title);
 			
 			m_mainLayout.AddChild(cashText);

@@ -6,13 +6,11 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Collections.Generic;
 using Microsoft.Phone.Controls;
-using SkinnedModel;
 using System.Windows.Input;
 
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Interop;
 using Microsoft.Xna.Framework.GamerServices;
 
 namespace GameOfLife.Life
@@ -175,7 +173,7 @@ namespace GameOfLife.Life
 				if (PopupYesNo.Visibility == System.Windows.Visibility.Collapsed)
 				{
 					ModeYesNo.State state = LifeEngine.Instance.getYesNoState();
-					if (ModeYesNo.State.kStateYes == state)
+					if (ModeYesNo.State.kYes == state)
 					{
 						// -3 tells the caller the user quit instead of choosing.
 						LifeEngine.Instance.SetHackVal(-3);
@@ -367,7 +365,7 @@ namespace GameOfLife.Life
 							if (okGo)
 							{
 								m_pPlayers[m_numPlayers] = ppPlayers[xx];
-								m_pPlayers[m_numPlayers].setPortrait(Player.PortraitType.FRAMED);
+								m_pPlayers[m_numPlayers].setPortrait(Player.kFramed);
 								// Records where this player sat in the caller's array. Taps on the
 								// compacted display are mapped back through this table.
 								m_originalIdx[m_numPlayers] = xx;
@@ -393,7 +391,7 @@ namespace GameOfLife.Life
 					if (ppPlayers[xx] != null)
 					{
 						m_pPlayers[m_numPlayers] = ppPlayers[xx];
-						m_pPlayers[m_numPlayers].setPortrait(Player.PortraitType.FRAMED);
+						m_pPlayers[m_numPlayers].setPortrait(Player.kFramed);
 						m_originalIdx[m_numPlayers] = xx;
 						m_numPlayers++;
 					}
@@ -542,7 +540,7 @@ namespace GameOfLife.Life
 			if (m_askingToQuit)
 			{
 				ModeYesNo.State state = LifeEngine.Instance.getYesNoState();
-				if (ModeYesNo.State.kStateYes != state)
+				if (ModeYesNo.State.kYes != state)
 				{
 					m_askingToQuit = false;
 				}
@@ -671,7 +669,7 @@ namespace GameOfLife.Life
 					if ((xx != plyrIdx) && ppPlayers[xx].inGame())
 					{
 						m_pPlayers[m_numPlayers] = ppPlayers[xx];
-						m_pPlayers[m_numPlayers].setPortrait(Player.PortraitType.FRAMED);
+						m_pPlayers[m_numPlayers].setPortrait(Player.kFramed);
 						m_originalIdx[m_numPlayers] = xx;
 						m_numPlayers++;
 					}

@@ -6,7 +6,6 @@ using System.Windows.Media.Animation;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.IO.IsolatedStorage;
-using GameOfLifeLibrary;
 using GameOfLife.Life.UI;
 
 namespace GameOfLife.Life

@@ -782,7 +782,7 @@ namespace GameOfLife.Life
 				{
 					m_wait4Purchase= false; 
 
-					int buyGame = m_modeYesNo.GetCurrSelect();
+					int buyGame = (int)m_modeYesNo.GetCurrSelect();
 					m_endGame = true;
 					if (buyGame == 0)
 					{
@@ -2107,7 +2107,7 @@ namespace GameOfLife.Life
 			string tempStr;
 			if (college == true)
 			{
-				string aiCollege = Localization.Instance.GetString("S_AICOLLEGE" + (m_pPlayers[m_currPlayer].getSex() == Player.Sex.kMale ? "_M" : "_F"));
+				string aiCollege = Localization.Instance.GetString("S_AICOLLEGE" + (m_pPlayers[m_currPlayer].getSex() == Player.kMale ? "_M" : "_F"));
 				tempStr = aiCollege.Replace("\\0", m_pPlayers[m_currPlayer].getName());
 				setCurrState(State.kStateAnnouncingAICollege);
 				HUD.buttonFF.SetVisible(true);
@@ -2412,7 +2412,7 @@ namespace GameOfLife.Life
 					{
 						m_pPlayers[i].addEvent(new Event(
 							m_pPlayers[m_currPlayer].getPassNPlayId(),
-							Event.Type.kRetire, 
+							(int)Event.EventType.kRetired, 
 							m_retireHome));
 					}
 				}
@@ -3436,7 +3436,7 @@ namespace GameOfLife.Life
 		private void buttonSkip_Click()
 		{
 			SoundManager.Instance.PlaySound(SoundManager.Sounds.eFrontendSelect);
-			SkipManager.Instance.SetSkipping(true);
+			SkipManager.Instance.SetSkipping(true, false);
 			HUD.SetHudMode(Hud.HudMode.kHudHide);
 			HUD.ForceHidePopup();
 			m_infoPopupTimer.stop();

@@ -38,7 +38,7 @@ namespace GameOfLife.Life
 			if( navigatedToBrowser == true && YesNo.Visibility == Visibility.Collapsed )
 			{
 				//Invoke browser
-				if( LifeEngine.Instance.getYesNoState() == ModeYesNo.Button.eYes )
+				if( LifeEngine.Instance.getYesNoState() == ModeYesNo.State.kYes )
 				{
 					WebBrowserTask webBrowserTask = new WebBrowserTask();
 					// The URL comes from the localized string table, keyed by the id the button

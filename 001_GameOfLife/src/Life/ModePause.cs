@@ -63,7 +63,7 @@ namespace GameOfLife.Life
             // running.
             if (LifeEngine.Instance.IsMediaPlayerPopup())
             {
-                LifeEngine.Instance.InitModeYesNo("S_CONT_PLAY_MUSIC");
+                LifeEngine.Instance.InitModeYesNo("S_CONT_PLAY_MUSIC", null, null, null, false, false);
                 FGModeManager.Instance.setMode("ModeYesNo");
             }
             OnUpdate();

@@ -65,7 +65,7 @@ namespace GameOfLife.Life
                 // Cleared before acting so one answer is handled exactly once, even when the
                 // answer is NO.
                 m_deleteConfirm = false;
-                if(response == ModeYesNo.State.YES)
+                if(response == ModeYesNo.State.kYes)
                 {
                     if (m_PNP)
                     {

@@ -223,9 +223,9 @@ namespace GameOfLife.Life
 			buttonMore.SetVisible(true);
 
 			
-			// Owning the kSpin2Win1 card opens the card carousel first. Otherwise the player goes
+			// Owning a spin-to-win card (kSpin2WinAny) opens the card carousel first. Otherwise the player goes
 			// straight to a single pick.
-			if (pPlayer.hasSTWCard((int)ShareTheWealthCard.ShareTheWealth.kSpin2Win1))
+			if (pPlayer.hasSTWCard((int)ShareTheWealthCard.ShareTheWealth.kSpin2WinAny))
 			{
 				m_currState = ModeState.kStateChooseCard;
 				initCards();
@@ -305,12 +305,12 @@ namespace GameOfLife.Life
 			
 			m_quitPopup.Update(dt, gestures);
 			
-			// The popup result is read only once it has finished closing. A normal-state selection
+			// The popup result is read only once it has finished closing. A yes selection
 			// means the player agreed to leave, so the value -1 is posted to the engine and this
 			// mode animates down. Any other selection just dismisses the popup.
 			if (m_confirmingQuit && !m_quitPopup.IsActivated())
 			{
-				if ((m_quitPopup.GetCurrSelect() == Button.eState.normal))
+				if ((m_quitPopup.GetCurrSelect() == ModeYesNoNew.State.kYes))
 				{
 					m_confirmingQuit = false;
 					LifeEngine.Instance.SetHackVal(-1);
@@ -627,7 +627,7 @@ namespace GameOfLife.Life
 		
 		private void buttonS2TBack_Click()
 		{
-			if (m_pPlayer.hasSTWCard((int)ShareTheWealthCard.ShareTheWealth.kSpin2Win1))
+			if (m_pPlayer.hasSTWCard((int)ShareTheWealthCard.ShareTheWealth.kSpin2WinAny))
 			{
 				SoundManager.Instance.PlaySound(SoundManager.Sounds.eFrontendBack);
 				m_currState = ModeState.kStateChooseCard;
@@ -675,7 +675,7 @@ namespace GameOfLife.Life
 			}
 			else if (m_currState == ModeState.kStateChooseNumber)
 			{
-				if (m_pPlayer.hasSTWCard((int)ShareTheWealthCard.ShareTheWealth.kSpin2Win1))
+				if (m_pPlayer.hasSTWCard((int)ShareTheWealthCard.ShareTheWealth.kSpin2WinAny))
 				{
 					// Going back to the carousel clears all picks so a different card can change
 					// the pick count cleanly.

@@ -1,14 +1,10 @@
 using System;
 using System.Collections.Generic;
-using GameOfLife.Commands;
 using GameOfLife.Life.UI;
 using GameOfLife.Life.Templates;
-using GameOfLife.Life.Mode;
-using GameOfLife.Life.Mode.ModeCareerSelect;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input.Touch;
-using GameOfLife.Menu.MenuBase;
 
 namespace GameOfLife.Life
 {

@@ -21,6 +21,7 @@ namespace GameOfLife.Life
         public const int kNormal = 0;
         public const int kHappy = 1;
         public const int kSad = 2;
+        public const int kFramed = 3;
         public const int kNumPeople = 16;
         public const int kNumCarSpaces = 6;
         public const int kMale = 0;

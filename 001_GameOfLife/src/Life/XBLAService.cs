@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.IsolatedStorage;
 using System.Windows;
-using Microsoft.Phone.Applications.XNATwitterWidget;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using System.Collections.ObjectModel;

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using Microsoft.Phone.Applications.XNATwitterWidget;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using System.Windows.Media.Animation;

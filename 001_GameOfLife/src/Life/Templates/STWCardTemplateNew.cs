@@ -66,7 +66,6 @@ namespace GameOfLife.Life.Templates
 
             // get our I18N content handler
             App app = System.Windows.Application.Current as App;
-            StoreI18N_Helper storeI18N = app.Content;
 
             // The frame starts 15 pixels above the element and is 390 high, so it reaches past the
             // 360 height given to the base.
@@ -158,7 +157,6 @@ namespace GameOfLife.Life.Templates
         {
             // get our I18N content handler
             App app = System.Windows.Application.Current as App;
-            StoreI18N_Helper storeI18N = app.Content;
 
             // textures defaults
             string imageName = "ui/stwCardPay";
