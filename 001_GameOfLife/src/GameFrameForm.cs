@@ -15,7 +15,7 @@ namespace GameOfLife
         /// lower-casing it and turning spaces into dashes, e.g. "Two Guns fighting" becomes
         /// "two-guns-fighting.png".
         /// </summary>
-        private static readonly string[] game_types = new string[] { "Glider", "Glider-Gun", "Two Guns fighting", "Square", "Random", "Cross", "Diagonals", "Grid", "Grid 2", "Line", "Crossed square", "Fish", "SpaceShip", "HalfMax", "LinePuffer", "GreyShip" };
+        internal static readonly string[] game_types = new string[] { "Glider", "Glider-Gun", "Two Guns fighting", "Square", "Random", "Cross", "Diagonals", "Grid", "Grid 2", "Line", "Crossed square", "Fish", "SpaceShip", "HalfMax", "LinePuffer", "GreyShip" };
         private Recorder Rec;
         private bool RECORDING = false;
 
