@@ -1,0 +1,77 @@
+// Part of the Windows Phone stand-in: the one MonoGame game loop that stands in for the phone's
+// UI thread and compositor. Each frame it runs the Dispatcher's queue (navigation, BeginInvoke), the
+// DispatcherTimers, the storyboards and every started GameTimer (FrameAction, Update, then Draw).
+// Its GraphicsDevice is SharedGraphicsDeviceManager.Current.GraphicsDevice. Silverlight is not drawn:
+// while XNA sharing mode is off the screen is black.
+using System;
+using System.Runtime.ExceptionServices;
+using System.Windows;
+using System.Windows.Media.Animation;
+using System.Windows.Threading;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace WindowsPhone.Host
+{
+    public class PhoneHost : Game
+    {
+        public PhoneHost()
+        {
+            Current = this;
+            // The phone's screen, landscape as the game's pages are.
+            new GraphicsDeviceManager(this)
+            {
+                PreferredBackBufferWidth = 800,
+                PreferredBackBufferHeight = 480,
+            };
+            Window.Title = "Windows Phone stand-in";
+        }
+
+        /// <summary>
+        /// The loop whose device the shared graphics device manager hands out.
+        /// </summary>
+        public static PhoneHost Current { get; private set; }
+
+        protected override void Update(GameTime gameTime)
+        {
+            Guarded(() =>
+            {
+                Dispatcher.UIDispatcher.ProcessQueue();
+                DispatcherTimer.TickDue();
+                Storyboard.AdvanceAll();
+                GameTimer.RunFrame(gameTime.ElapsedGameTime);
+            });
+            base.Update(gameTime);
+        }
+
+        protected override void Draw(GameTime gameTime)
+        {
+            GraphicsDevice.Clear(Color.Black);
+            Guarded(GameTimer.DrawFrame);
+            if (!GraphicsDeviceExtensions.SharingMode)
+            {
+                GraphicsDevice.Clear(Color.Black);
+            }
+            base.Draw(gameTime);
+        }
+
+        /// <summary>
+        /// An exception on the UI thread goes to Application.UnhandledException; unless a handler
+        /// marks it handled, it ends the app as on the phone.
+        /// </summary>
+        private static void Guarded(Action frame)
+        {
+            try
+            {
+                frame();
+            }
+            catch (Exception ex)
+            {
+                if (Application.Current == null || !Application.Current.OnUnhandledException(ex))
+                {
+                    ExceptionDispatchInfo.Capture(ex).Throw();
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,103 @@
+// Stand-in for Silverlight's System.Windows.Threading: the UI thread's Dispatcher (a queue the host
+// loop runs each frame) and DispatcherTimer (ticked by the same loop).
+using System.Collections.Generic;
+using System.Threading;
+
+namespace System.Windows.Threading
+{
+    public sealed class Dispatcher
+    {
+        internal static readonly Dispatcher UIDispatcher = new Dispatcher();
+
+        private readonly Queue<Action> queue = new Queue<Action>();
+        private Thread thread = Thread.CurrentThread;
+
+        private Dispatcher()
+        {
+        }
+
+        public bool CheckAccess()
+        {
+            return Thread.CurrentThread == thread;
+        }
+
+        /// <summary>
+        /// Queues a to run on the UI thread at the next frame of the host loop.
+        /// </summary>
+        public void BeginInvoke(Action a)
+        {
+            lock (queue)
+            {
+                queue.Enqueue(a);
+            }
+        }
+
+        public void BeginInvoke(Delegate d, params object[] args)
+        {
+            BeginInvoke(() => d.DynamicInvoke(args));
+        }
+
+        /// <summary>
+        /// Runs what was queued before this call, on the calling (UI) thread.
+        /// </summary>
+        internal void ProcessQueue()
+        {
+            thread = Thread.CurrentThread;
+            Action[] pending;
+            lock (queue)
+            {
+                pending = queue.ToArray();
+                queue.Clear();
+            }
+            foreach (Action a in pending)
+            {
+                a();
+            }
+        }
+    }
+
+    public class DispatcherTimer
+    {
+        private static readonly List<DispatcherTimer> running = new List<DispatcherTimer>();
+        private long due;
+
+        public TimeSpan Interval { get; set; }
+
+        public bool IsEnabled
+        {
+            get { return running.Contains(this); }
+        }
+
+        public event EventHandler Tick;
+
+        public void Start()
+        {
+            due = Environment.TickCount64 + (long)Interval.TotalMilliseconds;
+            if (!running.Contains(this))
+            {
+                running.Add(this);
+            }
+        }
+
+        public void Stop()
+        {
+            running.Remove(this);
+        }
+
+        /// <summary>
+        /// Ticks every started timer whose interval has passed (called by the host loop).
+        /// </summary>
+        internal static void TickDue()
+        {
+            long now = Environment.TickCount64;
+            foreach (DispatcherTimer timer in running.ToArray())
+            {
+                if (timer.IsEnabled && now >= timer.due)
+                {
+                    timer.due = now + (long)timer.Interval.TotalMilliseconds;
+                    timer.Tick?.Invoke(timer, EventArgs.Empty);
+                }
+            }
+        }
+    }
+}
