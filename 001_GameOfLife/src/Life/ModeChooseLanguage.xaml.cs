@@ -88,7 +88,7 @@ namespace GameOfLife.Life
 		protected override void OnBackKeyPress(System.ComponentModel.CancelEventArgs e)
 		{
 			// Back on this screen quits the whole game instead of going to a previous page.
-			Game game = new Game();
+			Microsoft.Xna.Framework.Game game = new Microsoft.Xna.Framework.Game();
 			game.Exit();
 		}
 		/// <summary>

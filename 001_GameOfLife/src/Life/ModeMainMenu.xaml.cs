@@ -192,7 +192,7 @@ namespace GameOfLife.Life
                 m_askingToQuit = false;
                 if (LifeEngine.Instance.getYesNoState() == 0)
                 {
-                    var theGame = new Game();
+                    var theGame = new Microsoft.Xna.Framework.Game();
                     theGame.Exit();
                 }
             }
