@@ -6,7 +6,7 @@ set -euo pipefail
 cd "$(dirname "$0")"
 export ALSOFT_DRIVERS=null MONO_IOMAP=all
 dotnet build GameOfLife.slnx
-x() { if [ -z "${DISPLAY:-}" ]; then xvfb-run -a -s "-screen 0 1280x720x24" "$@"; else "$@"; fi; }
+x() { if [ -z "${DISPLAY:-}" ]; then xvfb-run -a -s "-screen 0 1280x1024x24" "$@"; else "$@"; fi; }
 status=0
 for p in tests/*/*.csproj; do
   [ -f "$p" ] || continue

@@ -31,6 +31,7 @@ namespace GameOfLife
 
         private bool isMouseDown = false;
         private bool isMouseDraw = false;
+        private bool isMouseDragged = false;
 
         private int X, Y;
 
@@ -101,6 +102,9 @@ namespace GameOfLife
         {
             isMouseDown = true;
             isMouseDraw = true;
+            isMouseDragged = false;
+            X = e.X;
+            Y = e.Y;
         }
 
         private void paneDesign_MouseUp(object sender, MouseEventArgs e)
@@ -121,6 +125,7 @@ namespace GameOfLife
                 if ((X / CellSize != e.X / CellSize) || (Y / CellSize != e.Y / CellSize))
                 {
                     paneDesign.Invalidate(MousePos2Cell(e.X, e.Y));
+                    isMouseDragged = true;
                 }
                 X = e.X;
                 Y = e.Y;
@@ -129,6 +134,8 @@ namespace GameOfLife
 
         private void paneDesign_MouseClick(object sender, MouseEventArgs e)
         {
+            // The release that ends a drag keeps the cells the drag set.
+            if (isMouseDragged) return;
             isMouseDraw = true;
             X = e.X;
             Y = e.Y;

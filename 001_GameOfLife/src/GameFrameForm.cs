@@ -240,9 +240,9 @@ namespace GameOfLife
             // Skip a resolution level from higher to lower value, then start from there
             int maxlevel = gameFrameCtl1.GameConfig.ScreenResolutions.Length;
             int nextlevel = gameFrameCtl1.GetResolution();
-            // Lowers the level by one, so cells get larger. From level 0 it wraps to
-            // ScreenResolutions.Length, e.g. with 5 entries, 0 goes to 5.
-            nextlevel = (nextlevel > 0) ? nextlevel - 1 : maxlevel;
+            // Lowers the level by one, so cells get larger. From level 0 it wraps to the last
+            // level, e.g. with 5 entries, 0 goes to 4.
+            nextlevel = (nextlevel > 0) ? nextlevel - 1 : maxlevel - 1;
             gameFrameCtl1.SetResolution(nextlevel);
         }
 
@@ -375,8 +375,8 @@ namespace GameOfLife
         }
         /// <summary>
         /// Shared by all 16 checkboxes, and the Tag selects the rule set. Bit n is taken from
-        /// checkbox n+1, i.e. neighbour count n+1: checking 2 and 3 gives 0b0000_0110 = 6. The
-        /// panel's visual order (1,5,2,6,...) does not affect the mapping.
+        /// the checkbox labelled n+1, i.e. neighbour count n+1: checking 2 and 3 gives
+        /// 0b0000_0110 = 6. The Born boxes 9..16 are labelled 1,5,2,6,3,7,4,8 in panel order.
         /// </summary>
         private void ribbonCheckBox1_16_CheckChanged(object sender, EventArgs e)
         {
@@ -397,12 +397,12 @@ namespace GameOfLife
                     break;
                 case "Born":
                     rule |= (byte)(ribbonCheckBox9.Checked ? (1 << 0) : 0);
-                    rule |= (byte)(ribbonCheckBox10.Checked ? (1 << 1) : 0);
-                    rule |= (byte)(ribbonCheckBox11.Checked ? (1 << 2) : 0);
-                    rule |= (byte)(ribbonCheckBox12.Checked ? (1 << 3) : 0);
-                    rule |= (byte)(ribbonCheckBox13.Checked ? (1 << 4) : 0);
-                    rule |= (byte)(ribbonCheckBox14.Checked ? (1 << 5) : 0);
-                    rule |= (byte)(ribbonCheckBox15.Checked ? (1 << 6) : 0);
+                    rule |= (byte)(ribbonCheckBox10.Checked ? (1 << 4) : 0);
+                    rule |= (byte)(ribbonCheckBox11.Checked ? (1 << 1) : 0);
+                    rule |= (byte)(ribbonCheckBox12.Checked ? (1 << 5) : 0);
+                    rule |= (byte)(ribbonCheckBox13.Checked ? (1 << 2) : 0);
+                    rule |= (byte)(ribbonCheckBox14.Checked ? (1 << 6) : 0);
+                    rule |= (byte)(ribbonCheckBox15.Checked ? (1 << 3) : 0);
                     rule |= (byte)(ribbonCheckBox16.Checked ? (1 << 7) : 0);
                     gameFrameCtl1.SetBornRuleB(rule);
                     break;
@@ -428,12 +428,12 @@ namespace GameOfLife
             ribbonCheckBox8.Checked=GetBit(conf.SurvivalRuleB, 7);
             
             ribbonCheckBox9.Checked=GetBit(conf.BornRuleB, 0);
-            ribbonCheckBox10.Checked=GetBit(conf.BornRuleB, 1);
-            ribbonCheckBox11.Checked=GetBit(conf.BornRuleB, 2);
-            ribbonCheckBox12.Checked=GetBit(conf.BornRuleB, 3);
-            ribbonCheckBox13.Checked=GetBit(conf.BornRuleB, 4);
-            ribbonCheckBox14.Checked=GetBit(conf.BornRuleB, 5);
-            ribbonCheckBox15.Checked=GetBit(conf.BornRuleB, 6);
+            ribbonCheckBox10.Checked=GetBit(conf.BornRuleB, 4);
+            ribbonCheckBox11.Checked=GetBit(conf.BornRuleB, 1);
+            ribbonCheckBox12.Checked=GetBit(conf.BornRuleB, 5);
+            ribbonCheckBox13.Checked=GetBit(conf.BornRuleB, 2);
+            ribbonCheckBox14.Checked=GetBit(conf.BornRuleB, 6);
+            ribbonCheckBox15.Checked=GetBit(conf.BornRuleB, 3);
             ribbonCheckBox16.Checked=GetBit(conf.BornRuleB, 7);
         }
 
@@ -461,12 +461,12 @@ namespace GameOfLife
             r.Width = this.gameFrameCtl1.GRID.SCREEN_SIZE;
             r.Height = this.gameFrameCtl1.GRID.SCREEN_SIZE;
 
-            Point p =PointToScreen(r.Location);
+            Point p = gameFrameCtl1.PointToScreen(Point.Empty);
             Bitmap bmp = new Bitmap(r.Width, r.Height);
 
             using (Graphics g = Graphics.FromImage(bmp))
             {
-                g.CopyFromScreen(new Point(p.X - this.Location.X, p.Y - this.Location.Y), Point.Empty, r.Size);
+                g.CopyFromScreen(p, Point.Empty, r.Size);
             }
             string fn= this.gameFrameCtl1.GameConfig.Fname4Savings() + ".png";
             bmp.Save(fn, ImageFormat.Png);
@@ -495,7 +495,9 @@ namespace GameOfLife
             DialogResult res = designForm.ShowDialog();
             if (res == DialogResult.OK)
             {
-
+                gameFrameCtl1.Pause();
+                gameFrameCtl1.GRID.InitGrid(designForm.DesignGrid);
+                gameFrameCtl1.Start();
             }
         }
     }

@@ -27,6 +27,7 @@ namespace System.Windows.Forms
             Height = 102;
             DoubleBuffered = true;
             SetStyle(ControlStyles.ResizeRedraw, true);
+            SetStyle(ControlStyles.StandardDoubleClick, false); // quick clicks on up/down count one by one
         }
 
         public RibbonTabCollection Tabs { get; private set; }

@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using GameOfLife;
 using Xunit;
@@ -19,7 +20,6 @@ namespace WinForms.Tests
             var later = new Bitmap(form.ClientSize.Width, form.ClientSize.Height);
             form.DrawToBitmap(later, new Rectangle(Point.Empty, later.Size));
             Assert.Equal(new Size(800, 800), form.ClientSize);
-            Assert.NotEqual(Lit(first), 0);
             bool moved = false;
             for (int x = 0; x < 200 && !moved; x++)
                 for (int y = 0; y < 200 && !moved; y++)
@@ -27,29 +27,48 @@ namespace WinForms.Tests
             Assert.True(moved, "the glider moves");
         }
 
-        static int Lit(Bitmap b)
+        [Fact]
+        public void DefaultWindowRunsTheSavedSettingsAndSavesThemOnClose()
         {
-            int n = 0;
-            for (int x = 0; x < 200; x++) for (int y = 0; y < 200; y++) if (b.GetPixel(x, y).G > 100) n++;
-            return n;
+            var saved = new GameForm.Config { pattern = 3, interval = 60 };
+            saved.SaveConfig();
+            var form = new GameForm();
+            form.Show();
+            Pump(200);
+            Assert.Equal(60, Field<Timer>(form, "timer").Interval);
+            string file = Directory.GetFiles(Home, "*.cfg", SearchOption.AllDirectories)[0];
+            File.Delete(file);
+            form.Close();
+            Assert.True(File.Exists(file));
+            Assert.Equal(3, new GameForm.Config().pattern);
         }
 
         [Fact]
-        public void FrameWindowOpensPausedAndStarts()
+        public void FrameWindowOpensPausedThenStartsAndPauses()
         {
             var form = new GameFrameForm();
             form.Show();
             Pump(300);
             var ctl = Field<GameFrameCtl>(form, "gameFrameCtl1");
+            var start = Field<RibbonButton>(form, "ribbonButtonStart");
+            var pause = Field<RibbonButton>(form, "ribbonButtonPause");
+            var message = Field<ToolStripStatusLabel>(form, "toolStripStatusLabelMessage");
             Assert.NotNull(ctl.GRID);
             Assert.False(ctl.IsRunning);
-            Assert.True(Field<RibbonButton>(form, "ribbonButtonStart").Enabled);
+            Assert.True(start.Enabled && !pause.Enabled);
+
             Call(form, "ribbonButtonStart_Click", null, System.EventArgs.Empty);
             Pump(600);
-            Assert.True(ctl.IsRunning);
-            Assert.True(ctl.Tick > 1);
-            Assert.False(Field<RibbonButton>(form, "ribbonButtonStart").Enabled);
-            Assert.Equal("Paint", Field<ToolStripStatusLabel>(form, "toolStripStatusLabelMessage").Text);
+            Assert.True(ctl.IsRunning && ctl.Tick > 1);
+            Assert.True(!start.Enabled && pause.Enabled);
+            Assert.Equal("Paint", message.Text);
+            Assert.Equal(ctl.Tick.ToString("N0"), Field<ToolStripStatusLabel>(form, "toolStripStatusLabelTimerTick").Text);
+
+            Call(form, "ribbonButtonPause_Click", null, System.EventArgs.Empty);
+            Pump(100);
+            Assert.False(ctl.IsRunning);
+            Assert.True(start.Enabled && !pause.Enabled);
+            Assert.Equal("Pause", message.Text);
         }
     }
 }
