@@ -44,9 +44,17 @@ namespace WindowsPhone.Host
             base.Update(gameTime);
         }
 
+        /// <summary>
+        /// A frame is shown when a started GameTimer has a Draw due (or, with sharing off, to show
+        /// the black screen); else the last one stays.
+        /// </summary>
+        protected override bool BeginDraw()
+        {
+            return (GameTimer.DrawPending || !GraphicsDeviceExtensions.SharingMode) && base.BeginDraw();
+        }
+
         protected override void Draw(GameTime gameTime)
         {
-            GraphicsDevice.Clear(Color.Black);
             Guarded(GameTimer.DrawFrame);
             if (!GraphicsDeviceExtensions.SharingMode)
             {

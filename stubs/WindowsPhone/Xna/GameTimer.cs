@@ -98,6 +98,14 @@ namespace Microsoft.Xna.Framework
         }
 
         /// <summary>
+        /// True when a started timer that draws has updated since its last Draw.
+        /// </summary>
+        internal static bool DrawPending
+        {
+            get { return started.Exists(timer => timer.updated && timer.Draw != null); }
+        }
+
+        /// <summary>
         /// Raises Draw of every started timer that has updated since its last Draw.
         /// </summary>
         internal static void DrawFrame()
