@@ -62,6 +62,7 @@ namespace GameOfLife
             var options = new EncoderParameters(1);
             options.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)param.Quality);
             int period = 1000 / param.FramesPerSecond;
+            var clock = System.Diagnostics.Stopwatch.StartNew();
             using (var bmp = new Bitmap(screen.Width, screen.Height))
             using (var g = Graphics.FromImage(bmp))
             {
@@ -71,9 +72,15 @@ namespace GameOfLife
                     using (var ms = new MemoryStream())
                     {
                         bmp.Save(ms, jpeg, options);
-                        stream.WriteFrame(true, ms.GetBuffer(), 0, (int)ms.Length);
+                        // A frame that took longer than its period is written again for each period
+                        // missed, so the video plays in real time.
+                        long due = clock.ElapsedMilliseconds * param.FramesPerSecond / 1000 + 1;
+                        do
+                        {
+                            stream.WriteFrame(true, ms.GetBuffer(), 0, (int)ms.Length);
+                            Interlocked.Increment(ref frameCount);
+                        } while (frameCount < due);
                     }
-                    Interlocked.Increment(ref frameCount);
                 } while (!stop.WaitOne(period));
             }
         }

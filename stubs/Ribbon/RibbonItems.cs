@@ -343,7 +343,7 @@ namespace System.Windows.Forms
     }
 
     /// <summary>Colours of one look (Office 2010 or 2013) and the item under the mouse.</summary>
-    public class RibbonTheme
+    internal class RibbonTheme
     {
         public Color Back, TabStrip, ActiveTab, PanelBack, Border, Text, Checked, Caption;
         internal RibbonItem Hot;
