@@ -103,6 +103,13 @@ namespace WinForms.Tests
             Assert.Equal("fire", ctl.ActPaletteName);
             Call(form, "ribbonButtonColorPalette_DropDownItemClicked_1", palette, new RibbonItemEventArgs(palette.DropDownItems[0]));
             Assert.False(ctl.UsePeletteFiles);
+            ctl.SetColor(System.Drawing.Color.Red); // the colour dialog's OK; the default palette follows it
+            using (var bmp = new System.Drawing.Bitmap(800, 800))
+            {
+                using (var g = System.Drawing.Graphics.FromImage(bmp)) ctl.GRID.DrawGrid(g, ctl.GameConfig);
+                var live = bmp.GetPixel(2 * 8 + 4, 1 * 8 + 4); // the glider's top cell
+                Assert.True(live.R > 0 && live.G == 0 && live.B == 0);
+            }
 
             Field<RibbonButton>(form, "ribbonButtonInverseColor").Checked = true;
             Call(form, "ribbonButtonInverseColor_Click", Field<RibbonButton>(form, "ribbonButtonInverseColor"), EventArgs.Empty);
