@@ -920,7 +920,7 @@ public class Hud
 
         string skipTex = "ui/UISkipButton";
         string pauseTex = "ui/UIPauseButton";
-        string bankTex = "ui/logoTitle";
+        string bankTex = "ui/LogoTitle";
         string moneyTex = "ui/stwCardPay";
         switch (System.Threading.Thread.CurrentThread.CurrentUICulture.Name)
         {
