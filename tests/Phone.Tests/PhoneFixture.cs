@@ -1,0 +1,132 @@
+using System;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows;
+using GameOfLife;
+using WindowsPhone.Launcher;
+using Xunit;
+
+// The app, its engine singletons and MonoGame's one Game are shared: no two tests run at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Every test class of the phone game joins this collection: they share one running app.
+/// </summary>
+[CollectionDefinition("Phone")]
+public class PhoneCollection : ICollectionFixture<PhoneFixture>
+{
+}
+
+/// <summary>
+/// The phone game started as a user starts it: the launcher runs on its own thread, which is the
+/// app's UI thread (the MonoGame loop). Tests run their code on that thread with Invoke and wait
+/// for the app with WaitFor.
+/// </summary>
+public sealed class PhoneFixture : IDisposable
+{
+    private readonly Thread loop;
+    private PhoneLauncher launcher;
+    private Exception loopFailure;
+
+    public PhoneFixture()
+    {
+        loop = new Thread(() =>
+        {
+            try
+            {
+                launcher = new PhoneLauncher();
+                launcher.Run();
+            }
+            catch (Exception ex)
+            {
+                loopFailure = ex;
+            }
+        });
+        loop.Start();
+        Assert.True(WaitFor(() => App?.RootFrame.Content != null, 60), "The launcher reached no page.");
+        StartPage = Invoke(() => App.RootFrame.Content.GetType());
+    }
+
+    public App App
+    {
+        get { return Application.Current as App; }
+    }
+
+    /// <summary>
+    /// The class of the first page the launcher showed.
+    /// </summary>
+    public Type StartPage { get; }
+
+    /// <summary>
+    /// Runs f on the app's UI thread at its next frame and returns its result (or throws its exception).
+    /// </summary>
+    public T Invoke<T>(Func<T> f)
+    {
+        T result = default(T);
+        Exception failure = null;
+        using (var done = new ManualResetEventSlim())
+        {
+            Deployment.Current.Dispatcher.BeginInvoke(() =>
+            {
+                try
+                {
+                    result = f();
+                }
+                catch (Exception ex)
+                {
+                    failure = ex;
+                }
+                done.Set();
+            });
+            while (!done.Wait(50))
+            {
+                if (loopFailure != null || !loop.IsAlive)
+                {
+                    throw new InvalidOperationException("The app's loop ended.", loopFailure);
+                }
+            }
+        }
+        if (failure != null)
+        {
+            ExceptionDispatchInfo.Capture(failure).Throw();
+        }
+        return result;
+    }
+
+    public void Invoke(Action action)
+    {
+        Invoke(() =>
+        {
+            action();
+            return true;
+        });
+    }
+
+    /// <summary>
+    /// Checks condition on the UI thread each frame until it holds (true) or seconds have passed (false).
+    /// </summary>
+    public bool WaitFor(Func<bool> condition, int seconds)
+    {
+        DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+        while (DateTime.UtcNow < end)
+        {
+            if (Invoke(condition))
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Leaves the app as closing its window does (Closing is raised).
+    /// </summary>
+    public void Dispose()
+    {
+        if (loop.IsAlive)
+        {
+            Deployment.Current.Dispatcher.BeginInvoke(() => launcher.Exit());
+            loop.Join(TimeSpan.FromSeconds(30));
+        }
+    }
+}
