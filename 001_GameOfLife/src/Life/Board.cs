@@ -720,9 +720,8 @@ namespace GameOfLife.Life
             }
             else
             {
-                // A saved count of 0 leaves the list null rather than empty. The retirement code
-                // checks for null, so this marks the tokens as all taken.
-                m_pMillionTokens = null;
+                // A saved count of 0 leaves the list empty: the tokens are all taken.
+                m_pMillionTokens.Clear();
             }
 
             m_branching = pReader.ReadBoolean();

@@ -50,8 +50,8 @@ namespace GameOfLife.Life
             m_isPNP = isPNP;
         }
         /// <summary>
-        /// Opens the chosen file with FileMode.Truncate, which throws if the file does not exist
-        /// yet, and empties it if it does.
+        /// Opens the chosen file with FileMode.Create, which makes it if it does not exist yet and
+        /// empties it if it does.
         /// </summary>
         public BinaryWriter getDataWriter()
         {
@@ -61,13 +61,13 @@ namespace GameOfLife.Life
             {
                 if (m_isPNP)
                 {
-                    var stream = storage.OpenFile(getPNPFilename(), FileMode.Truncate);
+                    var stream = storage.OpenFile(getPNPFilename(), FileMode.Create);
                     m_pWriter = new BinaryWriter(stream);
                     m_pWriter.Flush();
                 }
                 else
                 {
-                    IsolatedStorageFileStream isoFileStream = storage.OpenFile(getFilename(), FileMode.Truncate);
+                    IsolatedStorageFileStream isoFileStream = storage.OpenFile(getFilename(), FileMode.Create);
                     m_pWriter = new BinaryWriter(isoFileStream);
                     m_pWriter.Flush();
                     var isoFileWriter = new BinaryWriter(m_pWriter.BaseStream);
