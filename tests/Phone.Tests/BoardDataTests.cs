@@ -18,8 +18,15 @@ public class BoardDataTests
         this.phone = phone;
     }
 
+    // After the launcher's first loading, whose worker thread also reads content.
+    private void WaitForFirstLoading()
+    {
+        Assert.True(phone.WaitFor(() => !LifeEngine.Instance.IsFirstLoading, 60));
+    }
+
     private BoardSpace[] LoadBoard()
     {
+        WaitForFirstLoading();
         return phone.Invoke(() =>
         {
             Board.Instance.LoadData();
@@ -79,6 +86,7 @@ public class BoardDataTests
     [Fact]
     public void ModelListsLoadThroughTheModelGroups()
     {
+        WaitForFirstLoading();
         phone.Invoke(() =>
         {
             var content = phone.App.Content;
