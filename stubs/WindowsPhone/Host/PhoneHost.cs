@@ -2,8 +2,9 @@
 // UI thread and compositor. Each frame it runs the Dispatcher's queue (navigation, BeginInvoke), the
 // DispatcherTimers, the storyboards and every started GameTimer (FrameAction, Update, then Draw).
 // Its GraphicsDevice is SharedGraphicsDeviceManager.Current.GraphicsDevice. Silverlight is not drawn:
-// while XNA sharing mode is off the screen is black.
+// while XNA sharing mode is off the screen is black. A new Game (the phone's way to quit) ends the loop.
 using System;
+using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Windows;
 using System.Windows.Media.Animation;
@@ -25,7 +26,12 @@ namespace WindowsPhone.Host
                 PreferredBackBufferHeight = 480,
             };
             Window.Title = "Windows Phone stand-in";
+            // The phone shows XNA at 30 frames a second.
+            TargetElapsedTime = TimeSpan.FromTicks(333333);
         }
+
+        private static readonly PropertyInfo CurrentGame =
+            typeof(Game).GetProperty("Instance", BindingFlags.NonPublic | BindingFlags.Static);
 
         /// <summary>
         /// The loop whose device the shared graphics device manager hands out.
@@ -34,6 +40,13 @@ namespace WindowsPhone.Host
 
         protected override void Update(GameTime gameTime)
         {
+            // On the phone an app quits by creating a Game and calling its Exit; that Game is now
+            // MonoGame's current one.
+            if (CurrentGame.GetValue(null) != this)
+            {
+                Exit();
+                return;
+            }
             Guarded(() =>
             {
                 Dispatcher.UIDispatcher.ProcessQueue();

@@ -3,7 +3,7 @@
 // "Life/ModeSplash.xaml") and builds its elements onto the component: attributes become properties
 // (converted from text), attached properties (Grid.Row) call the owner's Set method, event attributes
 // hook the component's method of that name, x:Name fills the component's name scope for FindName, and
-// children go to the parent's content (Children, Content, Items, Resources with x:Key, ...).
+// children go to the parent's content (Children, Content, Resources with x:Key, storyboards).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -241,9 +241,6 @@ namespace WindowsPhone.Host
             {
                 case Panel panel:
                     panel.Children.Add((UIElement)child);
-                    break;
-                case ItemsControl items:
-                    items.Items.Add(child);
                     break;
                 case ContentControl content:
                     content.Content = child;

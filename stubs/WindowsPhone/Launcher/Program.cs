@@ -5,6 +5,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
 using Microsoft.Phone.Shell;
 using Microsoft.Xna.Framework;
@@ -16,8 +17,14 @@ namespace WindowsPhone.Launcher
 {
     internal sealed class PhoneLauncher : PhoneHost
     {
+        // MonoGame's DesktopGL feeds no mouse to TouchPanel: the launcher hands it on as touch 1.
+        private static readonly MethodInfo AddTouch = typeof(TouchPanel).GetMethod(
+            "AddEvent", BindingFlags.NonPublic | BindingFlags.Static, null,
+            new[] { typeof(int), typeof(TouchLocationState), typeof(Vector2), typeof(bool) }, null);
+
         private GameOfLife.App app;
         private bool backDown;
+        private bool mouseDown;
 
         /// <summary>
         /// The page the manifest's default task opens, as a URI of the app ("/Life/ModeSplash.xaml").
@@ -38,7 +45,7 @@ namespace WindowsPhone.Launcher
             app = new GameOfLife.App();
             app.Start();
             PhoneApplicationService.Current.OnLaunching();
-            app.RootFrame.Navigated += (sender, e) => Console.WriteLine("Navigated to " + e.Uri + " (" + e.NavigationMode + ")");
+            app.RootFrame.Navigated += (sender, e) => Console.WriteLine("Navigated to " + e.Uri);
             app.RootFrame.Navigate(StartPage(Path.Combine(AppContext.BaseDirectory, "Properties", "WMAppManifest.xml")));
         }
 
@@ -51,6 +58,15 @@ namespace WindowsPhone.Launcher
                 Exit();
             }
             backDown = down;
+
+            MouseState mouse = Mouse.GetState();
+            bool pressed = mouse.LeftButton == ButtonState.Pressed;
+            if (pressed || mouseDown)
+            {
+                TouchLocationState state = !pressed ? TouchLocationState.Released : mouseDown ? TouchLocationState.Moved : TouchLocationState.Pressed;
+                AddTouch.Invoke(null, new object[] { 1, state, new Vector2(mouse.X, mouse.Y), true });
+            }
+            mouseDown = pressed;
             base.Update(gameTime);
         }
 

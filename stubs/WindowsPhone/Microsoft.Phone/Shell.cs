@@ -51,6 +51,14 @@ namespace Microsoft.Phone.Shell
         {
             Closing?.Invoke(this, new ClosingEventArgs());
         }
+
+        /// <summary>
+        /// The app's return after it was left (raised by tests; nothing here leaves the app).
+        /// </summary>
+        internal void OnActivated()
+        {
+            Activated?.Invoke(this, new ActivatedEventArgs());
+        }
     }
 
     public static class SystemTray

@@ -117,19 +117,9 @@ namespace System.Windows.Controls
             Cell(element)[0] = value;
         }
 
-        public static int GetRow(UIElement element)
-        {
-            return Cell(element)[0];
-        }
-
         public static void SetColumn(UIElement element, int value)
         {
             Cell(element)[1] = value;
-        }
-
-        public static int GetColumn(UIElement element)
-        {
-            return Cell(element)[1];
         }
 
         public static void SetRowSpan(UIElement element, int value)
@@ -208,11 +198,14 @@ namespace System.Windows.Controls
         public event RoutedEventHandler Click;
 
         /// <summary>
-        /// Raises Click as a press of the button would.
+        /// Raises Click as a press of the button would; a disabled button takes no press.
         /// </summary>
         internal void OnClick()
         {
-            Click?.Invoke(this, new RoutedEventArgs { OriginalSource = this });
+            if (IsEnabled)
+            {
+                Click?.Invoke(this, new RoutedEventArgs());
+            }
         }
     }
 
@@ -222,7 +215,16 @@ namespace System.Windows.Controls
 
     public class ToggleButton : ButtonBase
     {
-        public bool? IsChecked { get; set; }
+        private bool? isChecked = false;
+
+        /// <summary>
+        /// False (unchecked) until set.
+        /// </summary>
+        public bool? IsChecked
+        {
+            get { return isChecked; }
+            set { isChecked = value; }
+        }
     }
 
     public class CheckBox : ToggleButton
@@ -233,22 +235,36 @@ namespace System.Windows.Controls
     {
         public static readonly DependencyProperty TextProperty = new DependencyProperty("Text");
 
-        public string Text { get; set; }
+        private string text = string.Empty;
+
+        /// <summary>
+        /// Empty, not null, until set.
+        /// </summary>
+        public string Text
+        {
+            get { return text; }
+            set { text = value; }
+        }
 
         public Brush Foreground { get; set; }
-
-        public FontFamily FontFamily { get; set; }
 
         public double FontSize { get; set; }
 
         public TextWrapping TextWrapping { get; set; }
-
-        public TextAlignment TextAlignment { get; set; }
     }
 
     public class TextBox : Control
     {
-        public string Text { get; set; }
+        private string text = string.Empty;
+
+        /// <summary>
+        /// Empty, not null, until set.
+        /// </summary>
+        public string Text
+        {
+            get { return text; }
+            set { text = value; }
+        }
 
         public System.Windows.Input.InputScope InputScope { get; set; }
 
@@ -299,20 +315,9 @@ namespace System.Windows.Controls
 
     public class ItemsControl : Control
     {
-        private readonly ItemCollection items = new ItemCollection();
-
-        public ItemCollection Items
-        {
-            get { return items; }
-        }
-
         public IEnumerable ItemsSource { get; set; }
 
         public DataTemplate ItemTemplate { get; set; }
-    }
-
-    public class ItemCollection : Collection<object>
-    {
     }
 
     public class Selector : ItemsControl
@@ -326,14 +331,14 @@ namespace System.Windows.Controls
         }
 
         /// <summary>
-        /// The selected one of ItemsSource (or of Items when there is no source); null when none is.
+        /// The selected one of ItemsSource; null when none is.
         /// </summary>
         public object SelectedItem
         {
             get
             {
                 var list = new List<object>();
-                foreach (object item in (IEnumerable)ItemsSource ?? Items)
+                foreach (object item in ItemsSource ?? new object[0])
                 {
                     list.Add(item);
                 }

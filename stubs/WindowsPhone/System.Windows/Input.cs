@@ -9,8 +9,6 @@ namespace System.Windows.Input
         /// </summary>
         internal Point Position;
 
-        public bool Handled { get; set; }
-
         public Point GetPosition(UIElement relativeTo)
         {
             return Position;
@@ -18,21 +16,15 @@ namespace System.Windows.Input
     }
 
     public sealed class ManipulationStartedEventArgs : RoutedEventArgs
-    {
-        public bool Handled { get; set; }
-    }
+    {    }
 
     public sealed class ManipulationCompletedEventArgs : RoutedEventArgs
-    {
-        public bool Handled { get; set; }
-    }
+    {    }
 
     public delegate void MouseButtonEventHandler(object sender, MouseButtonEventArgs e);
 
     public class MouseButtonEventArgs : RoutedEventArgs
-    {
-        public bool Handled { get; set; }
-    }
+    {    }
 
     /// <summary>
     /// Which on-screen keyboard a text box asks for (XAML: InputScope="Number").

@@ -20,21 +20,10 @@ namespace System.Windows.Media
 
     public class Brush : DependencyObject
     {
-        private double opacity = 1.0;
-
-        public double Opacity
-        {
-            get { return opacity; }
-            set { opacity = value; }
-        }
     }
 
     public class SolidColorBrush : Brush
     {
-        public SolidColorBrush()
-        {
-        }
-
         public SolidColorBrush(Color color)
         {
             Color = color;
@@ -45,12 +34,12 @@ namespace System.Windows.Media
 
     public class FontFamily
     {
+        internal readonly string Source;
+
         public FontFamily(string familyName)
         {
             Source = familyName;
         }
-
-        public string Source { get; }
     }
 
     public enum Stretch
@@ -95,9 +84,6 @@ namespace System.Windows.Media.Imaging
 {
     public class BitmapSource : ImageSource
     {
-        public int PixelWidth { get; protected set; }
-
-        public int PixelHeight { get; protected set; }
     }
 
     /// <summary>
@@ -133,8 +119,6 @@ namespace System.Windows.Media.Imaging
     {
         public WriteableBitmap(int pixelWidth, int pixelHeight)
         {
-            PixelWidth = pixelWidth;
-            PixelHeight = pixelHeight;
             Pixels = new int[pixelWidth * pixelHeight];
         }
 

@@ -9,28 +9,17 @@ using WindowsPhone.Host;
 
 namespace System.Windows.Navigation
 {
-    public enum NavigationMode
-    {
-        New,
-        Back,
-        Forward,
-        Refresh,
-    }
-
     public class NavigationEventArgs : EventArgs
     {
-        public NavigationEventArgs(object content, Uri uri, NavigationMode mode)
+        public NavigationEventArgs(object content, Uri uri)
         {
             Content = content;
             Uri = uri;
-            NavigationMode = mode;
         }
 
         public object Content { get; }
 
         public Uri Uri { get; }
-
-        public NavigationMode NavigationMode { get; }
     }
 
     public delegate void NavigatedEventHandler(object sender, NavigationEventArgs e);
@@ -60,7 +49,7 @@ namespace System.Windows.Navigation
             Page = page;
         }
 
-        public Uri Source { get; }
+        internal Uri Source { get; }
 
         /// <summary>
         /// The page left for the next one; going back shows this same page again.
@@ -78,21 +67,11 @@ namespace System.Windows.Navigation
             this.frame = frame;
         }
 
-        public Uri CurrentSource { get; private set; }
+        private Uri currentSource;
 
-        public bool CanGoBack
+        internal bool CanGoBack
         {
             get { return backStack.Count > 0; }
-        }
-
-        public IEnumerable<JournalEntry> BackStack
-        {
-            get
-            {
-                var entries = new List<JournalEntry>(backStack);
-                entries.Reverse();
-                return entries;
-            }
         }
 
         public bool Navigate(Uri source)
@@ -140,9 +119,9 @@ namespace System.Windows.Navigation
             }
             if (frame.Content is Page previous)
             {
-                backStack.Add(new JournalEntry(CurrentSource, previous));
+                backStack.Add(new JournalEntry(currentSource, previous));
             }
-            Show(page, source, NavigationMode.New);
+            Show(page, source);
         }
 
         private void GoBackNow()
@@ -153,15 +132,15 @@ namespace System.Windows.Navigation
             }
             JournalEntry entry = backStack[backStack.Count - 1];
             backStack.RemoveAt(backStack.Count - 1);
-            Show(entry.Page, entry.Source, NavigationMode.Back);
+            Show(entry.Page, entry.Source);
         }
 
-        private void Show(Page page, Uri source, NavigationMode mode)
+        private void Show(Page page, Uri source)
         {
-            var args = new NavigationEventArgs(page, source, mode);
+            var args = new NavigationEventArgs(page, source);
             (frame.Content as Page)?.NavigatedFrom(args);
             page.NavigationService = this;
-            CurrentSource = source;
+            currentSource = source;
             frame.Content = page;
             frame.OnNavigated(args);
             page.NavigatedTo(args);
@@ -209,14 +188,9 @@ namespace System.Windows.Controls
 
         public event NavigationFailedEventHandler NavigationFailed;
 
-        public bool CanGoBack
+        internal bool CanGoBack
         {
             get { return navigationService.CanGoBack; }
-        }
-
-        public IEnumerable<JournalEntry> BackStack
-        {
-            get { return navigationService.BackStack; }
         }
 
         public bool Navigate(Uri source)
@@ -224,14 +198,9 @@ namespace System.Windows.Controls
             return navigationService.Navigate(source);
         }
 
-        public void GoBack()
+        internal void GoBack()
         {
             navigationService.GoBack();
-        }
-
-        public JournalEntry RemoveBackEntry()
-        {
-            return navigationService.RemoveBackEntry();
         }
 
         internal void OnNavigated(NavigationEventArgs e)

@@ -1,7 +1,6 @@
 // Stand-in for Silverlight's System.Windows.Threading: the UI thread's Dispatcher (a queue the host
 // loop runs each frame) and DispatcherTimer (ticked by the same loop).
 using System.Collections.Generic;
-using System.Threading;
 
 namespace System.Windows.Threading
 {
@@ -10,15 +9,9 @@ namespace System.Windows.Threading
         internal static readonly Dispatcher UIDispatcher = new Dispatcher();
 
         private readonly Queue<Action> queue = new Queue<Action>();
-        private Thread thread = Thread.CurrentThread;
 
         private Dispatcher()
         {
-        }
-
-        public bool CheckAccess()
-        {
-            return Thread.CurrentThread == thread;
         }
 
         /// <summary>
@@ -32,17 +25,11 @@ namespace System.Windows.Threading
             }
         }
 
-        public void BeginInvoke(Delegate d, params object[] args)
-        {
-            BeginInvoke(() => d.DynamicInvoke(args));
-        }
-
         /// <summary>
         /// Runs what was queued before this call, on the calling (UI) thread.
         /// </summary>
         internal void ProcessQueue()
         {
-            thread = Thread.CurrentThread;
             Action[] pending;
             lock (queue)
             {

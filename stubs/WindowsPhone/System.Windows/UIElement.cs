@@ -36,14 +36,6 @@ namespace System.Windows
         Wrap,
     }
 
-    public enum TextAlignment
-    {
-        Center,
-        Left,
-        Right,
-        Justify,
-    }
-
     public struct Thickness
     {
         public Thickness(double uniformLength)
@@ -98,7 +90,6 @@ namespace System.Windows
 
     public class RoutedEventArgs : EventArgs
     {
-        public object OriginalSource { get; internal set; }
     }
 
     public class DependencyObject
@@ -175,11 +166,10 @@ namespace System.Windows
 
         public string Name { get; set; }
 
-        public object Tag { get; set; }
-
-        public object DataContext { get; set; }
-
-        public DependencyObject Parent { get; internal set; }
+        /// <summary>
+        /// The element that holds this one (a panel, content control or page).
+        /// </summary>
+        internal DependencyObject Parent;
 
         public ResourceDictionary Resources
         {
@@ -196,16 +186,6 @@ namespace System.Windows
         {
             get { return height; }
             set { height = value; }
-        }
-
-        public double ActualWidth
-        {
-            get { return double.IsNaN(width) ? 0 : width; }
-        }
-
-        public double ActualHeight
-        {
-            get { return double.IsNaN(height) ? 0 : height; }
         }
 
         public Thickness Margin { get; set; }

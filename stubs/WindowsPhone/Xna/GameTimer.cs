@@ -8,24 +8,20 @@ namespace Microsoft.Xna.Framework
 {
     public sealed class GameTimerEventArgs : EventArgs
     {
-        public GameTimerEventArgs(TimeSpan totalTime, TimeSpan elapsedTime)
+        public GameTimerEventArgs(TimeSpan elapsedTime)
         {
-            TotalTime = totalTime;
             ElapsedTime = elapsedTime;
         }
-
-        public TimeSpan TotalTime { get; }
 
         public TimeSpan ElapsedTime { get; }
     }
 
-    public sealed class GameTimer : IDisposable
+    public sealed class GameTimer
     {
         private static readonly List<GameTimer> started = new List<GameTimer>();
 
         private TimeSpan updateInterval = TimeSpan.FromTicks(333333);
         private TimeSpan pending;
-        private TimeSpan total;
         private bool updated;
 
         /// <summary>
@@ -61,11 +57,6 @@ namespace Microsoft.Xna.Framework
             started.Remove(this);
         }
 
-        public void Dispose()
-        {
-            Stop();
-        }
-
         /// <summary>
         /// One frame of the loop, elapsed after the last: FrameAction of every started timer, then
         /// each one's Update events for the intervals that have passed.
@@ -86,9 +77,8 @@ namespace Microsoft.Xna.Framework
                 for (int i = 0; i < 5 && timer.pending >= timer.updateInterval && started.Contains(timer); i++)
                 {
                     timer.pending -= timer.updateInterval;
-                    timer.total += timer.updateInterval;
                     timer.updated = true;
-                    timer.Update?.Invoke(timer, new GameTimerEventArgs(timer.total, timer.updateInterval));
+                    timer.Update?.Invoke(timer, new GameTimerEventArgs(timer.updateInterval));
                 }
                 if (timer.pending > timer.updateInterval)
                 {
@@ -115,7 +105,7 @@ namespace Microsoft.Xna.Framework
                 if (timer.updated && started.Contains(timer))
                 {
                     timer.updated = false;
-                    timer.Draw?.Invoke(timer, new GameTimerEventArgs(timer.total, timer.updateInterval));
+                    timer.Draw?.Invoke(timer, new GameTimerEventArgs(timer.updateInterval));
                 }
             }
         }

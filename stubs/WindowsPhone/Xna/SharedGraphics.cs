@@ -8,7 +8,7 @@ using WindowsPhone.Host;
 
 namespace Microsoft.Xna.Framework
 {
-    public class SharedGraphicsDeviceManager : IGraphicsDeviceService, IDisposable, IApplicationService
+    public class SharedGraphicsDeviceManager : IGraphicsDeviceService, IApplicationService
     {
         public SharedGraphicsDeviceManager()
         {
@@ -40,13 +40,9 @@ namespace Microsoft.Xna.Framework
         void IApplicationService.StopService()
         {
         }
-
-        public void Dispose()
-        {
-        }
     }
 
-    public class UIElementRenderer : IDisposable
+    public class UIElementRenderer
     {
         private readonly Texture2D texture;
 
@@ -65,11 +61,6 @@ namespace Microsoft.Xna.Framework
 
         public void Render()
         {
-        }
-
-        public void Dispose()
-        {
-            texture.Dispose();
         }
     }
 }
