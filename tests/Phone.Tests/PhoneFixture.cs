@@ -78,11 +78,16 @@ public sealed class PhoneFixture : IDisposable
                 }
                 done.Set();
             });
+            DateTime end = DateTime.UtcNow.AddSeconds(60);
             while (!done.Wait(50))
             {
                 if (loopFailure != null || !loop.IsAlive)
                 {
                     throw new InvalidOperationException("The app's loop ended.", loopFailure);
+                }
+                if (DateTime.UtcNow > end)
+                {
+                    throw new TimeoutException("The app's UI thread has been busy for 60 s.");
                 }
             }
         }

@@ -26,18 +26,23 @@ namespace System.Windows.Threading
         }
 
         /// <summary>
-        /// Runs what was queued before this call, on the calling (UI) thread.
+        /// Runs what was queued before this call, on the calling (UI) thread; when one throws, the
+        /// rest wait for the next frame.
         /// </summary>
         internal void ProcessQueue()
         {
-            Action[] pending;
+            int count;
             lock (queue)
             {
-                pending = queue.ToArray();
-                queue.Clear();
+                count = queue.Count;
             }
-            foreach (Action a in pending)
+            for (int i = 0; i < count; i++)
             {
+                Action a;
+                lock (queue)
+                {
+                    a = queue.Dequeue();
+                }
                 a();
             }
         }
