@@ -58,10 +58,15 @@ public sealed class PhoneFixture : IDisposable
     public Type StartPage { get; }
 
     /// <summary>
-    /// Runs f on the app's UI thread at its next frame and returns its result (or throws its exception).
+    /// Runs f on the app's UI thread at its next frame (at once when called there) and returns its
+    /// result (or throws its exception).
     /// </summary>
     public T Invoke<T>(Func<T> f)
     {
+        if (Thread.CurrentThread == loop)
+        {
+            return f();
+        }
         T result = default(T);
         Exception failure = null;
         using (var done = new ManualResetEventSlim())
