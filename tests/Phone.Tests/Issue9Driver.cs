@@ -1,0 +1,104 @@
+using System;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Controls;
+using GameOfLife.Life;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input.Touch;
+using Xunit;
+
+/// <summary>
+/// Drives the phone game as its user does: the pages' own buttons and touches on the XNA screen,
+/// handed to MonoGame's TouchPanel the way the launcher hands on the mouse.
+/// </summary>
+public static class Issue9Driver
+{
+    private static readonly MethodInfo AddTouch = typeof(TouchPanel).GetMethod(
+        "AddEvent", BindingFlags.NonPublic | BindingFlags.Static, null,
+        new[] { typeof(int), typeof(TouchLocationState), typeof(Vector2), typeof(bool) }, null);
+
+    public static ModeGame Game
+    {
+        get { return LifeEngine.Instance.Game; }
+    }
+
+    public static void Click(this PhoneFixture phone, string name)
+    {
+        Thread.Sleep(500); // the mode manager refuses a change within 400 ms of the last
+        phone.Invoke(() =>
+        {
+            object o = phone.App.RootFrame.Content;
+            foreach (string part in name.Split('.'))
+            {
+                o = o.GetType().GetField(part, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+            }
+            ((ButtonBase)o).OnClick();
+        });
+    }
+
+    /// <summary>
+    /// From the main menu: Play, then New game (or Pass and play), confirming the save's deletion
+    /// when the game asks.
+    /// </summary>
+    public static void StartGame(this PhoneFixture phone, bool passAndPlay)
+    {
+        Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModeMainMenu, 30));
+        phone.Click("buttonPlayGame");
+        Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModePlayGame, 10));
+        phone.Click(passAndPlay ? "buttonPNP" : "buttonNewGame");
+        if (phone.Invoke(() => ((ModePlayGame)phone.App.RootFrame.Content).DeleteConfirm.Visibility == System.Windows.Visibility.Visible))
+        {
+            phone.Click("DeleteConfirm.buttonYes");
+        }
+        Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModeChoosePlayer, 30));
+    }
+
+    private static void Touch(PhoneFixture phone, TouchLocationState state, float x, float y, bool wait = true)
+    {
+        phone.Invoke(() => AddTouch.Invoke(null, new object[] { 1, state, new Vector2(x, y), true }));
+        if (wait)
+        {
+            phone.Invoke(() => { }); // one frame
+        }
+    }
+
+    public static void Tap(this PhoneFixture phone, float x, float y)
+    {
+        Touch(phone, TouchLocationState.Pressed, x, y);
+        Touch(phone, TouchLocationState.Released, x, y);
+    }
+
+    /// <summary>
+    /// Once the spinner takes touches, swipes around the screen's centre (the spinner turns by the
+    /// angle swept about it) until it spins.
+    /// </summary>
+    public static void SwipeSpinner(this PhoneFixture phone)
+    {
+        for (int tries = 0; tries < 5; tries++)
+        {
+            Assert.True(phone.WaitFor(() => Game.m_currState == ModeGame.State.kStatePowerBar && Spinner.Instance.m_enable && Camera.Instance.DestinationReached(), 30), "no spin awaited");
+            Touch(phone, TouchLocationState.Pressed, 600, 240);
+            for (int i = 1; i <= 6; i++)
+            {
+                double a = i * 1.2;
+                Touch(phone, TouchLocationState.Moved, 400 + 200 * (float)Math.Cos(a), 240 + 200 * (float)Math.Sin(a), false);
+            }
+            Touch(phone, TouchLocationState.Released, 400 + 200 * (float)Math.Cos(8.4), 240 + 200 * (float)Math.Sin(8.4));
+            if (phone.WaitFor(() => Spinner.Instance.IsSpinning() || Game.m_currState != ModeGame.State.kStatePowerBar, 2))
+            {
+                return;
+            }
+        }
+        Assert.Fail("the spinner did not spin");
+    }
+
+    public static ModeGame.State State(this PhoneFixture phone)
+    {
+        return phone.Invoke(() => Game.m_currState);
+    }
+
+    public static void WaitState(this PhoneFixture phone, ModeGame.State state, int seconds)
+    {
+        Assert.True(phone.WaitFor(() => Game != null && Game.m_currState == state, seconds), "state " + phone.State() + ", not " + state);
+    }
+}

@@ -1,0 +1,104 @@
+using System;
+using System.Linq;
+using System.Windows;
+using GameOfLife.Life;
+using Xunit;
+
+/// <summary>
+/// Issue 9: a new game set up from the main menu and the first turns, through the pages' own
+/// buttons and touches on the board.
+/// </summary>
+[Collection("Phone")]
+public class Issue9SetupTests
+{
+    private readonly PhoneFixture phone;
+
+    public Issue9SetupTests(PhoneFixture phone)
+    {
+        this.phone = phone;
+    }
+
+    private static ModeGame Game
+    {
+        get { return Issue9Driver.Game; }
+    }
+
+    [Fact]
+    public void SinglePlayerGameSetsUpRollsForFirstAndTheHumanSpinsMovesAndIsPaid()
+    {
+        phone.StartGame(false);
+        phone.Click("buttonRed");
+        phone.Click("buttonBob");
+        phone.Click("button3Ply");
+        // the opponents are shown: two computer players, the human left out
+        Assert.Equal(new[] { true, true, false, false }, phone.Invoke(() =>
+        {
+            var page = (ModeChoosePlayer)phone.App.RootFrame.Content;
+            return new[] { page.player0, page.player1, page.player2, page.player3 }.Select(p => p.Visibility == Visibility.Visible).ToArray();
+        }));
+        phone.Click("buttonOK");
+
+        // three share-the-wealth cards, then the tutorial's OK, then the roll for first
+        phone.WaitState(ModeGame.State.kStateChooseInitialSTW, 30);
+        phone.WaitFor(() => Game.m_activeMode != null && Game.m_activeMode.IsActivated(), 5);
+        System.Threading.Thread.Sleep(1500);
+        phone.Tap(265, 232);
+        phone.Tap(390, 232);
+        phone.Tap(515, 232);
+        phone.WaitState(ModeGame.State.kShowInitialSTW, 10);
+        System.Threading.Thread.Sleep(3000);
+        phone.Tap(400, 418);
+        phone.SwipeSpinner();
+        phone.WaitState(ModeGame.State.kStateChoosePath, 60);
+
+        phone.Invoke(() =>
+        {
+            Assert.Equal(3, Game.m_numPlayers);
+            Player human = Game.m_pPlayers[Game.m_humanIdx];
+            Assert.False(human.isAI());
+            Assert.Equal(Player.Character.kBob, human.getCharacter());
+            Assert.Equal((int)Car.Color.RED, human.getCarColor());
+            Assert.Equal(2, Game.m_pPlayers.Count(p => p != null && p.isAI()));
+            Assert.Equal(3, Game.m_pPlayers.Where(p => p != null).Select(p => p.getCarColor()).Distinct().Count());
+        });
+
+        // the human goes first here only if his roll was highest: play the computers' paths until his
+        Assert.True(phone.WaitFor(() => Game.m_currState == ModeGame.State.kStateChoosePath && !Game.m_pPlayers[Game.m_currPlayer].isAI() && Game.m_activeMode == Game.m_modeChoosePath && Game.m_modeChoosePath.IsActivated(), 120));
+        System.Threading.Thread.Sleep(1500);
+        phone.Tap(570, 250); // career
+        phone.WaitState(ModeGame.State.kShowingJobCards, 10);
+        System.Threading.Thread.Sleep(1500);
+        phone.Tap(265, 232); // one career card
+        phone.WaitState(ModeGame.State.kStateShowJob, 10);
+        System.Threading.Thread.Sleep(1500);
+        phone.Tap(400, 300); // the job shown
+        Player me = phone.Invoke(() => Game.m_pPlayers[Game.m_currPlayer]);
+        Assert.True(phone.WaitFor(() => Game.m_currState == ModeGame.State.kStatePowerBar && Game.m_pPlayers[Game.m_currPlayer] == me, 60));
+        int salary = phone.Invoke(() => me.getSalary());
+        int cash = phone.Invoke(() => me.getCash());
+        BoardSpace start = phone.Invoke(() => me.getCar().GetSpace());
+        Assert.NotNull(me.getJob());
+        Assert.True(salary > 0);
+
+        phone.SwipeSpinner();
+        Assert.True(phone.WaitFor(() => Game.m_pBoard.getState() == Board.State.kShowPayDay, 60), "no pay day passed");
+        Assert.Equal(cash + salary, phone.Invoke(() => me.getCash()));
+        Assert.True(phone.WaitFor(() => Game.m_pPlayers[Game.m_currPlayer] != me, 60), "the turn did not end");
+
+        // the car went on along the board's next-space links, at most as many spaces as spun
+        phone.Invoke(() =>
+        {
+            int spun = Game.m_pBoard.getSpinnerValue();
+            int end = me.getCar().GetSpace().m_id;
+            int at = start.m_id;
+            int steps = 0;
+            while (at != end && steps < spun)
+            {
+                at = Game.m_pBoard.m_spaces[at].m_nextSpace;
+                steps++;
+            }
+            Assert.Equal(end, at);
+            Assert.InRange(steps, 1, spun);
+        });
+    }
+}
