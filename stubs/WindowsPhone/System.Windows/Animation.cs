@@ -116,11 +116,6 @@ namespace System.Windows.Media.Animation
             Advance(TimeSpan.Zero);
         }
 
-        public void Stop()
-        {
-            running.Remove(this);
-        }
-
         /// <summary>
         /// Advances every begun storyboard to the current time (called by the host loop).
         /// </summary>

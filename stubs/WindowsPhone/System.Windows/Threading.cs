@@ -55,11 +55,6 @@ namespace System.Windows.Threading
 
         public TimeSpan Interval { get; set; }
 
-        public bool IsEnabled
-        {
-            get { return running.Contains(this); }
-        }
-
         public event EventHandler Tick;
 
         public void Start()
@@ -84,7 +79,7 @@ namespace System.Windows.Threading
             long now = Environment.TickCount64;
             foreach (DispatcherTimer timer in running.ToArray())
             {
-                if (timer.IsEnabled && now >= timer.due)
+                if (running.Contains(timer) && now >= timer.due)
                 {
                     timer.due = now + (long)timer.Interval.TotalMilliseconds;
                     timer.Tick?.Invoke(timer, EventArgs.Empty);
