@@ -31,6 +31,11 @@ public class Issue8MenuTests
         return (T)owner.GetType().GetField(name, Any).GetValue(owner);
     }
 
+    private TPage Page<TPage>() where TPage : class
+    {
+        return phone.Invoke(() => phone.App.RootFrame.Content as TPage);
+    }
+
     private TPage Open<TPage>() where TPage : class
     {
         TPage page = null;
@@ -53,11 +58,12 @@ public class Issue8MenuTests
         phone.Invoke(() => Field<ButtonBase>(page, button).OnClick());
     }
 
-    private ModeMainMenu MainMenu()
+    private ModeMainMenu MainMenu(bool reopen = false)
     {
         // The launcher's own start (splash, first loading) reaches the menu first.
         Assert.True(phone.WaitFor(() => !LifeEngine.Instance.IsFirstLoading && !(phone.App.RootFrame.Content is ModeLoading), 60));
-        if (phone.Invoke(() => !(phone.App.RootFrame.Content is ModeMainMenu)))
+        object shown = Page<object>();
+        if (reopen || !(shown is ModeMainMenu))
         {
             Settle();
             phone.Invoke(() =>
@@ -66,7 +72,26 @@ public class Issue8MenuTests
                 FGModeManager.Instance.setMode("ModeMainMenu");
             });
         }
-        return Open<ModeMainMenu>();
+        ModeMainMenu menu = null;
+        Assert.True(phone.WaitFor(() => (menu = phone.App.RootFrame.Content as ModeMainMenu) != null && (menu != shown || !reopen), 10));
+        return menu;
+    }
+
+    /// <summary>
+    /// Runs action in the paid game (as Launching reads it from a bought Guide), then in trial again.
+    /// </summary>
+    private void Paid(Action<ModeMainMenu> action)
+    {
+        try
+        {
+            phone.Invoke(() => LifeEngine.Instance.IsTrialMode = false);
+            action(MainMenu(true));
+        }
+        finally
+        {
+            phone.Invoke(() => LifeEngine.Instance.IsTrialMode = Guide.IsTrialMode);
+            MainMenu(true);
+        }
     }
 
     /// <summary>
@@ -254,40 +279,74 @@ public class Issue8MenuTests
     }
 
     [Fact]
+    public void ReturningAsksNothingWhileTheGameOwnsThePlayerAndRestoresAcceptedSound()
+    {
+        ModeMainMenu menu = MainMenu();
+        try
+        {
+            phone.Invoke(() =>
+            {
+                // The player once accepted the music prompt, and the game's music was stopped while away.
+                LifeEngine.Instance.m_musicConfirmed = true;
+                SoundManager.Instance.SetEnable(false);
+                Microsoft.Xna.Framework.Media.MediaPlayer.Stop();
+                Microsoft.Phone.Shell.PhoneApplicationService.Current.OnActivated();
+            });
+            Assert.True(phone.Invoke(() => SoundManager.Instance.IsEnable()));
+            Assert.True(phone.Invoke(() => LifeEngine.Instance.IsTrialMode));
+            // The game owns the media player here (no other app's music), so no music prompt.
+            Thread.Sleep(300);
+            Assert.Same(menu, Page<ModeMainMenu>());
+        }
+        finally
+        {
+            phone.Invoke(() =>
+            {
+                LifeEngine.Instance.m_musicConfirmed = false;
+                SoundManager.Instance.PlayCorrectBGMusic();
+            });
+        }
+    }
+
+    [Fact]
     public void AchievementsWaitForLiveAndShowEachAwardsDescription()
     {
-        Settle();
-        phone.Invoke(() => FGModeManager.Instance.pushMode("ModeAchievements"));
-        ModeAchievements page = Open<ModeAchievements>();
-        // Nobody is signed in to Live: the list is not fetched and the spinner turns.
-        Assert.True(phone.WaitFor(() => Field<Image>(page, "spinner").RenderTransform is System.Windows.Media.RotateTransform, 5));
-        Assert.Equal(Visibility.Visible, phone.Invoke(() => Field<Grid>(page, "loading").Visibility));
+        Paid(menu =>
+        {
+            Click(menu, "buttonAchievement");
+            ModeAchievements page = Open<ModeAchievements>();
+            // Nobody is signed in to Live: the list is not fetched and the spinner turns.
+            Assert.True(phone.WaitFor(() => Field<Image>(page, "spinner").RenderTransform is System.Windows.Media.RotateTransform, 5));
+            Assert.Equal(Visibility.Visible, phone.Invoke(() => Field<Grid>(page, "loading").Visibility));
 
-        Grid row = phone.Invoke(() => Field<Grid>(page, "DontBlameMe"));
-        phone.Invoke(() => row.RaiseTap(new System.Windows.Input.GestureEventArgs()));
-        Assert.Equal(Visibility.Visible, phone.Invoke(() => Field<Grid>(page, "Desc").Visibility));
-        Assert.Equal("S_ACH5_TITLE", phone.Invoke(() => Field<TextBlock>(page, "Achiv_title").Text));
-        Assert.Equal("15S_GAMERSCORE", phone.Invoke(() => Field<TextBlock>(page, "points").Text));
-        Assert.Equal(0.3, phone.Invoke(() => Field<Image>(page, "icon").Opacity), 3);
+            Grid row = phone.Invoke(() => Field<Grid>(page, "DontBlameMe"));
+            phone.Invoke(() => row.RaiseTap(new System.Windows.Input.GestureEventArgs()));
+            Assert.Equal(Visibility.Visible, phone.Invoke(() => Field<Grid>(page, "Desc").Visibility));
+            Assert.Equal("S_ACH5_TITLE", phone.Invoke(() => Field<TextBlock>(page, "Achiv_title").Text));
+            Assert.Equal("15S_GAMERSCORE", phone.Invoke(() => Field<TextBlock>(page, "points").Text));
+            Assert.Equal(0.3, phone.Invoke(() => Field<Image>(page, "icon").Opacity), 3);
 
-        phone.Invoke(() => phone.App.RootFrame.PressBack());
-        Assert.Equal(Visibility.Collapsed, phone.Invoke(() => Field<Grid>(page, "Desc").Visibility));
-        phone.Invoke(() => phone.App.RootFrame.PressBack());
-        Open<ModeMainMenu>();
+            phone.Invoke(() => phone.App.RootFrame.PressBack());
+            Assert.Equal(Visibility.Collapsed, phone.Invoke(() => Field<Grid>(page, "Desc").Visibility));
+            phone.Invoke(() => phone.App.RootFrame.PressBack());
+            Open<ModeMainMenu>();
+        });
     }
 
     [Fact]
     public void LeaderboardsShowTheLiveErrorAndOkLeaves()
     {
-        Settle();
-        phone.Invoke(() => FGModeManager.Instance.pushMode("ModeLeaderboard"));
-        ModeLeaderboard page = Open<ModeLeaderboard>();
-        ModeYesNo error = Field<ModeYesNo>(page, "ErrorPopup");
-        Assert.True(phone.WaitFor(() => error.Visibility == Visibility.Visible, 5));
-        Assert.Equal("STRING_LIVE_ERROR_HEADER", phone.Invoke(() => Field<TextBlock>(error, "Caption").Text));
-        Assert.Equal(Visibility.Visible, phone.Invoke(() => Field<ButtonBase>(error, "buttonOK").Visibility));
-        phone.Invoke(() => Field<ButtonBase>(error, "buttonOK").OnClick());
-        Open<ModeMainMenu>();
+        Paid(menu =>
+        {
+            Click(menu, "buttonLeaderboards");
+            ModeLeaderboard page = Open<ModeLeaderboard>();
+            ModeYesNo error = Field<ModeYesNo>(page, "ErrorPopup");
+            Assert.True(phone.WaitFor(() => error.Visibility == Visibility.Visible, 5));
+            Assert.Equal("STRING_LIVE_ERROR_HEADER", phone.Invoke(() => Field<TextBlock>(error, "Caption").Text));
+            Assert.Equal(Visibility.Visible, phone.Invoke(() => Field<ButtonBase>(error, "buttonOK").Visibility));
+            phone.Invoke(() => Field<ButtonBase>(error, "buttonOK").OnClick());
+            Open<ModeMainMenu>();
+        });
     }
 
     [Fact]
