@@ -46,7 +46,7 @@ public static class Issue9Driver
         phone.Click("buttonPlayGame");
         Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModePlayGame, 10));
         phone.Click(passAndPlay ? "buttonPNP" : "buttonNewGame");
-        if (phone.Invoke(() => ((ModePlayGame)phone.App.RootFrame.Content).DeleteConfirm.Visibility == System.Windows.Visibility.Visible))
+        if (phone.Invoke(() => (phone.App.RootFrame.Content as ModePlayGame)?.DeleteConfirm.Visibility == System.Windows.Visibility.Visible))
         {
             phone.Click("DeleteConfirm.buttonYes");
         }
@@ -90,6 +90,57 @@ public static class Issue9Driver
             }
         }
         Assert.Fail("the spinner did not spin");
+    }
+
+    /// <summary>
+    /// Plays the human's part of the opening (spins, share-the-wealth picks and their OK) until
+    /// done holds.
+    /// </summary>
+    public static void PlayOpeningUntil(this PhoneFixture phone, Func<bool> done, int seconds)
+    {
+        DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+        while (!phone.Invoke(done))
+        {
+            Assert.True(DateTime.UtcNow < end, "opening stuck in " + phone.State());
+            if (phone.Invoke(() => Game.m_currState == ModeGame.State.kStatePowerBar && Spinner.Instance.m_enable && Camera.Instance.DestinationReached()))
+            {
+                phone.SwipeSpinner();
+            }
+            else if (phone.Invoke(() => Game.m_activeMode is ModeChooseShareTheWealthCards && Game.m_activeMode.IsActivated()))
+            {
+                Thread.Sleep(1500);
+                phone.Tap(265, 232);
+                phone.Tap(390, 232);
+                phone.Tap(515, 232);
+                Thread.Sleep(1500);
+            }
+            else if (phone.Invoke(() => Game.m_activeMode is ModeShowShareTheWealthNew && Game.m_activeMode.IsActivated()))
+            {
+                Thread.Sleep(1500);
+                phone.Tap(400, 418);
+                Thread.Sleep(1500);
+            }
+            Thread.Sleep(200);
+        }
+    }
+
+    /// <summary>
+    /// What a tap inside an XNA button of the game does: its own click action.
+    /// </summary>
+    public static void Press(this PhoneFixture phone, Func<GameOfLife.Life.UI.Button> button)
+    {
+        phone.Invoke(() => ((Action)typeof(GameOfLife.Life.UI.Button).GetField("m_func", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(button()))());
+    }
+
+    public static bool OnPage<T>(this PhoneFixture phone, int seconds)
+    {
+        return phone.WaitFor(() => phone.App.RootFrame.Content is T, seconds);
+    }
+
+    public static void Back(this PhoneFixture phone)
+    {
+        Thread.Sleep(500);
+        phone.Invoke(() => phone.App.RootFrame.PressBack());
     }
 
     public static ModeGame.State State(this PhoneFixture phone)

@@ -100,5 +100,34 @@ public class Issue9SetupTests
             Assert.Equal(end, at);
             Assert.InRange(steps, 1, spun);
         });
+        }
+
+    [Fact]
+    public void PassAndPlaySetsUpTwoHumansWhoRollForFirstAndTapToPlay()
+    {
+        phone.StartGame(true);
+        phone.Click("button2Ply");
+        phone.Click("buttonRed");
+        phone.Click("buttonBob");
+        phone.Click("buttonBlue");
+        phone.Click("buttonMary");
+        Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModeGame, 30));
+        phone.PlayOpeningUntil(() => Game.m_currState == ModeGame.State.kWaitForPlayerTap, 150);
+
+        phone.Invoke(() =>
+        {
+            Assert.True(Game.m_isPNP);
+            Assert.Equal(2, Game.m_numPlayers);
+            Assert.False(Game.m_rollingForFirst);
+            Assert.All(Game.m_pPlayers.Take(2), p => Assert.False(p.isAI()));
+            Assert.Equal(new[] { Player.Character.kBob, Player.Character.kMary },
+                Game.m_pPlayers.Take(2).Select(p => p.getCharacter()).OrderBy(c => c == Player.Character.kMary));
+            Player bob = Game.m_pPlayers.First(p => p.getCharacter() == Player.Character.kBob);
+            Assert.Equal((int)Car.Color.RED, bob.getCarColor());
+            Assert.All(Game.m_pPlayers.Take(2), p => Assert.NotEmpty(p.getShareTheWealthCards()));
+        });
+        System.Threading.Thread.Sleep(2000);
+        phone.Tap(400, 440); // the first player's banner: tap to play
+        phone.WaitState(ModeGame.State.kStateChoosePath, 10);
     }
 }
