@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows;
@@ -25,8 +26,28 @@ public class PhoneCollection : ICollectionFixture<PhoneFixture>
 public sealed class PhoneFixture : IDisposable
 {
     private readonly Thread loop;
+    private readonly List<Tuple<Uri, DateTime>> navigations = new List<Tuple<Uri, DateTime>>();
     private PhoneLauncher launcher;
     private Exception loopFailure;
+
+    /// <summary>
+    /// The launcher, also noting each page the app's frame shows, from the first.
+    /// </summary>
+    private sealed class RecordingLauncher : PhoneLauncher
+    {
+        private readonly List<Tuple<Uri, DateTime>> navigations;
+
+        public RecordingLauncher(List<Tuple<Uri, DateTime>> navigations)
+        {
+            this.navigations = navigations;
+        }
+
+        protected override void Initialize()
+        {
+            base.Initialize();
+            ((App)Application.Current).RootFrame.Navigated += (sender, e) => navigations.Add(Tuple.Create(e.Uri, DateTime.UtcNow));
+        }
+    }
 
     public PhoneFixture()
     {
@@ -34,7 +55,7 @@ public sealed class PhoneFixture : IDisposable
         {
             try
             {
-                launcher = new PhoneLauncher();
+                launcher = new RecordingLauncher(navigations);
                 launcher.Run();
             }
             catch (Exception ex)
@@ -44,7 +65,6 @@ public sealed class PhoneFixture : IDisposable
         });
         loop.Start();
         Assert.True(WaitFor(() => App?.RootFrame.Content != null, 60), "The launcher reached no page.");
-        StartPage = Invoke(() => App.RootFrame.Content.GetType());
     }
 
     public App App
@@ -53,9 +73,12 @@ public sealed class PhoneFixture : IDisposable
     }
 
     /// <summary>
-    /// The class of the first page the launcher showed.
+    /// The pages shown since the start, with the time each was reached (read it on the UI thread).
     /// </summary>
-    public Type StartPage { get; }
+    public IList<Tuple<Uri, DateTime>> Navigations
+    {
+        get { return navigations; }
+    }
 
     /// <summary>
     /// Runs f on the app's UI thread at its next frame (at once when called there) and returns its

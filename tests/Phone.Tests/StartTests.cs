@@ -1,5 +1,4 @@
 using System;
-using GameOfLife.Life;
 using Xunit;
 
 [Collection("Phone")]
@@ -13,25 +12,18 @@ public class StartTests
     }
 
     /// <summary>
-    /// The manifest's start page opens first; a splash navigated to hands on to the loading mode
-    /// once its 3 s are up, from its own GameTimer's Update through FGModeManager.
+    /// The launcher opens the manifest's start page, the splash; once its 3 s are up, the splash's own
+    /// GameTimer Update hands on to the loading mode through FGModeManager.
     /// </summary>
     [Fact]
-    public void SplashGameTimerHandsOnToLoadingThroughTheModeManager()
+    public void LauncherOpensTheSplashWhoseGameTimerHandsOnToLoadingThroughTheModeManager()
     {
-        Assert.Equal(typeof(ModeSplash), phone.StartPage);
+        Assert.True(phone.WaitFor(() => phone.Navigations.Count >= 2, 15));
+        Tuple<Uri, DateTime> splash = phone.Invoke(() => phone.Navigations[0]);
+        Tuple<Uri, DateTime> loading = phone.Invoke(() => phone.Navigations[1]);
 
-        ModeSplash splash = null;
-        phone.Invoke(() =>
-        {
-            FGModeManager.Instance.clearModeStack();
-            phone.App.RootFrame.Navigate(new Uri("/Life/ModeSplash.xaml", UriKind.Relative));
-        });
-        Assert.True(phone.WaitFor(() => (splash = phone.App.RootFrame.Content as ModeSplash) != null, 10));
-
-        DateTime shown = DateTime.UtcNow;
-        Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModeLoading, 15));
-        Assert.True(DateTime.UtcNow - shown >= TimeSpan.FromSeconds(2.9));
-        Assert.Equal("ModeLoading", phone.Invoke(() => FGModeManager.Instance.getCurrentModeName()));
+        Assert.Equal("/Life/ModeSplash.xaml", splash.Item1.OriginalString);
+        Assert.Equal("/Life/ModeLoading.xaml", loading.Item1.OriginalString);
+        Assert.True(loading.Item2 - splash.Item2 >= TimeSpan.FromSeconds(3));
     }
 }

@@ -15,7 +15,7 @@ using WindowsPhone.Host;
 
 namespace WindowsPhone.Launcher
 {
-    internal sealed class PhoneLauncher : PhoneHost
+    internal class PhoneLauncher : PhoneHost
     {
         // MonoGame's DesktopGL feeds no mouse to TouchPanel: the launcher hands it on as touch 1.
         private static readonly MethodInfo AddTouch = typeof(TouchPanel).GetMethod(
