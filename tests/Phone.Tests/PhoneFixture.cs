@@ -63,6 +63,8 @@ public sealed class PhoneFixture : IDisposable
                 loopFailure = ex;
             }
         });
+        // A loop that does not end at Dispose must not keep the test run alive.
+        loop.IsBackground = true;
         loop.Start();
         Assert.True(WaitFor(() => App?.RootFrame.Content != null, 60), "The launcher reached no page.");
     }
