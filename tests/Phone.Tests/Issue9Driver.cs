@@ -42,7 +42,7 @@ public static class Issue9Driver
     /// </summary>
     public static void StartGame(this PhoneFixture phone, bool passAndPlay)
     {
-        Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModeMainMenu, 30));
+        phone.ToMainMenu();
         phone.Click("buttonPlayGame");
         Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModePlayGame, 10));
         phone.Click(passAndPlay ? "buttonPNP" : "buttonNewGame");
@@ -51,6 +51,33 @@ public static class Issue9Driver
             phone.Click("DeleteConfirm.buttonYes");
         }
         Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModeChoosePlayer, 30));
+    }
+
+    /// <summary>
+    /// Back to the main menu as a user gets there: a game is quit from its pause menu, other
+    /// pages are left with Back.
+    /// </summary>
+    public static void ToMainMenu(this PhoneFixture phone)
+    {
+        Assert.True(phone.WaitFor(() => !(phone.App.RootFrame.Content is ModeSplash || phone.App.RootFrame.Content is ModeLoading), 60));
+        for (int i = 0; i < 5 && !phone.OnPage<ModeMainMenu>(1); i++)
+        {
+            if (phone.OnPage<ModeGame>(0))
+            {
+                phone.Press(() => Game.HUD.buttonPause);
+                Assert.True(phone.OnPage<ModePause>(5));
+            }
+            if (phone.OnPage<ModePause>(0))
+            {
+                phone.Click("buttonExitGame");
+                phone.Click("YesNo.buttonYes");
+            }
+            else
+            {
+                phone.Back();
+            }
+        }
+        Assert.True(phone.OnPage<ModeMainMenu>(10));
     }
 
     private static void Touch(PhoneFixture phone, TouchLocationState state, float x, float y, bool wait = true)
@@ -134,7 +161,7 @@ public static class Issue9Driver
 
     public static bool OnPage<T>(this PhoneFixture phone, int seconds)
     {
-        return phone.WaitFor(() => phone.App.RootFrame.Content is T, seconds);
+        return phone.Invoke(() => phone.App.RootFrame.Content is T) || phone.WaitFor(() => phone.App.RootFrame.Content is T, seconds);
     }
 
     public static void Back(this PhoneFixture phone)

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Windows;
 using GameOfLife.Life;
 using Xunit;
@@ -100,6 +101,46 @@ public class Issue9SetupTests
             Assert.Equal(end, at);
             Assert.InRange(steps, 1, spun);
         });
+
+        // the computers' turns: fast-forward runs them at 4x, skip runs them out of sight, and the
+        // human's next turn opens with the skip report
+        Assert.True(phone.WaitFor(() => Game.m_pPlayers[Game.m_currPlayer].isAI() && Game.m_pPlayers[Game.m_currPlayer].getJob() != null, 60));
+        phone.Press(() => Game.HUD.buttonFF);
+        Assert.True(phone.Invoke(() => Game.m_FastForward));
+        Assert.Equal(4.0f, phone.Invoke(() => Game.GetTimeDistortionFactor()));
+        phone.Press(() => Game.HUD.buttonSkip);
+        Assert.True(phone.Invoke(() => SkipManager.Instance.IsSkipping()));
+        phone.WaitState(ModeGame.State.kShowSkipReport, 120);
+        Assert.Same(me, phone.Invoke(() => Game.m_pPlayers[Game.m_currPlayer]));
+        Assert.True(phone.Invoke(() => Game.m_activeMode == Game.m_skipRaport && Game.m_skipRaport.m_lines.children.Count > 0));
+        Assert.False(phone.Invoke(() => SkipManager.Instance.IsSkipping()));
+        phone.Back(); // the report's continue
+        Assert.True(phone.WaitFor(() => Game.m_currState == ModeGame.State.kStatePowerBar && !SkipManager.Instance.HasSkipToProcess(), 30));
+
+        // a long-term investment bought from the HUD: one number, 10000
+        cash = phone.Invoke(() => me.getCash());
+        int loans = phone.Invoke(() => me.getLoans());
+        phone.Press(() => Game.HUD.buttonInvest);
+        Assert.True(phone.WaitFor(() => Game.m_activeMode == Game.m_modeInvestment && Game.m_modeInvestment.IsActivated(), 5));
+        phone.Press(() => ((GameOfLife.Life.UI.Button[])typeof(ModeInvestmentNew).GetField("m_numButtons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Game.m_modeInvestment))[2]);
+        phone.Press(() => (GameOfLife.Life.UI.Button)typeof(ModeInvestmentNew).GetField("buttonBuy", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Game.m_modeInvestment));
+        phone.Invoke(() =>
+        {
+            Assert.True(me.hasInvestment());
+            Assert.Equal(2, me.getInvestment());
+            Assert.Equal(me.getCarColor(), Game.m_investNums[2]);
+            Assert.Equal(cash - ModeGame.kInvestmentCost, me.getCash() - (me.getLoans() - loans));
+            Assert.True(Spinner.Instance.m_enable);
+        });
+
+        // a lost turn: his next announcement passes the turn on without a spin
+        phone.Invoke(() => me.loseNextTurn(true));
+        phone.SwipeSpinner();
+        Assert.True(phone.WaitFor(() => Game.m_pPlayers[Game.m_currPlayer] != me, 90), "the turn did not end");
+        Assert.True(phone.WaitFor(() => Game.m_currState == ModeGame.State.kStateLostTurn || (Game.m_pPlayers[Game.m_currPlayer] == me && Game.m_currState == ModeGame.State.kStatePowerBar), 180));
+        Assert.Equal(ModeGame.State.kStateLostTurn, phone.State());
+        Assert.True(phone.WaitFor(() => Game.m_pPlayers[Game.m_currPlayer] != me, 30));
+        Assert.False(phone.Invoke(() => me.lostNextTurn()));
         }
 
     [Fact]
