@@ -6,6 +6,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows;
 using System.Xml.Linq;
 using Microsoft.Phone.Shell;
 using Microsoft.Xna.Framework;
@@ -52,10 +53,17 @@ namespace WindowsPhone.Launcher
         protected override void Update(GameTime gameTime)
         {
             bool down = Keyboard.GetState().IsKeyDown(Keys.Escape);
-            if (down && !backDown && !app.RootFrame.PressBack())
+            if (down && !backDown)
             {
-                // Back with no page to go back to leaves the app.
-                Exit();
+                // The key reaches the page on the UI thread's next turn; Back with no page to go
+                // back to leaves the app.
+                Deployment.Current.Dispatcher.BeginInvoke(() =>
+                {
+                    if (!app.RootFrame.PressBack())
+                    {
+                        Exit();
+                    }
+                });
             }
             backDown = down;
 
