@@ -441,6 +441,8 @@ namespace GameOfLife.Life
 				this.m_progress = 100;
 				if (this.m_progress == 100)
 				{
+					// A load done within the mode manager's 400 ms would be refused the switch.
+					FGModeManager.Instance.StopTimer();
 					this.m_loading = false;
 					this.m_drawBar = false;
 					this.m_versionOn = false;
