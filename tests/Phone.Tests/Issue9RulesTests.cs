@@ -149,5 +149,45 @@ public class Issue9RulesTests
                 angle.SetValue(Spinner.Instance, old);
             }
         });
+        }
+
+    [Fact]
+    public void TheBoardsSpacesPayTaxAndTakeATurnAsTheirTypesSay()
+    {
+        if (phone.Invoke(() => Issue9Driver.Game?.HUD == null || !(phone.App.RootFrame.Content is ModeGame)))
+        {
+            phone.StartGame(true); // a game's HUD shows the transfers
+            phone.Click("button2Ply");
+            phone.Click("buttonRed");
+            phone.Click("buttonBob");
+            phone.Click("buttonBlue");
+            phone.Click("buttonMary");
+            Assert.True(phone.OnPage<ModeGame>(30));
+        }
+        phone.Invoke(() =>
+        {
+            Hud hud = Issue9Driver.Game.HUD;
+            Func<BoardSpace.SpaceType, Func<BoardSpace, bool>, BoardSpace> space = (t, f) => Board.Instance.m_spaces.First(b => b.m_spaceType == t && f(b));
+            Player p = NewPlayer(true);
+            p.takeJob(CareerCard.create((int)CareerCard.Career.kPoliceOfficer), false);
+
+            space(BoardSpace.SpaceType.kPayDay, b => true).Process(p, hud);
+            Assert.Equal(50000, p.getCash());
+            space(BoardSpace.SpaceType.kPayRaise, b => true).Process(p, hud);
+            Assert.Equal(90000, p.getCash());
+            Assert.Equal(50000, p.getSalary());
+            space(BoardSpace.SpaceType.kTax, b => b.m_parm != -1).Process(p, hud);
+            Assert.Equal(75000, p.getCash());
+            BoardSpace pay = space(BoardSpace.SpaceType.kPayBank, b => b.m_parm > 0);
+            pay.Process(p, hud);
+            Assert.Equal(75000 - pay.m_parm, p.getCash());
+            BoardSpace collect = space(BoardSpace.SpaceType.kCollectFromBank, b => b.m_parm > 0);
+            collect.Process(p, hud);
+            Assert.Equal(75000 - pay.m_parm + collect.m_parm, p.getCash());
+            Assert.False(p.lostNextTurn());
+            space(BoardSpace.SpaceType.kMissNextTurn, b => true).Process(p, hud);
+            Assert.True(p.lostNextTurn());
+        });
+        phone.ToMainMenu();
     }
 }

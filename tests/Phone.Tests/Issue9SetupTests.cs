@@ -141,6 +141,7 @@ public class Issue9SetupTests
         Assert.Equal(ModeGame.State.kStateLostTurn, phone.State());
         Assert.True(phone.WaitFor(() => Game.m_pPlayers[Game.m_currPlayer] != me, 30));
         Assert.False(phone.Invoke(() => me.lostNextTurn()));
+        phone.ToMainMenu();
         }
 
     [Fact]
@@ -170,5 +171,6 @@ public class Issue9SetupTests
         System.Threading.Thread.Sleep(2000);
         phone.Tap(400, 440); // the first player's banner: tap to play
         phone.WaitState(ModeGame.State.kStateChoosePath, 10);
+        phone.ToMainMenu();
     }
 }
