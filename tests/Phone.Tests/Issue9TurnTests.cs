@@ -1,0 +1,77 @@
+using System.Linq;
+using System.Threading;
+using GameOfLife.Life;
+using Xunit;
+
+/// <summary>
+/// Issue 9: events of the turn, met by a pass-and-play player's own spins on the board.
+/// </summary>
+[Collection("Phone")]
+public class Issue9TurnTests
+{
+    private readonly PhoneFixture phone;
+
+    public Issue9TurnTests(PhoneFixture phone)
+    {
+        this.phone = phone;
+    }
+
+    private static ModeGame Game
+    {
+        get { return Issue9Driver.Game; }
+    }
+
+    /// <summary>
+    /// A two-player pass-and-play game up to the first player's first spin, on a career.
+    /// </summary>
+    private Player FirstPlayersTurn()
+    {
+        phone.StartGame(true);
+        phone.Click("button2Ply");
+        phone.Click("buttonRed");
+        phone.Click("buttonBob");
+        phone.Click("buttonBlue");
+        phone.Click("buttonMary");
+        Assert.True(phone.OnPage<ModeGame>(30));
+        phone.PlayOpeningUntil(() => Game.m_currState == ModeGame.State.kWaitForPlayerTap, 150);
+        Thread.Sleep(2000);
+        phone.Tap(400, 440);
+        Assert.True(phone.WaitFor(() => Game.m_activeMode == Game.m_modeChoosePath && Game.m_modeChoosePath.IsActivated(), 10));
+        Thread.Sleep(1500);
+        phone.Tap(570, 250); // career
+        phone.WaitState(ModeGame.State.kShowingJobCards, 10);
+        Thread.Sleep(1500);
+        phone.Tap(265, 232);
+        phone.WaitState(ModeGame.State.kStateShowJob, 10);
+        Thread.Sleep(1500);
+        phone.Tap(400, 300);
+        Player me = phone.Invoke(() => Game.m_pPlayers[Game.m_currPlayer]);
+        phone.WaitState(ModeGame.State.kStatePowerBar, 30);
+        return me;
+    }
+
+    [Fact]
+    public void TheWeddingStopsTheCarAddsASpouseAndItsSpinBringsTheGiftsFromTheOthers()
+    {
+        Player me = FirstPlayersTurn();
+        Player other = phone.Invoke(() => Game.m_pPlayers.First(p => p != null && p != me));
+        int wedding = phone.Invoke(() => Board.Instance.m_spaces.First(s => s.m_spaceType == BoardSpace.SpaceType.kGetMarried).m_id);
+        phone.Invoke(() => me.getCar().Place(Board.Instance.m_spaces.First(s => s.m_nextSpace == wedding && s.m_spaceType != BoardSpace.SpaceType.kBranch)));
+        int mine = phone.Invoke(() => me.getCash());
+        int theirs = phone.Invoke(() => other.getCash());
+
+        phone.SwipeSpinner();
+        Assert.True(phone.WaitFor(() => Game.m_currState == ModeGame.State.kStatePowerBar && Game.m_spinningForWedding, 60), "no wedding spin");
+        Assert.Equal(wedding, phone.Invoke(() => me.getCar().GetSpace().m_id));
+        Assert.NotEqual(-1, phone.Invoke(() => me.getCarOccupants()[1]));
+
+        phone.SwipeSpinner();
+        phone.WaitState(ModeGame.State.kStateShowingWeddingGifts, 60);
+        int value = phone.Invoke(() => Game.m_pBoard.getSpinnerValue());
+        int gift = value >= 8 ? ModeGame.kWeddingGiftLarge : value >= 5 ? ModeGame.kWeddingGiftSmall : 0;
+        Assert.True(phone.WaitFor(() => Game.m_currState != ModeGame.State.kStateShowingWeddingGifts && Game.HUD.IsTransferDone(), 60));
+        Assert.Equal(mine + gift, phone.Invoke(() => me.getCash()));
+        Assert.Equal(theirs - gift, phone.Invoke(() => other.getCash()));
+        phone.ToMainMenu();
+    }
+}
