@@ -1,0 +1,328 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.IsolatedStorage;
+using System.Reflection;
+using System.Windows;
+using System.Windows.Controls;
+using GameOfLife.Life;
+using Microsoft.Xna.Framework.GamerServices;
+using Xunit;
+
+/// <summary>
+/// Retirement, the endgame, saving and continuing, and the trial's end, each run in the app the
+/// launcher started. A game is brought near its end by a save in ModeGame's format written with
+/// the game's own writers, which the play menu's Continue then loads.
+/// </summary>
+[Collection("Phone")]
+public class Issue10EndOfGameTests
+{
+    private const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+    private readonly PhoneFixture phone;
+
+    public Issue10EndOfGameTests(PhoneFixture phone)
+    {
+        this.phone = phone;
+    }
+
+    private static object Get(object o, string name)
+    {
+        for (Type t = o.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(name, All);
+            if (f != null)
+                return f.GetValue(o);
+        }
+        throw new MissingFieldException(name);
+    }
+
+    private static void Call(object o, string name)
+    {
+        o.GetType().GetMethod(name, All, null, Type.EmptyTypes, null).Invoke(o, null);
+    }
+
+    private object Page => phone.Invoke(() => phone.App.RootFrame.Content);
+
+    private static bool SaveExists(bool pnp)
+    {
+        using (IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication())
+            return storage.FileExists(pnp ? SaveGame.getPNPFilename() : SaveGame.getFilename());
+    }
+
+    private static Player Seat(Player.Character character, int color, bool ai, int space, bool retired, int cash)
+    {
+        Car car = new Car();
+        Player player = new Player();
+        player.init(color, character.ToString(), 0, ai, false, ref car, character);
+        player.takeJob(CareerCard.create(color), false);
+        player.buyHouse(HouseCard.create(color + 1));
+        player.transactCash(cash - player.getCash());
+        player.setChosenPath(true);
+        player.putInGame();
+        car.Place(Board.Instance.getBoardSpaces()[space]);
+        if (retired)
+            player.retire(ModeRetire.kCountryside);
+        return player;
+    }
+
+    /// <summary>
+    /// Writes a two-player save (a human Bob, then Mary, an AI; or two humans in pass-and-play) in
+    /// the order ModeGame.saveGame writes at its turn save point (kStateWaitForAnim), with the
+    /// reserved tokens 20000, 50000 and 40000.
+    /// </summary>
+    private void WriteSave(bool pnp, int current, Player first, Player second)
+    {
+        SaveGame save = new SaveGame();
+        save.init(pnp);
+        BinaryWriter writer = save.getDataWriter();
+        writer.Write(current);
+        writer.Write(false);
+        for (int i = 0; i < 10; i++)
+            writer.Write(4);
+        CardPile[] piles = { new CareerCardPile(), new CollegeCareerCardPile(), new LifeCardPile(), new ShareTheWealthCardPile() };
+        foreach (CardPile pile in piles)
+        {
+            pile.init();
+            for (int i = 0; pile is LifeCardPile && i < 3; i++)
+                pile.drawOne();
+            pile.save(writer);
+        }
+        writer.Write(2);
+        first.save(writer);
+        second.save(writer);
+        writer.Write(3);
+        writer.Write(20000);
+        writer.Write(50000);
+        writer.Write(40000);
+        writer.Write(false);
+        writer.Write(0);
+        writer.Write((int)ModeGame.State.kStateWaitForAnim);
+        writer.Write(false);
+        writer.Write(0);
+        writer.Write(0);
+        if (pnp)
+            writer.Write(false);
+        save.flushToDisk();
+    }
+
+    private void Save(bool pnp, int current, int bobSpace, bool bobRetired, int bobCash, bool maryAI, int marySpace, bool maryRetired, int maryCash)
+    {
+        ToMainMenu();
+        phone.Invoke(() =>
+        {
+            SaveGame.deleteSaveFile();
+            if (!Board.Instance.fullyLoaded)
+                Board.Instance.LoadDataPart2();
+            WriteSave(pnp, current,
+                Seat(Player.Character.kBob, 0, false, bobSpace, bobRetired, bobCash),
+                Seat(Player.Character.kMary, 1, maryAI, marySpace, maryRetired, maryCash));
+        });
+    }
+
+    /// <summary>
+    /// Clicks a button of the page shown until the page changes (a mode change is refused for
+    /// 400 ms after the last one).
+    /// </summary>
+    private void Click(string button)
+    {
+        object page = Page;
+        for (int i = 0; i < 20 && Page == page; i++)
+        {
+            phone.Invoke(() => ((ButtonBase)Get(page, button)).OnClick());
+            phone.WaitFor(() => phone.App.RootFrame.Content != page, 1);
+        }
+        Assert.NotSame(page, Page);
+    }
+
+    /// <summary>
+    /// Leaves a game by its own Quit and any other page by Back, as a player does.
+    /// </summary>
+    private void ToMainMenu()
+    {
+        Assert.True(phone.WaitFor(() => !(phone.App.RootFrame.Content is ModeSplash || phone.App.RootFrame.Content is ModeLoading), 60));
+        for (int i = 0; i < 20 && !(Page is ModeMainMenu); i++)
+        {
+            // A mode change is refused for 400 ms after the last one.
+            System.Threading.Thread.Sleep(500);
+            phone.Invoke(() =>
+            {
+                if (phone.App.RootFrame.Content is ModeGame)
+                    LifeEngine.Instance.Game.Quit();
+                else
+                    phone.App.RootFrame.PressBack();
+            });
+            phone.WaitFor(() => phone.App.RootFrame.Content is ModeMainMenu, 2);
+        }
+        Assert.IsType<ModeMainMenu>(Page);
+    }
+
+    private ModeGame ContinueFromPlayMenu()
+    {
+        ToMainMenu();
+        Click("buttonPlayGame");
+        Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModePlayGame, 10));
+        Assert.True(phone.Invoke(() => ((Button)Get(phone.App.RootFrame.Content, "buttonContinue")).IsEnabled));
+        Click("buttonContinue");
+        Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModeGame, 60), "Continue reached no game: " + Page);
+        return (ModeGame)Page;
+    }
+
+    private void HumanSpins(ModeGame game)
+    {
+        Assert.True(phone.WaitFor(() => game.m_currState == ModeGame.State.kStatePowerBar, 30), "no spin: " + game.m_currState);
+        phone.Invoke(() => Spinner.Instance.DoRandomSpin());
+    }
+
+    [Fact]
+    public void ContinueLoadsTheSaveAndANewGameDeletesIt()
+    {
+        Save(false, 0, 100, false, 70000, true, 90, false, 60000);
+        ModeGame game = ContinueFromPlayMenu();
+        phone.Invoke(() =>
+        {
+            Player bob = ((Player[])Get(game, "m_pPlayers"))[0];
+            Assert.False((bool)Get(game, "m_isPNP"));
+            Assert.False(bob.isAI());
+            Assert.Equal(70000, bob.getCash());
+            Assert.Equal(100, bob.getCar().GetSpace().m_id);
+        });
+        ToMainMenu();
+
+        // Pass-and-play's save is loaded by the same Continue.
+        Save(true, 1, 100, false, 70000, false, 90, false, 60000);
+        Assert.False(SaveExists(false));
+        game = ContinueFromPlayMenu();
+        phone.Invoke(() =>
+        {
+            Assert.True((bool)Get(game, "m_isPNP"));
+            Assert.Equal(1, (int)Get(game, "m_currPlayer"));
+            Assert.False(((Player[])Get(game, "m_pPlayers"))[1].isAI());
+        });
+        ToMainMenu();
+
+        // New game asks first, then starts a game that deletes the save.
+        Click("buttonPlayGame");
+        phone.Invoke(() => ((ButtonBase)Get(phone.App.RootFrame.Content, "buttonNewGame")).OnClick());
+        ModeYesNo confirm = phone.Invoke(() => (ModeYesNo)Get(phone.App.RootFrame.Content, "DeleteConfirm"));
+        Assert.Equal(Visibility.Visible, phone.Invoke(() => confirm.Visibility));
+        Assert.True(SaveExists(true));
+        System.Threading.Thread.Sleep(500);
+        phone.Invoke(() => ((ButtonBase)Get(confirm, "buttonYes")).OnClick());
+        Assert.True(phone.WaitFor(() => LifeEngine.Instance.Game != game && LifeEngine.Instance.Game != null, 60));
+        Assert.False(SaveExists(true));
+        Assert.False(SaveExists(false));
+    }
+
+    [Fact]
+    public void RetirementToMillionaireEstatesTakesTheLargestTokenAndIsSaved()
+    {
+        Save(false, 0, 151, false, 300000, true, 90, false, 60000);
+        ModeGame game = ContinueFromPlayMenu();
+        Player bob = phone.Invoke(() => ((Player[])Get(game, "m_pPlayers"))[0]);
+        HumanSpins(game);
+
+        // The car stops on the retirement space: the home choice shows.
+        Assert.True(phone.WaitFor(() => game.m_modeBranch.IsActivated(), 60), "no home choice: " + game.m_currState);
+        phone.Invoke(() => Call(game.m_modeBranch, "cardLeftImage_Tap"));
+        Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModeRetire, 60), "no retirement: " + Page);
+        ModeRetire retire = (ModeRetire)Page;
+        phone.Invoke(() =>
+        {
+            Assert.True(bob.isRetired());
+            Assert.Equal(ModeRetire.kMillionEstates, bob.getRetirementHome());
+            Assert.Equal(50000, bob.getLifeCards()[0].m_denom);
+            Assert.Equal(new[] { 20000, 40000 }, Board.Instance.m_pMillionTokens.ConvertAll(t => t.m_denom).ToArray());
+        });
+        Assert.True(phone.WaitFor(() => ((TextBlock)Get(retire, "totalCash")).Text != null, 10));
+        Assert.Equal(phone.Invoke(() => ModeChoosePlayer.getMoneyString(ModeRetire.calcNetWorth(bob, false))),
+            phone.Invoke(() => ((TextBlock)Get(retire, "totalCash")).Text));
+
+        // Back in the game, Mary's turn is a save point: the save holds Bob retired.
+        phone.Invoke(() => ((ButtonBase)Get(retire, "buttonOK")).OnClick());
+        Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModeGame && (int)Get(game, "m_currPlayer") == 1, 60));
+        Assert.True(phone.WaitFor(() => SavedPlayer(0).isRetired(), 30));
+        ToMainMenu();
+    }
+
+    private Player SavedPlayer(int index)
+    {
+        SaveGame save = new SaveGame();
+        save.init(false);
+        save.readFromDisk();
+        BinaryReader reader = save.getDataReader();
+        try
+        {
+            reader.ReadBytes(4 + 1 + 40);
+            foreach (CardPile pile in new CardPile[] { new CareerCardPile(), new CollegeCareerCardPile(), new LifeCardPile(), new ShareTheWealthCardPile() })
+                pile.load(reader);
+            int count = reader.ReadInt32();
+            Player player = null;
+            for (int i = 0; i <= index && i < count; i++)
+            {
+                player = new Player();
+                player.load(reader, new Car());
+            }
+            return player;
+        }
+        finally
+        {
+            reader.Close();
+        }
+    }
+
+    [Fact]
+    public void EndgameRanksByNetWorthWritesTheLocalLeaderboardAndAwardsNothingInTrial()
+    {
+        Assert.True(Guide.IsTrialMode);
+        Save(false, 1, 152, true, 900000, true, 151, false, 10000);
+        Dictionary<string, bool> before = new Dictionary<string, bool>(XBLAService.Instance.GetAchievements());
+        ModeGame game = ContinueFromPlayMenu();
+        Player bob = phone.Invoke(() => ((Player[])Get(game, "m_pPlayers"))[0]);
+        Player mary = phone.Invoke(() => ((Player[])Get(game, "m_pPlayers"))[1]);
+
+        // Mary, the AI, retires by herself; everybody retired ends the game.
+        Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModeEndgame, 120), "no endgame: " + game.m_currState);
+        ModeEndgame end = (ModeEndgame)Page;
+        int worth = phone.Invoke(() => ModeRetire.calcNetWorth(bob, true));
+        phone.Invoke(() =>
+        {
+            Assert.Equal(bob.getName() + ":", ((TextBlock)Get(end, "ply0Name")).Text);
+            Assert.Equal(mary.getName() + ":", ((TextBlock)Get(end, "ply1Name")).Text);
+        });
+        using (IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication())
+        using (BinaryReader reader = new BinaryReader(storage.OpenFile("xbl_leaderboard.dat", FileMode.Open)))
+            Assert.Equal(worth, reader.ReadInt32());
+        Assert.Equal(before, XBLAService.Instance.GetAchievements());
+        Assert.False(SaveExists(false));
+
+        // OK leaves for the main menu (after the mode manager's 400 ms between switches).
+        System.Threading.Thread.Sleep(500);
+        phone.Invoke(() => ((ButtonBase)Get(end, "buttonOK")).OnClick());
+        Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModeMainMenu, 30), "not back at the menu: " + Page);
+    }
+
+    [Fact]
+    public void TrialStopsPastSpace125AsksToBuyAndQuitsToTheMenu()
+    {
+        Assert.True(Guide.IsTrialMode);
+        Save(false, 0, 124, false, 70000, true, 90, false, 60000);
+        ModeGame game = ContinueFromPlayMenu();
+        Player bob = phone.Invoke(() => ((Player[])Get(game, "m_pPlayers"))[0]);
+        HumanSpins(game);
+
+        Assert.True(phone.WaitFor(() => Board.Instance.getEndOfTrial(), 60), "the trial did not end: " + game.m_currState);
+        phone.Invoke(() =>
+        {
+            Assert.Equal(125, bob.getCar().GetSpace().m_id);
+            Assert.True(game.m_modeYesNo.IsActivated());
+            Assert.True(LifeEngine.Instance.TrialEnded);
+        });
+        Assert.False(SaveExists(false));
+
+        // Yes opens the marketplace stand-in, which buys nothing; the game quits to the menu.
+        phone.Invoke(() => Call(game.m_modeYesNo, "OnBtnYes"));
+        Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModeMainMenu, 30), "not back at the menu: " + Page);
+        Assert.True(Guide.IsTrialMode);
+        Assert.False(SaveExists(false));
+    }
+}
