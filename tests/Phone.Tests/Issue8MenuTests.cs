@@ -95,6 +95,26 @@ public class Issue8MenuTests
     }
 
     /// <summary>
+    /// The button of a panel's tree that shows text (for buttons the page's XAML leaves unnamed).
+    /// </summary>
+    private static ButtonBase Button(Panel panel, string text)
+    {
+        foreach (UIElement child in panel.Children)
+        {
+            ButtonBase found = child as ButtonBase;
+            if (found == null || (string)found.Content != text)
+            {
+                found = child is Panel inner ? Button(inner, text) : null;
+            }
+            if (found != null)
+            {
+                return found;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
     /// A touch event as the phone's touch screen gives it to MonoGame's TouchPanel.
     /// </summary>
     private void Touch(TouchLocationState state, Vector2 position)
@@ -258,6 +278,18 @@ public class Issue8MenuTests
     }
 
     [Fact]
+    public void OptionsPlayStartsANewGameThroughTheLoadingPage()
+    {
+        Click(MainMenu(), "buttonOptions");
+        ModeOptions options = Open<ModeOptions>();
+        Settle();
+        phone.Invoke(() => Button(Field<Grid>(options, "LayoutRoot"), "Play").OnClick());
+        Open<ModeLoading>();
+        Open<ModeChoosePlayer>();
+        MainMenu();
+    }
+
+    [Fact]
     public void FirstRunSoundPromptYesTurnsTheSoundOn()
     {
         MainMenu();
@@ -265,6 +297,8 @@ public class Issue8MenuTests
         Settle();
         phone.Invoke(() =>
         {
+            // The gestures of the first start (a game left by another test may have turned them off).
+            TouchPanel.EnabledGestures = GestureType.Tap | GestureType.FreeDrag | GestureType.Pinch | GestureType.DragComplete;
             SoundManager.Instance.SetEnable(false);
             FGModeManager.Instance.setMode("ModeSoundEnableNew");
         });

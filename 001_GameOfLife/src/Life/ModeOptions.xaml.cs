@@ -27,7 +27,8 @@ namespace GameOfLife.Life
 
         private void button1_Click(object sender, RoutedEventArgs e)
         {
-                    LifeEngine.Instance.launchGame(false, false);
+                    LifeEngine.Instance.InitModeGame(false, false);
+                    FGModeManager.Instance.setMode("ModeLoading");
         }
 
         /// <summary>
