@@ -68,9 +68,9 @@ public class Issue10EndOfGameTests
     /// <summary>
     /// Writes a two-player save (a human Bob, then Mary, an AI; or two humans in pass-and-play) in
     /// the order ModeGame.saveGame writes at its turn save point (kStateWaitForAnim), with the
-    /// reserved tokens 20000, 50000 and 40000.
+    /// reserved tokens 20000, 50000 and 40000 or, when all are taken, none.
     /// </summary>
-    private void WriteSave(bool pnp, int current, Player first, Player second)
+    private void WriteSave(bool pnp, int current, Player first, Player second, bool tokensLeft)
     {
         SaveGame save = new SaveGame();
         save.init(pnp);
@@ -90,10 +90,10 @@ public class Issue10EndOfGameTests
         writer.Write(2);
         first.save(writer);
         second.save(writer);
-        writer.Write(3);
-        writer.Write(20000);
-        writer.Write(50000);
-        writer.Write(40000);
+        int[] tokens = tokensLeft ? new[] { 20000, 50000, 40000 } : new int[0];
+        writer.Write(tokens.Length);
+        foreach (int token in tokens)
+            writer.Write(token);
         writer.Write(false);
         writer.Write(0);
         writer.Write((int)ModeGame.State.kStateWaitForAnim);
@@ -105,7 +105,7 @@ public class Issue10EndOfGameTests
         save.flushToDisk();
     }
 
-    private void Save(bool pnp, int current, int bobSpace, bool bobRetired, int bobCash, bool maryAI, int marySpace, bool maryRetired, int maryCash)
+    private void Save(bool pnp, int current, int bobSpace, bool bobRetired, int bobCash, bool maryAI, int marySpace, bool maryRetired, int maryCash, bool tokensLeft = true)
     {
         ToMainMenu();
         phone.Invoke(() =>
@@ -115,7 +115,7 @@ public class Issue10EndOfGameTests
                 Board.Instance.LoadDataPart2();
             WriteSave(pnp, current,
                 Seat(Player.Character.kBob, 0, false, bobSpace, bobRetired, bobCash),
-                Seat(Player.Character.kMary, 1, maryAI, marySpace, maryRetired, maryCash));
+                Seat(Player.Character.kMary, 1, maryAI, marySpace, maryRetired, maryCash), tokensLeft);
         });
     }
 
@@ -274,13 +274,14 @@ public class Issue10EndOfGameTests
     public void EndgameRanksByNetWorthWritesTheLocalLeaderboardAndAwardsNothingInTrial()
     {
         Assert.True(Guide.IsTrialMode);
-        Save(false, 1, 152, true, 900000, true, 151, false, 10000);
+        Save(false, 1, 152, true, 900000, true, 151, false, 10000, false);
         Dictionary<string, bool> before = new Dictionary<string, bool>(XBLAService.Instance.GetAchievements());
         ModeGame game = ContinueFromPlayMenu();
         Player bob = phone.Invoke(() => ((Player[])Get(game, "m_pPlayers"))[0]);
         Player mary = phone.Invoke(() => ((Player[])Get(game, "m_pPlayers"))[1]);
 
-        // Mary, the AI, retires by herself; everybody retired ends the game.
+        // Mary, the AI, retires by herself (with no tokens left, to the Countryside); everybody
+        // retired ends the game.
         Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModeEndgame, 120), "no endgame: " + game.m_currState);
         ModeEndgame end = (ModeEndgame)Page;
         int worth = phone.Invoke(() => ModeRetire.calcNetWorth(bob, true));
@@ -288,6 +289,7 @@ public class Issue10EndOfGameTests
         {
             Assert.Equal(bob.getName() + ":", ((TextBlock)Get(end, "ply0Name")).Text);
             Assert.Equal(mary.getName() + ":", ((TextBlock)Get(end, "ply1Name")).Text);
+            Assert.Equal(ModeRetire.kCountryside, mary.getRetirementHome());
         });
         using (IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication())
         using (BinaryReader reader = new BinaryReader(storage.OpenFile("xbl_leaderboard.dat", FileMode.Open)))

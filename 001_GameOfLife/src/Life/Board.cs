@@ -3222,7 +3222,7 @@ namespace GameOfLife.Life
                         int died;
                         // With no reserved tokens left, an AI always takes the option that gives
                         // no token. Otherwise it flips a coin.
-                        if (m_pMillionTokens == null)
+                        if (m_pMillionTokens.Count == 0)
                         {
                             died = 1;
                         }
