@@ -170,6 +170,11 @@ public static class Issue9Driver
         phone.Invoke(() => phone.App.RootFrame.PressBack());
     }
 
+    public static string Describe(this PhoneFixture phone)
+    {
+        return phone.Invoke(() => Game.m_currState + " " + Game.m_pBoard.getState() + " " + Game.m_activeMode?.GetType().Name + "/" + Game.m_activeMode?.IsActivated() + " player " + Game.m_currPlayer);
+    }
+
     public static ModeGame.State State(this PhoneFixture phone)
     {
         return phone.Invoke(() => Game.m_currState);

@@ -73,5 +73,48 @@ public class Issue9TurnTests
         Assert.Equal(mine + gift, phone.Invoke(() => me.getCash()));
         Assert.Equal(theirs - gift, phone.Invoke(() => other.getCash()));
         phone.ToMainMenu();
+        }
+
+    [Fact]
+    public void TheStarterHomeStopsTheCarAndTheHouseChosenIsBoughtOnLoansIfNeeded()
+    {
+        Player me = FirstPlayersTurn();
+        int home = phone.Invoke(() => Board.Instance.m_spaces.First(s => s.m_spaceType == BoardSpace.SpaceType.kBuyStarterHome).m_id);
+        phone.Invoke(() => me.getCar().Place(Board.Instance.m_spaces.First(s => s.m_nextSpace == home && s.m_spaceType != BoardSpace.SpaceType.kBranch)));
+        int cash = phone.Invoke(() => me.getCash() - me.getLoans());
+
+        phone.SwipeSpinner();
+        Assert.True(phone.WaitFor(() => Game.m_activeMode == Game.m_modeChooseHouse && Game.m_modeChooseHouse.IsActivated(), 60), "no house offered");
+        Assert.Equal(home, phone.Invoke(() => me.getCar().GetSpace().m_id));
+        Thread.Sleep(1500);
+        phone.Press(() => (GameOfLife.Life.UI.Button)typeof(ModeChooseHouseNew).GetField("buttonBuy", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Game.m_modeChooseHouse));
+        HouseCard house = phone.Invoke(() => me.getHouse());
+        Assert.NotNull(house);
+        Assert.InRange(house.m_id, 0, 5);
+        Assert.Equal(cash - house.m_price, phone.Invoke(() => me.getCash() - me.getLoans()));
+        // a stop space: after its event the same player spins again
+        Assert.True(phone.WaitFor(() => Game.m_currState == ModeGame.State.kStatePowerBar && Game.m_pPlayers[Game.m_currPlayer] == me && Game.m_pBoard.getState() == Board.State.kFreeMove, 60), "no spin again: " + phone.Describe());
+        phone.ToMainMenu();
+        }
+
+    [Fact]
+    public void AtTheForkThePaidRouteCostsFiftyThousandAndIsTakenNext()
+    {
+        Player me = FirstPlayersTurn();
+        BoardSpace fork = phone.Invoke(() => Board.Instance.m_spaces.First(s => s.m_spaceType == BoardSpace.SpaceType.kBranchOrPay50K));
+        phone.Invoke(() => me.getCar().Place(Board.Instance.m_spaces.First(s => s.m_nextSpace == fork.m_id)));
+        int cash = phone.Invoke(() => me.getCash() - me.getLoans());
+
+        phone.SwipeSpinner();
+        Assert.True(phone.WaitFor(() => Game.m_activeMode == Game.m_modeBranch && Game.m_modeBranch.IsActivated(), 60), "no fork offered");
+        Assert.Equal(fork.m_id, phone.Invoke(() => me.getCar().GetSpace().m_id));
+        Thread.Sleep(1500);
+        bool safeRisky = fork.m_branchType == ModeBranchNew.BranchType.eSafeRisky;
+        phone.Press(() => (GameOfLife.Life.UI.Button)typeof(ModeBranchNew).GetField(safeRisky ? "rightCard" : "leftCard", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Game.m_modeBranch));
+        // a stop space: after its event the same player spins again
+        Assert.True(phone.WaitFor(() => Game.m_currState == ModeGame.State.kStatePowerBar && Game.m_pPlayers[Game.m_currPlayer] == me && Game.m_pBoard.getState() == Board.State.kFreeMove, 60), "no spin again: " + phone.Describe());
+        Assert.Equal(cash - 50000, phone.Invoke(() => me.getCash() - me.getLoans()));
+        Assert.Equal(fork.m_parm, phone.Invoke(() => (int)typeof(Board).GetField("m_branchSpace", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Board.Instance)));
+        phone.ToMainMenu();
     }
 }
