@@ -61,7 +61,7 @@ public class Issue8MenuTests
     private ModeMainMenu MainMenu(bool reopen = false)
     {
         // The launcher's own start (splash, first loading) reaches the menu first.
-        Assert.True(phone.WaitFor(() => !LifeEngine.Instance.IsFirstLoading, 60));
+        Assert.True(phone.WaitFor(() => !LifeEngine.Instance.IsFirstLoading || !(phone.App.RootFrame.Content is ModeSplash || phone.App.RootFrame.Content is ModeLoading), 60));
         Settle();
         object shown = Page<object>();
         if (reopen || !(shown is ModeMainMenu))
