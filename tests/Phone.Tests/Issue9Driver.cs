@@ -154,9 +154,13 @@ public static class Issue9Driver
     /// <summary>
     /// What a tap inside an XNA button of the game does: its own click action.
     /// </summary>
-    public static void Press(this PhoneFixture phone, Func<GameOfLife.Life.UI.Button> button)
+    public static void Press(this PhoneFixture phone, Func<object> button)
     {
-        phone.Invoke(() => ((Action)typeof(GameOfLife.Life.UI.Button).GetField("m_func", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(button()))());
+        phone.Invoke(() =>
+        {
+            object b = button();
+            ((Action)b.GetType().GetField("m_func", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(b))();
+        });
     }
 
     public static bool OnPage<T>(this PhoneFixture phone, int seconds)

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Threading;
 using GameOfLife.Life;
+using GameOfLife.Life.Templates;
 using Xunit;
 
 /// <summary>
@@ -24,7 +25,7 @@ public class Issue9TurnTests
     /// <summary>
     /// A two-player pass-and-play game up to the first player's first spin, on a career.
     /// </summary>
-    private Player FirstPlayersTurn()
+    private Player FirstPlayersTurn(bool college = false)
     {
         phone.StartGame(true);
         phone.Click("button2Ply");
@@ -38,6 +39,13 @@ public class Issue9TurnTests
         phone.Tap(400, 440);
         Assert.True(phone.WaitFor(() => Game.m_activeMode == Game.m_modeChoosePath && Game.m_modeChoosePath.IsActivated(), 10));
         Thread.Sleep(1500);
+        if (college)
+        {
+            Player student = phone.Invoke(() => Game.m_pPlayers[Game.m_currPlayer]);
+            phone.Tap(207, 250);
+            phone.WaitState(ModeGame.State.kStatePowerBar, 30);
+            return student;
+        }
         phone.Tap(570, 250); // career
         phone.WaitState(ModeGame.State.kShowingJobCards, 10);
         Thread.Sleep(1500);
@@ -115,6 +123,29 @@ public class Issue9TurnTests
         Assert.True(phone.WaitFor(() => Game.m_currState == ModeGame.State.kStatePowerBar && Game.m_pPlayers[Game.m_currPlayer] == me && Game.m_pBoard.getState() == Board.State.kFreeMove, 60), "no spin again: " + phone.Describe());
         Assert.Equal(cash - 50000, phone.Invoke(() => me.getCash() - me.getLoans()));
         Assert.Equal(fork.m_parm, phone.Invoke(() => (int)typeof(Board).GetField("m_branchSpace", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Board.Instance)));
+        phone.ToMainMenu();
+        }
+
+    [Fact]
+    public void CollegeLeadsToItsCareerSpaceWhereTwoDegreeCardsAreDrawnAndOneIsTaken()
+    {
+        Player me = FirstPlayersTurn(true);
+        Assert.Null(phone.Invoke(() => me.getJob()));
+        int space = phone.Invoke(() => Board.Instance.m_spaces.First(s => s.m_spaceType == BoardSpace.SpaceType.kCollegeCareer).m_id);
+        phone.Invoke(() => me.getCar().Place(Board.Instance.m_spaces.First(s => s.m_nextSpace == space && s.m_spaceType != BoardSpace.SpaceType.kBranch)));
+
+        phone.SwipeSpinner();
+        Assert.True(phone.WaitFor(() => Game.m_activeMode == Game.m_modeChooseSmallCard && Game.m_modeChooseSmallCard.IsActivated(), 60), "no degree cards: " + phone.Describe());
+        Thread.Sleep(1500);
+        phone.Tap(265, 232);
+        phone.Tap(390, 232);
+        Assert.True(phone.WaitFor(() => Game.m_activeMode == Game.m_modeChooseCareer && Game.m_modeChooseCareer.IsActivated(), 10), "no two careers: " + phone.Describe());
+        Thread.Sleep(1500);
+        var hidden = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+        phone.Press(() => typeof(CareerCardTemplate).GetField("bg", hidden).GetValue(typeof(ModeChooseCareerNew).GetField("leftCard", hidden).GetValue(Game.m_modeChooseCareer)));
+        Assert.True(phone.WaitFor(() => me.getJob() != null, 30), "no career taken: " + phone.Describe());
+        Assert.InRange(phone.Invoke(() => me.getJob().m_id), 6, 11); // a degree career
+        Assert.True(phone.WaitFor(() => Game.m_currState == ModeGame.State.kStatePowerBar && Game.m_pPlayers[Game.m_currPlayer] == me && Game.m_pBoard.getState() == Board.State.kFreeMove, 60), "no spin again: " + phone.Describe());
         phone.ToMainMenu();
     }
 }
