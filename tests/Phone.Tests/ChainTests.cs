@@ -53,7 +53,6 @@ public class ChainTests
     {
         // The launcher's own start: splash, the first loading (board part 1), the main menu.
         Assert.True(phone.WaitFor(() => !LifeEngine.Instance.IsFirstLoading, 60));
-        phone.Invoke(() => SaveGame.deleteSaveFile());
         if (Page() != "ModeMainMenu")
         {
             phone.Invoke(() => { FGModeManager.Instance.clearModeStack(); FGModeManager.Instance.setMode("ModeMainMenu"); });
@@ -62,6 +61,8 @@ public class ChainTests
 
         Click("buttonPlayGame");
         WaitForPage("ModePlayGame");
+        // With no save to replace, New game asks nothing.
+        phone.Invoke(() => SaveGame.deleteSaveFile());
         Click("buttonNewGame");
         WaitForPage("ModeLoading");
         WaitForPage("ModeChoosePlayer", 60);
