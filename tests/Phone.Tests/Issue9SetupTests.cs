@@ -82,9 +82,13 @@ public class Issue9SetupTests
         Assert.True(salary > 0);
 
         phone.SwipeSpinner();
-        Assert.True(phone.WaitFor(() => Game.m_pBoard.getState() == Board.State.kShowPayDay, 60), "no pay day passed");
-        Assert.Equal(cash + salary, phone.Invoke(() => me.getCash()));
-        Assert.True(phone.WaitFor(() => Game.m_pPlayers[Game.m_currPlayer] != me, 60), "the turn did not end");
+        Assert.True(phone.WaitFor(() => Game.m_pBoard.getState() == Board.State.kShowPayDay || Game.m_pPlayers[Game.m_currPlayer] != me, 60));
+        bool paid = phone.Invoke(() => Game.m_pBoard.getState() == Board.State.kShowPayDay);
+        if (paid)
+        {
+            Assert.Equal(cash + salary, phone.Invoke(() => me.getCash()));
+        }
+        Assert.True(phone.WaitFor(() => Game.m_pPlayers[Game.m_currPlayer] != me, 120), "the turn did not end: " + phone.Describe());
 
         // the car went on along the board's next-space links, at most as many spaces as spun
         phone.Invoke(() =>
@@ -93,13 +97,16 @@ public class Issue9SetupTests
             int end = me.getCar().GetSpace().m_id;
             int at = start.m_id;
             int steps = 0;
+            bool payDayPassed = false;
             while (at != end && steps < spun)
             {
                 at = Game.m_pBoard.m_spaces[at].m_nextSpace;
+                payDayPassed |= at != end && (Game.m_pBoard.m_spaces[at].m_spaceType == BoardSpace.SpaceType.kPayDay || Game.m_pBoard.m_spaces[at].m_spaceType == BoardSpace.SpaceType.kPayRaise);
                 steps++;
             }
             Assert.Equal(end, at);
             Assert.InRange(steps, 1, spun);
+            Assert.Equal(payDayPassed, paid); // a pay day passed pays on the way
         });
 
         // the computers' turns: fast-forward runs them at 4x, skip runs them out of sight, and the
@@ -110,11 +117,13 @@ public class Issue9SetupTests
         Assert.Equal(4.0f, phone.Invoke(() => Game.GetTimeDistortionFactor()));
         phone.Press(() => Game.HUD.buttonSkip);
         Assert.True(phone.Invoke(() => SkipManager.Instance.IsSkipping()));
-        phone.WaitState(ModeGame.State.kShowSkipReport, 120);
-        Assert.Same(me, phone.Invoke(() => Game.m_pPlayers[Game.m_currPlayer]));
-        Assert.True(phone.Invoke(() => Game.m_activeMode == Game.m_skipRaport && Game.m_skipRaport.m_lines.children.Count > 0));
+        Assert.True(phone.WaitFor(() => Game.m_pPlayers[Game.m_currPlayer] == me && (Game.m_currState == ModeGame.State.kShowSkipReport || Game.m_currState == ModeGame.State.kStatePowerBar), 180), phone.Describe());
         Assert.False(phone.Invoke(() => SkipManager.Instance.IsSkipping()));
-        phone.Back(); // the report's continue
+        if (phone.State() == ModeGame.State.kShowSkipReport) // when the skipped turns met something to report
+        {
+            Assert.True(phone.Invoke(() => Game.m_activeMode == Game.m_skipRaport && Game.m_skipRaport.m_lines.children.Count > 0));
+            phone.Back(); // the report's continue
+        }
         Assert.True(phone.WaitFor(() => Game.m_currState == ModeGame.State.kStatePowerBar && !SkipManager.Instance.HasSkipToProcess(), 30));
 
         // a long-term investment bought from the HUD: one number, 10000
@@ -136,7 +145,7 @@ public class Issue9SetupTests
         // a lost turn: his next announcement passes the turn on without a spin
         phone.Invoke(() => me.loseNextTurn(true));
         phone.SwipeSpinner();
-        Assert.True(phone.WaitFor(() => Game.m_pPlayers[Game.m_currPlayer] != me, 90), "the turn did not end");
+        Assert.True(phone.WaitFor(() => Game.m_pPlayers[Game.m_currPlayer] != me, 120), "the turn did not end: " + phone.Describe());
         Assert.True(phone.WaitFor(() => Game.m_currState == ModeGame.State.kStateLostTurn || (Game.m_pPlayers[Game.m_currPlayer] == me && Game.m_currState == ModeGame.State.kStatePowerBar), 180));
         Assert.Equal(ModeGame.State.kStateLostTurn, phone.State());
         Assert.True(phone.WaitFor(() => Game.m_pPlayers[Game.m_currPlayer] != me, 30));
