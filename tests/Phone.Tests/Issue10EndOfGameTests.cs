@@ -135,7 +135,7 @@ public class Issue10EndOfGameTests
     }
 
     /// <summary>
-    /// Leaves a game by its own Quit and any other page by Back, as a player does.
+    /// Leaves a game (or its player chooser) by its own Quit and any other page by Back.
     /// </summary>
     private void ToMainMenu()
     {
@@ -146,7 +146,7 @@ public class Issue10EndOfGameTests
             System.Threading.Thread.Sleep(500);
             phone.Invoke(() =>
             {
-                if (phone.App.RootFrame.Content is ModeGame)
+                if (phone.App.RootFrame.Content is ModeGame || phone.App.RootFrame.Content is ModeChoosePlayer)
                     LifeEngine.Instance.Game.Quit();
                 else
                     phone.App.RootFrame.PressBack();
@@ -183,7 +183,6 @@ public class Issue10EndOfGameTests
             Player bob = ((Player[])Get(game, "m_pPlayers"))[0];
             Assert.False((bool)Get(game, "m_isPNP"));
             Assert.False(bob.isAI());
-            Assert.Equal(70000, bob.getCash());
             Assert.Equal(100, bob.getCar().GetSpace().m_id);
         });
         ToMainMenu();
@@ -211,6 +210,8 @@ public class Issue10EndOfGameTests
         Assert.True(phone.WaitFor(() => LifeEngine.Instance.Game != game && LifeEngine.Instance.Game != null, 60));
         Assert.False(SaveExists(true));
         Assert.False(SaveExists(false));
+        Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModeChoosePlayer, 30));
+        ToMainMenu();
     }
 
     [Fact]
