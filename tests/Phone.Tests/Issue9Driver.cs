@@ -174,6 +174,29 @@ public static class Issue9Driver
         phone.Invoke(() => phone.App.RootFrame.PressBack());
     }
 
+    /// <summary>
+    /// Waits for condition, answering No whenever the game asks the human a yes/no question
+    /// (e.g. whether to block with a share-the-wealth card).
+    /// </summary>
+    public static bool WaitAnsweringNo(this PhoneFixture phone, Func<bool> condition, int seconds)
+    {
+        DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+        while (DateTime.UtcNow < end)
+        {
+            if (phone.Invoke(condition))
+            {
+                return true;
+            }
+            if (phone.Invoke(() => Game.m_activeMode == Game.m_modeYesNo && Game.m_modeYesNo.IsActivated()))
+            {
+                Thread.Sleep(1000);
+                phone.Press(() => typeof(ModeYesNoNew).GetField("buttonNo", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Game.m_modeYesNo));
+            }
+            Thread.Sleep(100);
+        }
+        return false;
+    }
+
     public static string Describe(this PhoneFixture phone)
     {
         return phone.Invoke(() => Game.m_currState + " " + Game.m_pBoard.getState() + " " + Game.m_activeMode?.GetType().Name + "/" + Game.m_activeMode?.IsActivated() + " player " + Game.m_currPlayer);
