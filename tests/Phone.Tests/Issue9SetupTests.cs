@@ -82,13 +82,13 @@ public class Issue9SetupTests
         Assert.True(salary > 0);
 
         phone.SwipeSpinner();
-        Assert.True(phone.WaitFor(() => Game.m_pBoard.getState() == Board.State.kShowPayDay || Game.m_pPlayers[Game.m_currPlayer] != me, 60));
+        Assert.True(phone.WaitAnsweringNo(() => Game.m_pBoard.getState() == Board.State.kShowPayDay || Game.m_pPlayers[Game.m_currPlayer] != me, 60));
         bool paid = phone.Invoke(() => Game.m_pBoard.getState() == Board.State.kShowPayDay);
         if (paid)
         {
             Assert.Equal(cash + salary, phone.Invoke(() => me.getCash()));
         }
-        Assert.True(phone.WaitFor(() => Game.m_pPlayers[Game.m_currPlayer] != me, 120), "the turn did not end: " + phone.Describe());
+        Assert.True(phone.WaitAnsweringNo(() => Game.m_pPlayers[Game.m_currPlayer] != me, 120), "the turn did not end: " + phone.Describe());
 
         // the car went on along the board's next-space links, at most as many spaces as spun
         phone.Invoke(() =>
@@ -111,13 +111,13 @@ public class Issue9SetupTests
 
         // the computers' turns: fast-forward runs them at 4x, skip runs them out of sight, and the
         // human's next turn opens with the skip report
-        Assert.True(phone.WaitFor(() => Game.m_pPlayers[Game.m_currPlayer].isAI() && Game.m_pPlayers[Game.m_currPlayer].getJob() != null, 60));
+        Assert.True(phone.WaitAnsweringNo(() => Game.m_pPlayers[Game.m_currPlayer].isAI() && Game.m_pPlayers[Game.m_currPlayer].getJob() != null, 60));
         phone.Press(() => Game.HUD.buttonFF);
         Assert.True(phone.Invoke(() => Game.m_FastForward));
         Assert.Equal(4.0f, phone.Invoke(() => Game.GetTimeDistortionFactor()));
         phone.Press(() => Game.HUD.buttonSkip);
         Assert.True(phone.Invoke(() => SkipManager.Instance.IsSkipping()));
-        Assert.True(phone.WaitFor(() => Game.m_pPlayers[Game.m_currPlayer] == me && (Game.m_currState == ModeGame.State.kShowSkipReport || Game.m_currState == ModeGame.State.kStatePowerBar), 180), phone.Describe());
+        Assert.True(phone.WaitAnsweringNo(() => Game.m_pPlayers[Game.m_currPlayer] == me && (Game.m_currState == ModeGame.State.kShowSkipReport || Game.m_currState == ModeGame.State.kStatePowerBar), 180), phone.Describe());
         Assert.False(phone.Invoke(() => SkipManager.Instance.IsSkipping()));
         if (phone.State() == ModeGame.State.kShowSkipReport) // when the skipped turns met something to report
         {
@@ -145,10 +145,10 @@ public class Issue9SetupTests
         // a lost turn: his next announcement passes the turn on without a spin
         phone.Invoke(() => me.loseNextTurn(true));
         phone.SwipeSpinner();
-        Assert.True(phone.WaitFor(() => Game.m_pPlayers[Game.m_currPlayer] != me, 120), "the turn did not end: " + phone.Describe());
-        Assert.True(phone.WaitFor(() => Game.m_currState == ModeGame.State.kStateLostTurn || (Game.m_pPlayers[Game.m_currPlayer] == me && Game.m_currState == ModeGame.State.kStatePowerBar), 180));
+        Assert.True(phone.WaitAnsweringNo(() => Game.m_pPlayers[Game.m_currPlayer] != me, 120), "the turn did not end: " + phone.Describe());
+        Assert.True(phone.WaitAnsweringNo(() => Game.m_pPlayers[Game.m_currPlayer] == me && (Game.m_currState == ModeGame.State.kStateLostTurn || Game.m_currState == ModeGame.State.kStatePowerBar), 180));
         Assert.Equal(ModeGame.State.kStateLostTurn, phone.State());
-        Assert.True(phone.WaitFor(() => Game.m_pPlayers[Game.m_currPlayer] != me, 30));
+        Assert.True(phone.WaitAnsweringNo(() => Game.m_pPlayers[Game.m_currPlayer] != me, 30));
         Assert.False(phone.Invoke(() => me.lostNextTurn()));
         phone.ToMainMenu();
         }
