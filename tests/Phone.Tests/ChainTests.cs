@@ -51,14 +51,23 @@ public class ChainTests
     [Fact]
     public void NewSinglePlayerGameReachesTheBoardWaitingForTheFirstSpin()
     {
-        // The launcher's own start: splash, the first loading (board part 1), the main menu.
+        // The launcher's own start: splash, the first loading (board part 1), the main menu; then
+        // back to the main menu from wherever an earlier test left the app, as a user goes.
         Assert.True(phone.WaitFor(() => !LifeEngine.Instance.IsFirstLoading, 60));
-        if (Page() != "ModeMainMenu")
+        try
         {
-            phone.Invoke(() => { FGModeManager.Instance.clearModeStack(); FGModeManager.Instance.setMode("ModeMainMenu"); });
+            phone.ToMainMenu();
+            WaitForPage("ModeMainMenu");
+            Walk();
         }
-        WaitForPage("ModeMainMenu");
+        finally
+        {
+            phone.ToMainMenu();
+        }
+    }
 
+    private void Walk()
+    {
         Click("buttonPlayGame");
         WaitForPage("ModePlayGame");
         // With no save to replace, New game asks nothing.
