@@ -120,6 +120,41 @@ public static class Issue9Driver
     }
 
     /// <summary>
+    /// Spins for the current player and, once the spinner's value shows (before the car moves),
+    /// places the car that many spaces before the first space that target accepts, with no stop
+    /// space on the way: the car then lands there by the game's own move. Returns that space.
+    /// </summary>
+    public static BoardSpace SpinAndLandOn(this PhoneFixture phone, Func<BoardSpace, bool> target)
+    {
+        phone.SwipeSpinner();
+        BoardSpace landing = null;
+        Assert.True(phone.WaitFor(() =>
+        {
+            if (Game.m_pBoard.getState() != Board.State.kShowingSpinner)
+            {
+                return false;
+            }
+            int value = Game.m_pBoard.getSpinnerValue();
+            foreach (BoardSpace from in Board.Instance.m_spaces)
+            {
+                BoardSpace at = from;
+                for (int i = 0; i < value && at != null && (i == 0 || !at.IsStopSpace()); i++)
+                {
+                    at = at.m_nextSpace < 0 || at.m_spaceType == BoardSpace.SpaceType.kBranch ? null : Board.Instance.m_spaces[at.m_nextSpace];
+                }
+                if (at != null && target(at))
+                {
+                    Game.m_pPlayers[Game.m_currPlayer].getCar().Place(from);
+                    landing = at;
+                    return true;
+                }
+            }
+            throw new InvalidOperationException("no space lies " + value + " before the target");
+        }, 60), "the spin showed no value");
+        return landing;
+    }
+
+    /// <summary>
     /// Plays the human's part of the opening (spins, share-the-wealth picks and their OK) until
     /// done holds.
     /// </summary>

@@ -64,7 +64,7 @@ public class Issue9SetupTests
         });
 
         // the human goes first here only if his roll was highest: play the computers' paths until his
-        Assert.True(phone.WaitFor(() => Game.m_currState == ModeGame.State.kStateChoosePath && !Game.m_pPlayers[Game.m_currPlayer].isAI() && Game.m_activeMode == Game.m_modeChoosePath && Game.m_modeChoosePath.IsActivated(), 120));
+        Assert.True(phone.WaitAnsweringNo(() => Game.m_currState == ModeGame.State.kStateChoosePath && !Game.m_pPlayers[Game.m_currPlayer].isAI() && Game.m_activeMode == Game.m_modeChoosePath && Game.m_modeChoosePath.IsActivated(), 180), "no path to choose: " + phone.Describe());
         System.Threading.Thread.Sleep(1500);
         phone.Tap(570, 250); // career
         phone.WaitState(ModeGame.State.kShowingJobCards, 10);

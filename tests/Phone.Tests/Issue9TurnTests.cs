@@ -25,7 +25,7 @@ public class Issue9TurnTests
     /// <summary>
     /// A two-player pass-and-play game up to the first player's first spin, on a career.
     /// </summary>
-    private Player FirstPlayersTurn(bool college = false)
+    internal static Player FirstPlayersTurn(PhoneFixture phone, bool college = false)
     {
         phone.StartGame(true);
         phone.Click("button2Ply");
@@ -61,7 +61,7 @@ public class Issue9TurnTests
     [Fact]
     public void TheWeddingStopsTheCarAddsASpouseAndItsSpinBringsTheGiftsFromTheOthers()
     {
-        Player me = FirstPlayersTurn();
+        Player me = FirstPlayersTurn(phone);
         Player other = phone.Invoke(() => Game.m_pPlayers.First(p => p != null && p != me));
         int wedding = phone.Invoke(() => Board.Instance.m_spaces.First(s => s.m_spaceType == BoardSpace.SpaceType.kGetMarried).m_id);
         phone.Invoke(() => me.getCar().Place(Board.Instance.m_spaces.First(s => s.m_nextSpace == wedding && s.m_spaceType != BoardSpace.SpaceType.kBranch)));
@@ -86,7 +86,7 @@ public class Issue9TurnTests
     [Fact]
     public void TheStarterHomeStopsTheCarAndTheHouseChosenIsBoughtOnLoansIfNeeded()
     {
-        Player me = FirstPlayersTurn();
+        Player me = FirstPlayersTurn(phone);
         int home = phone.Invoke(() => Board.Instance.m_spaces.First(s => s.m_spaceType == BoardSpace.SpaceType.kBuyStarterHome).m_id);
         phone.Invoke(() => me.getCar().Place(Board.Instance.m_spaces.First(s => s.m_nextSpace == home && s.m_spaceType != BoardSpace.SpaceType.kBranch)));
         int cash = phone.Invoke(() => me.getCash() - me.getLoans());
@@ -108,7 +108,7 @@ public class Issue9TurnTests
     [Fact]
     public void AtTheForkThePaidRouteCostsFiftyThousandAndIsTakenNext()
     {
-        Player me = FirstPlayersTurn();
+        Player me = FirstPlayersTurn(phone);
         BoardSpace fork = phone.Invoke(() => Board.Instance.m_spaces.First(s => s.m_spaceType == BoardSpace.SpaceType.kBranchOrPay50K));
         phone.Invoke(() => me.getCar().Place(Board.Instance.m_spaces.First(s => s.m_nextSpace == fork.m_id)));
         int cash = phone.Invoke(() => me.getCash() - me.getLoans());
@@ -129,7 +129,7 @@ public class Issue9TurnTests
     [Fact]
     public void CollegeLeadsToItsCareerSpaceWhereTwoDegreeCardsAreDrawnAndOneIsTaken()
     {
-        Player me = FirstPlayersTurn(true);
+        Player me = FirstPlayersTurn(phone, true);
         Assert.Null(phone.Invoke(() => me.getJob()));
         int space = phone.Invoke(() => Board.Instance.m_spaces.First(s => s.m_spaceType == BoardSpace.SpaceType.kCollegeCareer).m_id);
         phone.Invoke(() => me.getCar().Place(Board.Instance.m_spaces.First(s => s.m_nextSpace == space && s.m_spaceType != BoardSpace.SpaceType.kBranch)));
