@@ -1,0 +1,133 @@
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using GameOfLife.Life;
+using Xunit;
+
+/// <summary>
+/// Issue 9: share-the-wealth cards (drawn, used, blocked), spin to win, the pension and the
+/// computer's long-term investment, each met on the board through the game's own turns.
+/// </summary>
+[Collection("Phone")]
+public class Issue9CardsAndSpinsTests
+{
+    private const BindingFlags Hidden = BindingFlags.Instance | BindingFlags.NonPublic;
+    private readonly PhoneFixture phone;
+
+    public Issue9CardsAndSpinsTests(PhoneFixture phone)
+    {
+        this.phone = phone;
+    }
+
+    private static ModeGame Game
+    {
+        get { return Issue9Driver.Game; }
+    }
+
+    private static object Field(object o, string name)
+    {
+        return o.GetType().GetField(name, Hidden).GetValue(o);
+    }
+
+    private static int Count(Player p, ShareTheWealthCard.ShareTheWealth card)
+    {
+        return p.getShareTheWealthCards().Count(c => c.m_id == (int)card);
+    }
+
+    /// <summary>
+    /// Gives the player's hand these cards only (the game's own card objects).
+    /// </summary>
+    private void Hand(Player p, params ShareTheWealthCard.ShareTheWealth[] cards)
+    {
+        phone.Invoke(() =>
+        {
+            p.getShareTheWealthCards().Clear();
+            foreach (var card in cards)
+            {
+                p.addShareTheWealth(ShareTheWealthCard.create((int)card));
+            }
+        });
+    }
+
+    private bool Asked()
+    {
+        return phone.Invoke(() => Game.m_activeMode == Game.m_modeYesNo && Game.m_modeYesNo.IsActivated());
+    }
+
+    /// <summary>
+    /// In pass-and-play, once the first player's turn is over: the second player taps to play
+    /// (after any news of the first's turn), takes a career and waits to spin.
+    /// </summary>
+    private Player SecondPlayersFirstTurn(Player first)
+    {
+        Assert.True(phone.WaitFor(() => Game.m_pPlayers[Game.m_currPlayer] != first && (Game.m_currState == ModeGame.State.kWaitForPlayerTap || Game.m_currState == ModeGame.State.kStateShowEvent), 60), "no next player: " + phone.Describe());
+        if (phone.State() == ModeGame.State.kStateShowEvent)
+        {
+            Thread.Sleep(1500);
+            phone.Tap(400, 168); // the news popup
+            phone.WaitState(ModeGame.State.kWaitForPlayerTap, 10);
+        }
+        Thread.Sleep(2000);
+        phone.Tap(400, 440);
+        Assert.True(phone.WaitFor(() => Game.m_activeMode == Game.m_modeChoosePath && Game.m_modeChoosePath.IsActivated(), 10));
+        Thread.Sleep(1500);
+        phone.Tap(570, 250); // career
+        phone.WaitState(ModeGame.State.kShowingJobCards, 10);
+        Thread.Sleep(1500);
+        phone.Tap(265, 232);
+        phone.WaitState(ModeGame.State.kStateShowJob, 10);
+        Thread.Sleep(1500);
+        phone.Tap(400, 300);
+        Player me = phone.Invoke(() => Game.m_pPlayers[Game.m_currPlayer]);
+        phone.WaitState(ModeGame.State.kStatePowerBar, 30);
+        return me;
+    }
+
+    [Fact]
+    public void SpinToWinPaysTenTimesTheWagerOnTheNumberChosenAndThePensionPaysTenThousandPerSpinnerNumber()
+    {
+        try
+        {
+            Player first = Issue9TurnTests.FirstPlayersTurn(phone);
+            Hand(first); // no spin-to-win card: one number to choose
+            BoardSpace s2w = phone.SpinAndLandOn(s => s.m_spaceType == BoardSpace.SpaceType.kSpinToWin);
+            Assert.True(phone.WaitFor(() => Game.m_activeMode == Game.m_modeSpin2Win && Game.m_modeSpin2Win.IsActivated(), 60), "no spin to win: " + phone.Describe());
+            Assert.Equal(s2w.m_id, phone.Invoke(() => first.getCar().GetSpace().m_id));
+            int cash = phone.Invoke(() => first.getCash() - first.getLoans());
+            Thread.Sleep(1500);
+            phone.Tap(297 + 50 * 3, 290); // the number 4
+            Thread.Sleep(500);
+            phone.Press(() => Field(Game.m_modeSpin2Win, "buttonS2WOK"));
+            Thread.Sleep(700);
+            phone.Press(() => Field(Game.m_modeSpin2Win, "buttonMore")); // 10000
+            Thread.Sleep(1200);
+            phone.Tap(740, 460); // the wager's OK
+            Assert.True(phone.WaitFor(() => !Game.m_modeSpin2Win.IsActivated(), 10));
+            Assert.Equal(1, phone.Invoke(() => first.m_numSpin2WinChoices));
+            Assert.Equal(3, phone.Invoke(() => first.m_spin2WinNums[0]));
+            Assert.Equal(10000, phone.Invoke(() => first.m_spin2WinWager));
+
+            phone.SwipeSpinner();
+            Assert.True(phone.WaitFor(() => Game.m_pBoard.getState() == Board.State.kDelay, 60), "no result: " + phone.Describe());
+            int value = phone.Invoke(() => Game.m_pBoard.getSpinnerValue());
+            Assert.Equal(cash + (value == 4 ? 100000 : -10000), phone.Invoke(() => first.getCash() - first.getLoans()));
+
+            // the second player lands on the pension and spins for it
+            Player second = SecondPlayersFirstTurn(first);
+            BoardSpace pension = phone.SpinAndLandOn(s => s.m_spaceType == BoardSpace.SpaceType.kPension);
+            Assert.True(phone.WaitFor(() => Game.m_currState == ModeGame.State.kStatePowerBar && Game.m_spinningForPension, 60), "no pension spin: " + phone.Describe());
+            Assert.Equal(pension.m_id, phone.Invoke(() => second.getCar().GetSpace().m_id));
+            cash = phone.Invoke(() => second.getCash() - second.getLoans());
+            phone.SwipeSpinner();
+            phone.WaitState(ModeGame.State.kStateShowingPension, 60);
+            value = phone.Invoke(() => Game.m_pBoard.getSpinnerValue());
+            Assert.Equal(cash + 10000 * value, phone.Invoke(() => second.getCash() - second.getLoans()));
+            Assert.True(phone.WaitFor(() => Game.m_pPlayers[Game.m_currPlayer] != second, 60), "the turn did not end: " + phone.Describe());
+            Assert.Equal(pension.m_id, phone.Invoke(() => second.getCar().GetSpace().m_id));
+        }
+        finally
+        {
+            phone.ToMainMenu();
+        }
+    }
+}
