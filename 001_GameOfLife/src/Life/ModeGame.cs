@@ -1786,9 +1786,6 @@ namespace GameOfLife.Life
 		{
 			SoundManager.Instance.PlaySound(SoundManager.Sounds.eMenuOpen);
 
-			if (m_pPlayers[m_currPlayer].getJob() != null)
-				m_pPlayers[m_currPlayer].loseJob(m_pCareerCards, m_pCollegeCareerCards);
-
 			CareerCard newJob = null;
 			if (m_pCareerCards.getNumCards() == 0)
 			{
