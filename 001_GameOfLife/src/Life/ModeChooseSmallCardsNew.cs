@@ -196,7 +196,7 @@ namespace GameOfLife.Life
                     {
                         m_closePopup = true;
                         m_closeTimer.start(500);
-                        Board.Instance.setCurrState(Board.State.kChooseCollegeCareer);
+                        Board.Instance.setCurrState(Board.Instance.getState() == Board.State.kShowingSmallCardsChange ? Board.State.kChangingCareers : Board.State.kChooseCollegeCareer);
                         Board.Instance.chooseCollegeCareer();
                         LifeEngine.Instance.ShowingSmallCards = false;
                     }
