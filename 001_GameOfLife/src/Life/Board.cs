@@ -1518,12 +1518,12 @@ namespace GameOfLife.Life
                         {
                             pCard = m_pCurrPlayer.getJob();
                         }
+                        m_pCurrPlayer.takeJob((CareerCard)pCard, true);
                         if (m_currState == (int)State.kChangingCareers)
                         {
-                            // The old job goes back to its pile before the new one is taken.
+                            // The old job, kept by takeJob, goes back to its pile.
                             m_pCurrPlayer.loseJob(m_pCareerCardPile, m_pCollegeCareerCardPile);
                         }
-                        m_pCurrPlayer.takeJob((CareerCard)pCard, true);
                         if (!m_pCurrPlayer.isAI())
                         {
                             SoundManager.Instance.PlaySound(SoundManager.Sounds.eMenuOpen, false);
@@ -3604,7 +3604,6 @@ namespace GameOfLife.Life
                     }
                     pUsee.transactCash(-(amount / 2));
                     pUser.transactCash(amount / 2);
-                    pUser.useSTWCard(0);
                     SoundManager.Instance.PlaySound(SoundManager.Sounds.eLostMoney, false);
                 }
                 m_timer.start(delay);
