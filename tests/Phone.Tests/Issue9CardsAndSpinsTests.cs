@@ -61,12 +61,12 @@ public class Issue9CardsAndSpinsTests
     private Player SecondPlayersFirstTurn(Player first)
     {
         Assert.True(phone.WaitFor(() => Game.m_pPlayers[Game.m_currPlayer] != first && (Game.m_currState == ModeGame.State.kWaitForPlayerTap || Game.m_currState == ModeGame.State.kStateShowEvent), 60), "no next player: " + phone.Describe());
-        if (phone.State() == ModeGame.State.kStateShowEvent)
+        for (int i = 0; i < 10 && phone.State() == ModeGame.State.kStateShowEvent; i++)
         {
-            Thread.Sleep(1500);
-            phone.Tap(400, 168); // the news popup
-            phone.WaitState(ModeGame.State.kWaitForPlayerTap, 10);
+            Thread.Sleep(1000);
+            phone.Tap(400, 240); // the news of the other's turn
         }
+        phone.WaitState(ModeGame.State.kWaitForPlayerTap, 10);
         Thread.Sleep(2000);
         phone.Tap(400, 440);
         Assert.True(phone.WaitFor(() => Game.m_activeMode == Game.m_modeChoosePath && Game.m_modeChoosePath.IsActivated(), 10));
@@ -81,6 +81,55 @@ public class Issue9CardsAndSpinsTests
         Player me = phone.Invoke(() => Game.m_pPlayers[Game.m_currPlayer]);
         phone.WaitState(ModeGame.State.kStatePowerBar, 30);
         return me;
+    }
+
+    private int Cash(Player p)
+    {
+        return phone.Invoke(() => p.getCash() - p.getLoans());
+    }
+
+    [Fact]
+    public void ACollectCardTakesHalfOfAnotherPlayersCollectSpaceUnlessAnExemptionBlocksIt()
+    {
+        try
+        {
+            Player first = Issue9TurnTests.FirstPlayersTurn(phone);
+            Player second = phone.Invoke(() => Game.m_pPlayers.First(p => p != null && p != first));
+            Hand(first);
+            Hand(second, ShareTheWealthCard.ShareTheWealth.kCollect, ShareTheWealthCard.ShareTheWealth.kCollect);
+
+            // the first lands on a collect space: the second plays one collect card and takes half
+            BoardSpace space = phone.SpinAndLandOn(s => s.m_spaceType == BoardSpace.SpaceType.kCollectFromBank);
+            Assert.True(phone.WaitFor(() => Game.m_pBoard.getState() == Board.State.kDelay && (Board.State)Field(Game.m_pBoard, "m_delayNextState") == Board.State.kSpaceDoPendingSTW, 60), "no card played: " + phone.Describe());
+            int mine = Cash(first);
+            int theirs = Cash(second);
+            Assert.True(phone.WaitFor(() => Game.m_pPlayers[Game.m_currPlayer] != first, 60), "the turn did not end: " + phone.Describe());
+            Assert.Equal(space.m_id, phone.Invoke(() => first.getCar().GetSpace().m_id));
+            Assert.Equal(mine - space.m_parm / 2, Cash(first));
+            Assert.Equal(theirs + space.m_parm / 2, Cash(second));
+            Assert.Equal(1, phone.Invoke(() => Count(second, ShareTheWealthCard.ShareTheWealth.kCollect)));
+
+            // the second lands on a collect space holding an exemption: asked, Yes blocks the card
+            SecondPlayersFirstTurn(first);
+            Hand(first, ShareTheWealthCard.ShareTheWealth.kCollect);
+            Hand(second, ShareTheWealthCard.ShareTheWealth.kExemption);
+            space = phone.SpinAndLandOn(s => s.m_spaceType == BoardSpace.SpaceType.kCollectFromBank && Board.Instance.spaceEmpty(s)); // a car ends on no other car
+            Assert.True(phone.WaitFor(() => Game.m_activeMode == Game.m_modeYesNo && Game.m_modeYesNo.IsActivated(), 60), "no question: " + phone.Describe());
+            mine = Cash(first);
+            theirs = Cash(second);
+            Thread.Sleep(1000);
+            phone.Press(() => Field(Game.m_modeYesNo, "buttonYes"));
+            Assert.True(phone.WaitFor(() => Game.m_pPlayers[Game.m_currPlayer] != second, 60), "the turn did not end: " + phone.Describe());
+            Assert.Equal(space.m_id, phone.Invoke(() => second.getCar().GetSpace().m_id));
+            Assert.Equal(mine, Cash(first));
+            Assert.Equal(theirs, Cash(second));
+            Assert.Equal(0, phone.Invoke(() => Count(second, ShareTheWealthCard.ShareTheWealth.kExemption)));
+            Assert.Equal(0, phone.Invoke(() => Count(first, ShareTheWealthCard.ShareTheWealth.kCollect)));
+        }
+        finally
+        {
+            phone.ToMainMenu();
+        }
     }
 
     [Fact]
