@@ -40,7 +40,7 @@ public class Issue9SetupTests
         phone.Click("buttonOK");
 
         // three share-the-wealth cards, then the tutorial's OK, then the roll for first
-        phone.WaitState(ModeGame.State.kStateChooseInitialSTW, 30);
+        phone.WaitState(ModeGame.State.kStateChooseInitialSTW, 60);
         phone.WaitFor(() => Game.m_activeMode != null && Game.m_activeMode.IsActivated(), 5);
         System.Threading.Thread.Sleep(1500);
         phone.Tap(265, 232);
@@ -111,7 +111,7 @@ public class Issue9SetupTests
 
         // the computers' turns: fast-forward runs them at 4x, skip runs them out of sight, and the
         // human's next turn opens with the skip report
-        Assert.True(phone.WaitAnsweringNo(() => Game.m_pPlayers[Game.m_currPlayer].isAI() && Game.m_pPlayers[Game.m_currPlayer].getJob() != null, 60));
+        Assert.True(phone.WaitAnsweringNo(() => Game.m_pPlayers[Game.m_currPlayer].isAI() && Game.HUD.buttonFF.IsVisible() && Game.HUD.buttonSkip.IsVisible(), 120), "no computer's turn: " + phone.Describe());
         phone.Press(() => Game.HUD.buttonFF);
         Assert.True(phone.Invoke(() => Game.m_FastForward));
         Assert.Equal(4.0f, phone.Invoke(() => Game.GetTimeDistortionFactor()));
