@@ -133,6 +133,84 @@ public class Issue9CardsAndSpinsTests
     }
 
     [Fact]
+    public void TheShareTheWealthSpaceDrawsACardAndTheComputerBuysAnInvestmentMarkedWithItsColour()
+    {
+        try
+        {
+            // a single-player game against one computer, up to the human's first spin
+            phone.StartGame(false);
+            phone.Click("buttonRed");
+            phone.Click("buttonBob");
+            phone.Click("button2Ply");
+            phone.Click("buttonOK");
+            phone.WaitState(ModeGame.State.kStateChooseInitialSTW, 30);
+            phone.WaitFor(() => Game.m_activeMode != null && Game.m_activeMode.IsActivated(), 5);
+            Thread.Sleep(1500);
+            phone.Tap(265, 232);
+            phone.Tap(390, 232);
+            phone.Tap(515, 232);
+            phone.WaitState(ModeGame.State.kShowInitialSTW, 10);
+            Thread.Sleep(3000);
+            phone.Tap(400, 418);
+            phone.SwipeSpinner();
+            Assert.True(phone.WaitAnsweringNo(() => Game.m_currState == ModeGame.State.kStateChoosePath && !Game.m_pPlayers[Game.m_currPlayer].isAI() && Game.m_activeMode == Game.m_modeChoosePath && Game.m_modeChoosePath.IsActivated(), 180), "no path to choose: " + phone.Describe());
+            Thread.Sleep(1500);
+            phone.Tap(570, 250); // career
+            phone.WaitState(ModeGame.State.kShowingJobCards, 10);
+            Thread.Sleep(1500);
+            phone.Tap(265, 232);
+            phone.WaitState(ModeGame.State.kStateShowJob, 10);
+            Thread.Sleep(1500);
+            phone.Tap(400, 300);
+            Player me = phone.Invoke(() => Game.m_pPlayers[Game.m_humanIdx]);
+            Player computer = phone.Invoke(() => Game.m_pPlayers.First(p => p != null && p.isAI()));
+            Assert.True(phone.WaitFor(() => Game.m_currState == ModeGame.State.kStatePowerBar && Game.m_pPlayers[Game.m_currPlayer] == me, 60));
+            if (phone.Invoke(() => Game.m_humanIdx == 0))
+            {
+                // the human went first: the computer's path comes before its first full turn
+                // (fast-forwarded)
+                phone.SwipeSpinner();
+                Assert.True(phone.WaitAnsweringNo(() => Game.m_pPlayers[Game.m_currPlayer] == computer && Game.HUD.buttonFF.IsVisible(), 120), "no computer's turn: " + phone.Describe());
+                phone.Press(() => Game.HUD.buttonFF);
+                Assert.True(phone.WaitAnsweringNo(() => Game.m_currState == ModeGame.State.kStatePowerBar && Game.m_pPlayers[Game.m_currPlayer] == me && !Game.m_choosingPaths, 180), "no second turn: " + phone.Describe());
+            }
+
+            // the computer's next turn follows this spin: it buys when it has no number yet and
+            // the cost in cash (a path's fees may have taken it below)
+            Assert.False(phone.Invoke(() => computer.hasInvestment()));
+            phone.Invoke(() => computer.transactCash(System.Math.Max(0, ModeGame.kInvestmentCost - computer.getCash())));
+            Assert.True(phone.Invoke(() => computer.willBuyInvestment()));
+            int cards = phone.Invoke(() => me.getShareTheWealthCards().Count);
+            int pile = phone.Invoke(() => Game.m_pShareTheWealthCardPile.getNumCards());
+            BoardSpace space = phone.SpinAndLandOn(s => s.m_spaceType == BoardSpace.SpaceType.kShareTheWealth && s.m_id < 125 && Board.Instance.spaceEmpty(s));
+            Assert.True(phone.WaitFor(() => Game.m_activeMode == Game.m_modeShowSTW && Game.m_modeShowSTW.IsActivated(), 60), "no card shown: " + phone.Describe());
+            Assert.Equal(space.m_id, phone.Invoke(() => me.getCar().GetSpace().m_id));
+            Assert.Equal(cards + 1, phone.Invoke(() => me.getShareTheWealthCards().Count));
+            Assert.Equal(pile - 1, phone.Invoke(() => Game.m_pShareTheWealthCardPile.getNumCards()));
+            int cash = Cash(computer);
+            Thread.Sleep(1500);
+            phone.Tap(400, 418); // the card's OK
+
+            Assert.True(phone.WaitAnsweringNo(() => Game.m_currState == ModeGame.State.kStateShowAIInvestment, 60), "no investment: " + phone.Describe());
+            phone.Invoke(() =>
+            {
+                Assert.Same(computer, Game.m_pPlayers[Game.m_currPlayer]);
+                Assert.True(computer.hasInvestment());
+                Assert.InRange(computer.getInvestment(), 0, 8);
+                Assert.Equal(computer.getCarColor(), Game.m_investNums[computer.getInvestment()]);
+                Assert.Equal(1, Game.m_investNums.Count(n => n == computer.getCarColor()));
+                Assert.Equal(cash - ModeGame.kInvestmentCost, computer.getCash() - computer.getLoans());
+            });
+            // shown for a while, then its turn goes on
+            Assert.True(phone.WaitFor(() => Game.m_currState != ModeGame.State.kStateShowAIInvestment, 15), "the turn did not go on");
+        }
+        finally
+        {
+            phone.ToMainMenu();
+        }
+    }
+
+    [Fact]
     public void SpinToWinPaysTenTimesTheWagerOnTheNumberChosenAndThePensionPaysTenThousandPerSpinnerNumber()
     {
         try
