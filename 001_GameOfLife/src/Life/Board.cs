@@ -1864,7 +1864,8 @@ namespace GameOfLife.Life
                             }
                             suePlayer(m_pCurrPlayer, target);
                         }
-                        else
+                        // The state stays until activate(), so the chooser is pushed only while it is not open.
+                        else if (FGModeManager.Instance.getCurrentModeName() != "ModeChoosePlayer")
                         {
                             int flags = 68;
                             if (m_isPNP)
