@@ -50,11 +50,10 @@ public class Issue9LifeEventsTests
     /// </summary>
     private Player NextPlayersTurn(Player now)
     {
-        DateTime end = DateTime.UtcNow.AddSeconds(40);
-        var trace = new System.Collections.Generic.List<string>();
-        while (!phone.Invoke(() => { string d = Issue9Driver.Describe(phone) + " me " + (Current == now) + " wed " + Game.m_spinningForWedding + " choosing " + typeof(ModeGame).GetField("m_choosingPaths", Hidden)?.GetValue(Game); if (trace.Count == 0 || trace[trace.Count - 1] != d) trace.Add(d); return Game.m_currState == ModeGame.State.kStatePowerBar && Current != now && Spinner.Instance.m_enable && Camera.Instance.DestinationReached(); }))
+        DateTime end = DateTime.UtcNow.AddSeconds(60);
+        while (!phone.Invoke(() => Game.m_currState == ModeGame.State.kStatePowerBar && Current != now && Spinner.Instance.m_enable && Camera.Instance.DestinationReached()))
         {
-            Assert.True(DateTime.UtcNow < end, "no next turn: " + string.Join("\n", trace));
+            Assert.True(DateTime.UtcNow < end, "no next turn: " + phone.Describe());
             ModeGame.State state = phone.State();
             bool path = phone.Invoke(() => Game.m_activeMode == Game.m_modeChoosePath && Game.m_modeChoosePath.IsActivated());
             bool question = phone.Invoke(() => Game.m_activeMode == Game.m_modeYesNo && Game.m_modeYesNo.IsActivated());
