@@ -49,11 +49,6 @@ public class Issue9CardsAndSpinsTests
         });
     }
 
-    private bool Asked()
-    {
-        return phone.Invoke(() => Game.m_activeMode == Game.m_modeYesNo && Game.m_modeYesNo.IsActivated());
-    }
-
     /// <summary>
     /// In pass-and-play, once the first player's turn is over: the second player taps to play
     /// (after any news of the first's turn), takes a career and waits to spin.
@@ -220,7 +215,7 @@ public class Issue9CardsAndSpinsTests
             BoardSpace s2w = phone.SpinAndLandOn(s => s.m_spaceType == BoardSpace.SpaceType.kSpinToWin);
             Assert.True(phone.WaitFor(() => Game.m_activeMode == Game.m_modeSpin2Win && Game.m_modeSpin2Win.IsActivated(), 60), "no spin to win: " + phone.Describe());
             Assert.Equal(s2w.m_id, phone.Invoke(() => first.getCar().GetSpace().m_id));
-            int cash = phone.Invoke(() => first.getCash() - first.getLoans());
+            int cash = Cash(first);
             Thread.Sleep(1500);
             phone.Tap(297 + 50 * 3, 290); // the number 4
             Thread.Sleep(500);
@@ -237,18 +232,18 @@ public class Issue9CardsAndSpinsTests
             phone.SwipeSpinner();
             Assert.True(phone.WaitFor(() => Game.m_pBoard.getState() == Board.State.kDelay, 60), "no result: " + phone.Describe());
             int value = phone.Invoke(() => Game.m_pBoard.getSpinnerValue());
-            Assert.Equal(cash + (value == 4 ? 100000 : -10000), phone.Invoke(() => first.getCash() - first.getLoans()));
+            Assert.Equal(cash + (value == 4 ? 100000 : -10000), Cash(first));
 
             // the second player lands on the pension and spins for it
             Player second = SecondPlayersFirstTurn(first);
-            BoardSpace pension = phone.SpinAndLandOn(s => s.m_spaceType == BoardSpace.SpaceType.kPension);
+            BoardSpace pension = phone.SpinAndLandOn(s => s.m_spaceType == BoardSpace.SpaceType.kPension && Board.Instance.spaceEmpty(s));
             Assert.True(phone.WaitFor(() => Game.m_currState == ModeGame.State.kStatePowerBar && Game.m_spinningForPension, 60), "no pension spin: " + phone.Describe());
             Assert.Equal(pension.m_id, phone.Invoke(() => second.getCar().GetSpace().m_id));
-            cash = phone.Invoke(() => second.getCash() - second.getLoans());
+            cash = Cash(second);
             phone.SwipeSpinner();
             phone.WaitState(ModeGame.State.kStateShowingPension, 60);
             value = phone.Invoke(() => Game.m_pBoard.getSpinnerValue());
-            Assert.Equal(cash + 10000 * value, phone.Invoke(() => second.getCash() - second.getLoans()));
+            Assert.Equal(cash + 10000 * value, Cash(second));
             Assert.True(phone.WaitFor(() => Game.m_pPlayers[Game.m_currPlayer] != second, 60), "the turn did not end: " + phone.Describe());
             Assert.Equal(pension.m_id, phone.Invoke(() => second.getCar().GetSpace().m_id));
         }
