@@ -191,6 +191,7 @@ public class Issue9LifeEventsTests
             // a stop space: the same player spins again
             Assert.True(phone.WaitFor(() => Game.m_currState == ModeGame.State.kStatePowerBar && !Game.m_spinningForWedding && Current == me && Spinner.Instance.m_enable && Camera.Instance.DestinationReached(), 60), "no spin again: " + phone.Describe());
 
+            Assert.True(phone.WaitFor(() => Game.HUD.IsTransferDone(), 30)); // the wedding gifts' money moved
             int tiles = phone.Invoke(() => LifePile.getNumCards());
             int myTiles = phone.Invoke(() => me.getNumLifeCards()); // the wedding's among them
             BoardSpace baby = SpinAndLandOn(Type(BoardSpace.SpaceType.kBaby, s => s.m_parm != 2));
