@@ -146,10 +146,11 @@ public class Issue9SetupTests
         phone.Invoke(() => me.loseNextTurn(true));
         phone.SwipeSpinner();
         Assert.True(phone.WaitAnsweringNo(() => Game.m_pPlayers[Game.m_currPlayer] != me, 120), "the turn did not end: " + phone.Describe());
-        Assert.True(phone.WaitAnsweringNo(() => Game.m_pPlayers[Game.m_currPlayer] == me && (Game.m_currState == ModeGame.State.kStateLostTurn || Game.m_currState == ModeGame.State.kStatePowerBar), 180));
-        Assert.Equal(ModeGame.State.kStateLostTurn, phone.State());
+        BoardSpace before = phone.Invoke(() => me.getCar().GetSpace());
+        // the lost turn's announcement (kStateLostTurn) clears the mark and hands the turn on
+        Assert.True(phone.WaitAnsweringNo(() => !me.lostNextTurn(), 180), phone.Describe());
         Assert.True(phone.WaitAnsweringNo(() => Game.m_pPlayers[Game.m_currPlayer] != me, 30));
-        Assert.False(phone.Invoke(() => me.lostNextTurn()));
+        Assert.Same(before, phone.Invoke(() => me.getCar().GetSpace()));
         phone.ToMainMenu();
         }
 
