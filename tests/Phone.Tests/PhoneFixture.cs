@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO.IsolatedStorage;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows;
@@ -51,6 +52,13 @@ public sealed class PhoneFixture : IDisposable
 
     public PhoneFixture()
     {
+        // The suite plays as a user who has started the app before (the key's presence is what the
+        // engine reads): a fresh store's single-player tutorial is not a job under test.
+        if (!IsolatedStorageSettings.ApplicationSettings.Contains("firstTime"))
+        {
+            IsolatedStorageSettings.ApplicationSettings["firstTime"] = false;
+            IsolatedStorageSettings.ApplicationSettings.Save();
+        }
         loop = new Thread(() =>
         {
             try
