@@ -66,13 +66,7 @@ public class Issue9CardsAndSpinsTests
         phone.Tap(400, 440);
         Assert.True(phone.WaitFor(() => Game.m_activeMode == Game.m_modeChoosePath && Game.m_modeChoosePath.IsActivated(), 10));
         Thread.Sleep(1500);
-        phone.Tap(570, 250); // career
-        phone.WaitState(ModeGame.State.kShowingJobCards, 10);
-        Thread.Sleep(1500);
-        phone.Tap(265, 232);
-        phone.WaitState(ModeGame.State.kStateShowJob, 10);
-        Thread.Sleep(1500);
-        phone.Tap(400, 300);
+        phone.TakeCareer();
         Player me = phone.Invoke(() => Game.m_pPlayers[Game.m_currPlayer]);
         phone.WaitState(ModeGame.State.kStatePowerBar, 30);
         return me;
@@ -150,13 +144,7 @@ public class Issue9CardsAndSpinsTests
             phone.SwipeSpinner();
             Assert.True(phone.WaitAnsweringNo(() => Game.m_currState == ModeGame.State.kStateChoosePath && !Game.m_pPlayers[Game.m_currPlayer].isAI() && Game.m_activeMode == Game.m_modeChoosePath && Game.m_modeChoosePath.IsActivated(), 180), "no path to choose: " + phone.Describe());
             Thread.Sleep(1500);
-            phone.Tap(570, 250); // career
-            phone.WaitState(ModeGame.State.kShowingJobCards, 10);
-            Thread.Sleep(1500);
-            phone.Tap(265, 232);
-            phone.WaitState(ModeGame.State.kStateShowJob, 10);
-            Thread.Sleep(1500);
-            phone.Tap(400, 300);
+            phone.TakeCareer();
             Player me = phone.Invoke(() => Game.m_pPlayers[Game.m_humanIdx]);
             Player computer = phone.Invoke(() => Game.m_pPlayers.First(p => p != null && p.isAI()));
             Assert.True(phone.WaitFor(() => Game.m_currState == ModeGame.State.kStatePowerBar && Game.m_pPlayers[Game.m_currPlayer] == me, 60));

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Controls;
@@ -121,8 +122,10 @@ public static class Issue9Driver
 
     /// <summary>
     /// Spins for the current player and, once the spinner's value shows (before the car moves),
-    /// places the car that many spaces before the first space that target accepts, with no stop
-    /// space on the way: the car then lands there by the game's own move. Returns that space.
+    /// places the car that many spaces before a space that target accepts (no stop or fork on the
+    /// way, no other car on it): the game's own move lands it there. Where no such place exists
+    /// (twins lie five spaces past the starter home, where every car stops) the spin's value is
+    /// cut to the largest that reaches one. Returns that space.
     /// </summary>
     public static BoardSpace SpinAndLandOn(this PhoneFixture phone, Func<BoardSpace, bool> target)
     {
@@ -134,24 +137,42 @@ public static class Issue9Driver
             {
                 return false;
             }
-            int value = Game.m_pBoard.getSpinnerValue();
-            foreach (BoardSpace from in Board.Instance.m_spaces)
+            Player current = Game.m_pPlayers[Game.m_currPlayer];
+            for (int value = Game.m_pBoard.getSpinnerValue(); value > 0; value--)
             {
-                BoardSpace at = from;
-                for (int i = 0; i < value && at != null && (i == 0 || !at.IsStopSpace()); i++)
+                foreach (BoardSpace from in Board.Instance.m_spaces.Where(s => s.m_spaceType != BoardSpace.SpaceType.kBranch && s.m_spaceType != BoardSpace.SpaceType.kBranchOrPay50K))
                 {
-                    at = at.m_nextSpace < 0 || at.m_spaceType == BoardSpace.SpaceType.kBranch ? null : Board.Instance.m_spaces[at.m_nextSpace];
-                }
-                if (at != null && target(at))
-                {
-                    Game.m_pPlayers[Game.m_currPlayer].getCar().Place(from);
-                    landing = at;
-                    return true;
+                    BoardSpace at = from;
+                    for (int i = 0; i < value && at != null && (i == 0 || !at.IsStopSpace()); i++)
+                    {
+                        at = at.m_nextSpace < 0 || at.m_spaceType == BoardSpace.SpaceType.kBranch ? null : Board.Instance.m_spaces[at.m_nextSpace];
+                    }
+                    if (at != null && target(at) && !Game.m_pPlayers.Any(p => p != null && p != current && p.getCar().GetSpace() == at))
+                    {
+                        typeof(Board).GetField("m_spinnerValue", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Board.Instance, value);
+                        current.getCar().Place(from);
+                        landing = at;
+                        return true;
+                    }
                 }
             }
-            throw new InvalidOperationException("no space lies " + value + " before the target");
+            throw new InvalidOperationException("no way to the target");
         }, 60), "the spin showed no value");
         return landing;
+    }
+
+    /// <summary>
+    /// At the path chooser: career, the first career card dealt, then the job shown.
+    /// </summary>
+    public static void TakeCareer(this PhoneFixture phone)
+    {
+        phone.Tap(570, 250);
+        phone.WaitState(ModeGame.State.kShowingJobCards, 10);
+        Thread.Sleep(1500);
+        phone.Tap(265, 232);
+        phone.WaitState(ModeGame.State.kStateShowJob, 10);
+        Thread.Sleep(1500);
+        phone.Tap(400, 300);
     }
 
     /// <summary>

@@ -93,45 +93,6 @@ public class Issue9LifeEventsTests
         return phone.Invoke(() => Current);
     }
 
-    /// <summary>
-    /// Spins and, once the value shows, places the car that many spaces before a space target
-    /// accepts (no stop or fork on the way, no other car on it), so that the game's own move lands
-    /// it there. Where no such place exists (twins lie five spaces past the starter home, where
-    /// every car stops) the spin's value is cut to the largest that reaches one. Returns the space.
-    /// </summary>
-    private BoardSpace SpinAndLandOn(Func<BoardSpace, bool> target)
-    {
-        phone.SwipeSpinner();
-        BoardSpace landing = null;
-        Assert.True(phone.WaitFor(() =>
-        {
-            if (Game.m_pBoard.getState() != Board.State.kShowingSpinner)
-            {
-                return false;
-            }
-            for (int value = Game.m_pBoard.getSpinnerValue(); value > 0; value--)
-            {
-                foreach (BoardSpace from in Board.Instance.m_spaces.Where(s => s.m_spaceType != BoardSpace.SpaceType.kBranch && s.m_spaceType != BoardSpace.SpaceType.kBranchOrPay50K))
-                {
-                    BoardSpace at = from;
-                    for (int i = 0; i < value && at != null && (i == 0 || !at.IsStopSpace()); i++)
-                    {
-                        at = at.m_nextSpace < 0 || at.m_spaceType == BoardSpace.SpaceType.kBranch ? null : Board.Instance.m_spaces[at.m_nextSpace];
-                    }
-                    if (at != null && target(at) && !Game.m_pPlayers.Any(p => p != null && p != Current && p.getCar().GetSpace() == at))
-                    {
-                        typeof(Board).GetField("m_spinnerValue", Hidden).SetValue(Board.Instance, value);
-                        Current.getCar().Place(from);
-                        landing = at;
-                        return true;
-                    }
-                }
-            }
-            throw new InvalidOperationException("no way to the target");
-        }, 60), "the spin showed no value");
-        return landing;
-    }
-
     private static Func<BoardSpace, bool> Type(BoardSpace.SpaceType type, Func<BoardSpace, bool> and = null)
     {
         return s => s.m_spaceType == type && (and == null || and(s));
@@ -181,7 +142,7 @@ public class Issue9LifeEventsTests
             int wedding = phone.Invoke(() => Board.Instance.m_spaces.First(Type(BoardSpace.SpaceType.kGetMarried)).m_id);
             Assert.Equal(1, phone.Invoke(() => People(me)));
 
-            BoardSpace elope = SpinAndLandOn(Type(BoardSpace.SpaceType.kElope));
+            BoardSpace elope = phone.SpinAndLandOn(Type(BoardSpace.SpaceType.kElope));
             Assert.True(phone.WaitFor(() => me.getCar().GetSpace() == elope && Game.m_pBoard.getState() == Board.State.kEloping, 60), "no elopement: " + phone.Describe());
             // the car goes on to the wedding, where it stops; the spouse gets in; the gifts' spin
             Assert.True(phone.WaitFor(() => Game.m_currState == ModeGame.State.kStatePowerBar && Game.m_spinningForWedding, 60), "no wedding spin: " + phone.Describe());
@@ -194,7 +155,7 @@ public class Issue9LifeEventsTests
             Assert.True(phone.WaitFor(() => Game.HUD.IsTransferDone(), 30)); // the wedding gifts' money moved
             int tiles = phone.Invoke(() => LifePile.getNumCards());
             int myTiles = phone.Invoke(() => me.getNumLifeCards()); // the wedding's among them
-            BoardSpace baby = SpinAndLandOn(Type(BoardSpace.SpaceType.kBaby, s => s.m_parm != 2));
+            BoardSpace baby = phone.SpinAndLandOn(Type(BoardSpace.SpaceType.kBaby, s => s.m_parm != 2));
             Assert.True(phone.WaitFor(() => Game.m_pBoard.getState() == Board.State.kStateShowingBaby, 60), "no baby: " + phone.Describe());
             int mine = phone.Invoke(() => Net(me)); // pay days passed on the way are in
             int theirs = phone.Invoke(() => Net(other));
@@ -219,7 +180,7 @@ public class Issue9LifeEventsTests
             Player me = Issue9TurnTests.FirstPlayersTurn(phone);
             Player other = phone.Invoke(() => Game.m_pPlayers.First(p => p != null && p != me));
             int tiles = phone.Invoke(() => LifePile.getNumCards());
-            BoardSpace twins = SpinAndLandOn(Type(BoardSpace.SpaceType.kBaby, s => s.m_parm == 2));
+            BoardSpace twins = phone.SpinAndLandOn(Type(BoardSpace.SpaceType.kBaby, s => s.m_parm == 2));
             Assert.True(phone.WaitFor(() => Game.m_pBoard.getState() == Board.State.kStateShowingBaby, 60), "no baby: " + phone.Describe());
             int mine = phone.Invoke(() => Net(me));
             int theirs = phone.Invoke(() => Net(other));
@@ -235,7 +196,7 @@ public class Issue9LifeEventsTests
             Assert.Same(other, NextPlayersTurn(me));
             // a life space while the pile has tiles: one from the pile
             tiles = phone.Invoke(() => LifePile.getNumCards());
-            SpinAndLandOn(Type(BoardSpace.SpaceType.kLife, s => s.m_parm == 0));
+            phone.SpinAndLandOn(Type(BoardSpace.SpaceType.kLife, s => s.m_parm == 0));
             Assert.True(phone.WaitFor(() => other.getNumLifeCards() == 1, 60), "no tile: " + phone.Describe());
             Assert.Equal(tiles - 1, phone.Invoke(() => LifePile.getNumCards()));
             Assert.Equal(1, phone.Invoke(() => me.getNumLifeCards()));
@@ -249,7 +210,7 @@ public class Issue9LifeEventsTests
                 }
             });
             LifeCard theirTile = phone.Invoke(() => other.getLifeCards().Single());
-            SpinAndLandOn(Type(BoardSpace.SpaceType.kLife, s => s.m_parm == 0));
+            phone.SpinAndLandOn(Type(BoardSpace.SpaceType.kLife, s => s.m_parm == 0));
             Assert.True(phone.WaitFor(() => me.getNumLifeCards() == 2, 60), "no steal: " + phone.Describe());
             Assert.Equal(0, phone.Invoke(() => other.getNumLifeCards()));
             Assert.Equal(new[] { tile, theirTile }, phone.Invoke(() => me.getLifeCards().ToArray()));
@@ -276,7 +237,7 @@ public class Issue9LifeEventsTests
             // no exemption card blocks the suit
             phone.Invoke(() => Array.ForEach(Game.m_pPlayers, p => p?.getShareTheWealthCards().RemoveAll(c => c.m_id == 2)));
 
-            SpinAndLandOn(Type(BoardSpace.SpaceType.kLawsuit));
+            phone.SpinAndLandOn(Type(BoardSpace.SpaceType.kLawsuit));
             Assert.True(phone.OnPage<ModeChoosePlayer>(60), "no one to pick: " + phone.Describe());
             int[] before = phone.Invoke(() => Game.m_pPlayers.Take(3).Select(Net).ToArray()); // pay days passed are in
             Thread.Sleep(1500);

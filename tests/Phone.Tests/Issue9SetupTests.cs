@@ -66,13 +66,7 @@ public class Issue9SetupTests
         // the human goes first here only if his roll was highest: play the computers' paths until his
         Assert.True(phone.WaitAnsweringNo(() => Game.m_currState == ModeGame.State.kStateChoosePath && !Game.m_pPlayers[Game.m_currPlayer].isAI() && Game.m_activeMode == Game.m_modeChoosePath && Game.m_modeChoosePath.IsActivated(), 180), "no path to choose: " + phone.Describe());
         System.Threading.Thread.Sleep(1500);
-        phone.Tap(570, 250); // career
-        phone.WaitState(ModeGame.State.kShowingJobCards, 10);
-        System.Threading.Thread.Sleep(1500);
-        phone.Tap(265, 232); // one career card
-        phone.WaitState(ModeGame.State.kStateShowJob, 10);
-        System.Threading.Thread.Sleep(1500);
-        phone.Tap(400, 300); // the job shown
+        phone.TakeCareer();
         Player me = phone.Invoke(() => Game.m_pPlayers[Game.m_currPlayer]);
         Assert.True(phone.WaitFor(() => Game.m_currState == ModeGame.State.kStatePowerBar && Game.m_pPlayers[Game.m_currPlayer] == me, 60));
         int salary = phone.Invoke(() => me.getSalary());

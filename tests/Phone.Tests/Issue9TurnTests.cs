@@ -46,13 +46,7 @@ public class Issue9TurnTests
             phone.WaitState(ModeGame.State.kStatePowerBar, 30);
             return student;
         }
-        phone.Tap(570, 250); // career
-        phone.WaitState(ModeGame.State.kShowingJobCards, 10);
-        Thread.Sleep(1500);
-        phone.Tap(265, 232);
-        phone.WaitState(ModeGame.State.kStateShowJob, 10);
-        Thread.Sleep(1500);
-        phone.Tap(400, 300);
+        phone.TakeCareer();
         Player me = phone.Invoke(() => Game.m_pPlayers[Game.m_currPlayer]);
         phone.WaitState(ModeGame.State.kStatePowerBar, 30);
         return me;
