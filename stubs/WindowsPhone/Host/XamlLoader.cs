@@ -501,10 +501,7 @@ namespace WindowsPhone.Host
 
         private static readonly Dictionary<string, uint> NamedColors = new Dictionary<string, uint>(StringComparer.OrdinalIgnoreCase)
         {
-            { "Black", 0xFF000000 }, { "Blue", 0xFF0000FF }, { "Brown", 0xFFA52A2A }, { "Cyan", 0xFF00FFFF },
-            { "DarkGray", 0xFFA9A9A9 }, { "Gray", 0xFF808080 }, { "Green", 0xFF008000 }, { "LightGray", 0xFFD3D3D3 },
-            { "Magenta", 0xFFFF00FF }, { "Orange", 0xFFFFA500 }, { "Purple", 0xFF800080 }, { "Red", 0xFFFF0000 },
-            { "Transparent", 0x00FFFFFF }, { "White", 0xFFFFFFFF }, { "Yellow", 0xFFFFFF00 },
+            { "Black", 0xFF000000 }, { "Transparent", 0x00FFFFFF }, { "White", 0xFFFFFFFF },
         };
 
         private static Color ColorOf(string text)

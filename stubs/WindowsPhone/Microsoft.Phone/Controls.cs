@@ -8,20 +8,12 @@ namespace Microsoft.Phone.Controls
 {
     public enum SupportedPageOrientation
     {
-        Portrait = 1,
         Landscape = 2,
-        PortraitOrLandscape = 3,
     }
 
     public enum PageOrientation
     {
-        None = 0,
-        Portrait = 1,
         Landscape = 2,
-        PortraitUp = 5,
-        PortraitDown = 9,
-        LandscapeLeft = 18,
-        LandscapeRight = 34,
     }
 
     public class ObscuredEventArgs : EventArgs

@@ -47,7 +47,6 @@ namespace System.Windows.Media
         None,
         Fill,
         Uniform,
-        UniformToFill,
     }
 
     public class Transform : DependencyObject

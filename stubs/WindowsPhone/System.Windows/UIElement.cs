@@ -141,16 +141,6 @@ namespace System.Windows
         {
             MouseLeftButtonUp?.Invoke(this, e);
         }
-
-        internal void RaiseManipulationStarted(ManipulationStartedEventArgs e)
-        {
-            ManipulationStarted?.Invoke(this, e);
-        }
-
-        internal void RaiseManipulationCompleted(ManipulationCompletedEventArgs e)
-        {
-            ManipulationCompleted?.Invoke(this, e);
-        }
     }
 
     public class FrameworkElement : UIElement
