@@ -7,8 +7,9 @@ using Microsoft.Xna.Framework.Input.Touch;
 using Xunit;
 
 /// <summary>
-/// Issue 6's own classes on the running app: the human's long-term-investment purchase and the
-/// report shown after turns were skipped. Taps go through the overlays' own buttons.
+/// Issue 6's own classes on the running app: the human's long-term-investment purchase (the report
+/// shown after turns were skipped is seen through the game in Issue9SetupTests). Taps go through the
+/// overlay's own buttons.
 /// </summary>
 [Collection("Phone")]
 public class InvestmentAndSkipReportTests
@@ -96,38 +97,6 @@ public class InvestmentAndSkipReportTests
             Assert.False(player.hasInvestment());
             Assert.Equal((int)Car.Color.GREEN, investNums[2]);
             Assert.True(mode.IsActivated());
-        });
-    }
-
-    [Fact]
-    public void SkipReportShowsTheLinesGatheredWhileSkippingAndClosesOnContinue()
-    {
-        phone.Invoke(() =>
-        {
-            SkipManager skip = SkipManager.Instance;
-            skip.Clear();
-            skip.SetSkipping(true, false);
-            skip.AddToReport("Ann got married.");
-            skip.AddToReport("Ann paid 5000.");
-            skip.SetSkipping(false, true);
-            Assert.True(skip.HasSkipToProcess());
-
-            // As ModeGame.PopulateSkipReport fills it.
-            var report = new SkipRaport();
-            report.init();
-            report.Clear();
-            foreach (string line in skip.GetRaports())
-                report.AddToRapport(line);
-            Settle(report);
-
-            var shown = report.m_lines.children.Cast<GameOfLife.Life.UI.Text>().ToList();
-            Assert.Equal(new[] { "Ann got married.", "Ann paid 5000." }, shown.Select(t => t.GetText()));
-            Assert.True(shown[1].GetPos().Y > shown[0].GetPos().Y);
-
-            report.Update(33, Tap(400, 438));
-            Settle(report);
-            Assert.False(report.IsActivated());
-            skip.Clear();
         });
     }
 }
