@@ -238,14 +238,12 @@ namespace GameOfLife
                 {
                     if (m_cCells[i][j].CellState == Cell.State.Alive)
                     {
-                        // Counted before the survival test, so the count reflects cells alive at
-                        // the start of this generation while the list holds those alive after it.
-                        m_ulNumLivingCells++;
                         if (m_cCells[i][j].NumberOfNeighbors == 2 || m_cCells[i][j].NumberOfNeighbors == 3)
                         {
                             // Age is written after CellState because setting CellState resets Age
                             // to 0.
                             m_cCells[i][j].Age = m_cCells[i][j].Age + 1;
+                            m_ulNumLivingCells++;
                             m_lstLivingCells.Add(m_cCells[i][j]);
                         }
                         else
@@ -258,6 +256,7 @@ namespace GameOfLife
                     {
                         // Born cells start at Age 0 through the CellState setter.
                         m_cCells[i][j].CellState = Cell.State.Alive;
+                        m_ulNumLivingCells++;
                         m_lstLivingCells.Add(m_cCells[i][j]);
                     }
                 }

@@ -36,6 +36,21 @@ public class GridTests
     }
 
     [Fact]
+    public void NumLivingCellsCountsTheCellsAliveAfterTheStep()
+    {
+        Grid blinker = Empty(5, 5);
+        foreach (var xy in new[] { (1, 2), (2, 2), (3, 2) })
+            blinker.AddCell(xy.Item1, xy.Item2);
+        blinker.Update();
+        Assert.Equal(3UL, blinker.NumLivingCells);
+
+        Grid lone = Empty(5, 5);
+        lone.AddCell(2, 2);
+        lone.Update();
+        Assert.Equal(0UL, lone.NumLivingCells);
+    }
+
+    [Fact]
     public void CellsWithTwoOrThreeNeighboursSurviveAndAgeWhileCrowdedOnesDie()
     {
         Grid block = Empty(6, 6);
