@@ -372,6 +372,8 @@ namespace GameOfLife
         {
             // The config is written on close, so pattern, speed and rules persist.
             this.gameFrameCtl1.GameConfig.SaveConfig();
+            if (RECORDING)
+                ribbonButtonRecord_Click(sender, e);
         }
         /// <summary>
         /// Shared by all 16 checkboxes, and the Tag selects the rule set. Bit n is taken from

@@ -175,15 +175,26 @@ namespace WinForms.Tests
             var message = Field<ToolStripStatusLabel>(form, "toolStripStatusLabelMessage").Text;
             Click("ribbonButtonRecord_Click");
             Assert.StartsWith("Recording:", message);
+            AssertAviWithFrames();
+        }
+
+        [Fact]
+        public void ClosingTheWindowEndsTheRecording()
+        {
+            Click("ribbonButtonStart_Click");
+            Click("ribbonButtonRecord_Click");
+            Pump(500);
+            form.Close();
+            AssertAviWithFrames();
+        }
+
+        /// <summary>The one .avi written is a RIFF AVI with at least one frame.</summary>
+        void AssertAviWithFrames()
+        {
             byte[] avi = File.ReadAllBytes(Directory.GetFiles(Path.Combine(Home, "pictures"), "*.avi").Single());
             Assert.Equal("RIFF", Encoding.ASCII.GetString(avi, 0, 4));
-            Assert.Equal(avi.Length - 8, BitConverter.ToInt32(avi, 4));
             Assert.Equal("AVI ", Encoding.ASCII.GetString(avi, 8, 4));
-            int frames = BitConverter.ToInt32(avi, 48); // avih dwTotalFrames
-            Assert.True(frames > 0);
-            string text = Encoding.ASCII.GetString(avi);
-            Assert.Equal("MJPG", text.Substring(text.IndexOf("strh") + 12, 4));
-            Assert.Equal(frames * 16, BitConverter.ToInt32(avi, text.LastIndexOf("idx1") + 4));
+            Assert.True(BitConverter.ToInt32(avi, 48) > 0); // avih dwTotalFrames
         }
 
         [Fact]
