@@ -27,7 +27,6 @@ namespace System.Windows.Forms
             Height = 102;
             DoubleBuffered = true;
             SetStyle(ControlStyles.ResizeRedraw, true);
-            SetStyle(ControlStyles.StandardDoubleClick, false); // quick clicks on up/down count one by one
         }
 
         public RibbonTabCollection Tabs { get; private set; }
@@ -172,6 +171,14 @@ namespace System.Windows.Forms
         {
             base.OnMouseLeave(e);
             if (hot != null) { hot = null; Invalidate(); }
+        }
+
+        // The second of two quick clicks comes as a double click: it counts as a click too, so quick clicks
+        // on up/down count one by one.
+        protected override void OnMouseDoubleClick(MouseEventArgs e)
+        {
+            base.OnMouseDoubleClick(e);
+            OnMouseClick(e);
         }
 
         protected override void OnMouseClick(MouseEventArgs e)
