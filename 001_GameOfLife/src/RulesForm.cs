@@ -18,7 +18,7 @@ namespace GameOfLife
 
         public RulesForm(GameForm.Config conf)
         {
-            Text = "Survival & Burn rules";
+            Text = "Survival & Born rules";
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterParent;
             MinimizeBox = MaximizeBox = ShowInTaskbar = false;
