@@ -1,11 +1,10 @@
 // Stand-in for Microsoft.Xna.Framework.GamerServices.Guide (XNA's system guide: trial state and the
 // marketplace). There is no store here: the game stays a trial and the marketplace buys nothing.
-// Members the phone game calls are added in another file of this folder (the class is partial).
 using System;
 
 namespace Microsoft.Xna.Framework.GamerServices
 {
-    public static partial class Guide
+    public static class Guide
     {
         private static bool isTrialMode = true;
 

@@ -13,7 +13,6 @@ namespace System.Windows.Forms
         private const int TabHeight = 24, RowHeight = 20, TitleHeight = 16, PanelPadding = 4;
         private RibbonOrbStyle orbStyle = RibbonOrbStyle.Office_2010;
         private RibbonTab activeTab;
-        private RibbonItem hot;
 
         public Ribbon()
         {
@@ -55,8 +54,8 @@ namespace System.Windows.Forms
             get
             {
                 if (orbStyle == RibbonOrbStyle.Office_2013)
-                    return new RibbonTheme { Back = Color.White, TabStrip = Color.White, ActiveTab = Color.White, PanelBack = Color.White, Border = Color.FromArgb(212, 212, 212), Text = Color.FromArgb(68, 68, 68), Checked = Color.FromArgb(205, 230, 247), Caption = Color.FromArgb(102, 102, 102), Hot = hot };
-                return new RibbonTheme { Back = Color.FromArgb(223, 233, 245), TabStrip = Color.FromArgb(191, 219, 255), ActiveTab = Color.FromArgb(223, 233, 245), PanelBack = Color.FromArgb(236, 243, 251), Border = Color.FromArgb(141, 178, 227), Text = Color.FromArgb(21, 66, 139), Checked = Color.FromArgb(255, 226, 148), Caption = Color.FromArgb(62, 106, 170), Hot = hot };
+                    return new RibbonTheme { Back = Color.White, TabStrip = Color.White, ActiveTab = Color.White, PanelBack = Color.White, Border = Color.FromArgb(212, 212, 212), Text = Color.FromArgb(68, 68, 68), Checked = Color.FromArgb(205, 230, 247), Caption = Color.FromArgb(102, 102, 102) };
+                return new RibbonTheme { Back = Color.FromArgb(223, 233, 245), TabStrip = Color.FromArgb(191, 219, 255), ActiveTab = Color.FromArgb(223, 233, 245), PanelBack = Color.FromArgb(236, 243, 251), Border = Color.FromArgb(141, 178, 227), Text = Color.FromArgb(21, 66, 139), Checked = Color.FromArgb(255, 226, 148), Caption = Color.FromArgb(62, 106, 170) };
             }
         }
 
@@ -158,19 +157,6 @@ namespace System.Windows.Forms
                 foreach (RibbonItem item in panel.Items)
                     if (!(item is RibbonSeparator) && item.Bounds.Contains(p)) return item;
             return null;
-        }
-
-        protected override void OnMouseMove(MouseEventArgs e)
-        {
-            base.OnMouseMove(e);
-            RibbonItem item = ItemAt(e.Location);
-            if (item != hot) { hot = item; Invalidate(); }
-        }
-
-        protected override void OnMouseLeave(EventArgs e)
-        {
-            base.OnMouseLeave(e);
-            if (hot != null) { hot = null; Invalidate(); }
         }
 
         // The second of two quick clicks comes as a double click: it counts as a click too, so quick clicks

@@ -7,9 +7,9 @@ using System.Drawing;
 namespace System.Windows.Forms
 {
     public enum RibbonOrbStyle { Office_2007 = 0, Office_2010, Office_2013 }
-    public enum RibbonElementSizeMode { None, Overflow, DropDown, Compact, Medium, Large }
-    public enum RibbonButtonStyle { Normal, DropDown, SplitDropDown, DropDownListItem }
-    public enum RibbonArrowDirection { Up, Down, Right, Left }
+    public enum RibbonElementSizeMode { Medium, Large }
+    public enum RibbonButtonStyle { Normal, SplitDropDown }
+    public enum RibbonArrowDirection { Right }
 
     public class RibbonItemEventArgs : EventArgs
     {
@@ -140,7 +140,7 @@ namespace System.Windows.Forms
         }
     }
 
-    /// <summary>A button: plain, check-on-click, drop-down, or split (face clicks, arrow drops down).</summary>
+    /// <summary>A button: plain, check-on-click, or split (face clicks, arrow drops down).</summary>
     public class RibbonButton : RibbonItem
     {
         public delegate void RibbonItemEventHandler(object sender, RibbonItemEventArgs e);
@@ -163,7 +163,7 @@ namespace System.Windows.Forms
         public event RibbonItemEventHandler DropDownItemClicked;
 
         internal bool IsLarge { get { return MaxSizeMode == RibbonElementSizeMode.Large; } }
-        internal bool HasArrow { get { return Style == RibbonButtonStyle.DropDown || Style == RibbonButtonStyle.SplitDropDown; } }
+        internal bool HasArrow { get { return Style == RibbonButtonStyle.SplitDropDown; } }
 
         internal override Size Measure(Graphics g, Font font)
         {
@@ -174,8 +174,7 @@ namespace System.Windows.Forms
 
         internal override void OnMouseClick(Ribbon ribbon, MouseEventArgs e)
         {
-            bool onArrow = Style == RibbonButtonStyle.DropDown
-                || (Style == RibbonButtonStyle.SplitDropDown && e.X >= Bounds.Right - ArrowWidth);
+            bool onArrow = HasArrow && e.X >= Bounds.Right - ArrowWidth;
             if (onArrow) { ShowDropDown(ribbon); return; }
             if (CheckOnClick) Checked = !Checked;
             OnClick(EventArgs.Empty);
@@ -206,7 +205,7 @@ namespace System.Windows.Forms
         {
             if (Checked)
                 using (var brush = new SolidBrush(theme.Checked)) g.FillRectangle(brush, Bounds);
-            if (Checked || theme.Hot == this)
+            if (Checked)
                 using (var pen = new Pen(theme.Border)) g.DrawRectangle(pen, Bounds.X, Bounds.Y, Bounds.Width - 1, Bounds.Height - 1);
             Color fore = Enabled ? theme.Text : SystemColors.GrayText;
             if (IsLarge)
@@ -225,7 +224,7 @@ namespace System.Windows.Forms
                 int x = Bounds.Right - ArrowWidth / 2 - 1, y = IsLarge ? Bounds.Bottom - 6 : Bounds.Y + Bounds.Height / 2;
                 using (var brush = new SolidBrush(fore))
                     g.FillPolygon(brush, new[] { new Point(x - 3, y - 1), new Point(x + 4, y - 1), new Point(x, y + 3) });
-                if (Style == RibbonButtonStyle.SplitDropDown && !IsLarge)
+                if (!IsLarge)
                     using (var pen = new Pen(theme.Border)) g.DrawLine(pen, Bounds.Right - ArrowWidth, Bounds.Y + 3, Bounds.Right - ArrowWidth, Bounds.Bottom - 3);
             }
         }
@@ -342,10 +341,9 @@ namespace System.Windows.Forms
         public int BorderRoundness { get; set; }
     }
 
-    /// <summary>Colours of one look (Office 2010 or 2013) and the item under the mouse.</summary>
+    /// <summary>Colours of one look (Office 2010 or 2013).</summary>
     internal class RibbonTheme
     {
         public Color Back, TabStrip, ActiveTab, PanelBack, Border, Text, Checked, Caption;
-        internal RibbonItem Hot;
     }
 }

@@ -16,15 +16,10 @@ namespace SharpAvi
 
         public FourCC(string text)
         {
-            if (text == null || text.Length > 4) throw new ArgumentException("A FourCC has at most 4 characters.", nameof(text));
             this.text = text.PadRight(4);
         }
 
         public byte[] GetBytes() { return Encoding.ASCII.GetBytes(text ?? "    "); }
-
-        public override string ToString() { return text; }
-
-        public static implicit operator FourCC(string text) { return new FourCC(text); }
     }
 
     /// <summary>Codec identifiers.</summary>
@@ -39,7 +34,7 @@ namespace SharpAvi.Output
     using SharpAvi;
 
     /// <summary>Writes an AVI file with one video stream; Close finishes the headers and the index.</summary>
-    public class AviWriter : IDisposable
+    public class AviWriter
     {
         private const int HeaderSize = 224; // RIFF, hdrl list and the 'movi' list header
         private readonly FileStream file;
@@ -94,8 +89,6 @@ namespace SharpAvi.Output
             WriteHeader(fileEnd, moviEnd);
             writer.Close();
         }
-
-        public void Dispose() { Close(); }
 
         private void WriteHeader(int fileEnd, int moviEnd)
         {
@@ -156,12 +149,10 @@ namespace SharpAvi.Output
         public int Width { get; private set; }
         public int Height { get; private set; }
         public FourCC Codec { get; private set; }
-        public int FramesWritten { get; private set; }
 
         public void WriteFrame(bool isKeyFrame, byte[] frameData, int startIndex, int count)
         {
             owner.WriteChunk(frameData, startIndex, count);
-            FramesWritten++;
         }
     }
 }
