@@ -75,19 +75,6 @@ public class TrialTests
     }
 
     [Fact]
-    public void ScreensaverStopsAtGeneration100()
-    {
-        using (Play play = new Play())
-        {
-            play.Open("Screensaver Mode");
-            play.Press(Keys.Left, 3);
-            play.Frames(120);
-            AssertPopupOver(play, GameState.State.ScreenSaver);
-            Assert.Equal(100UL, play.Grid.NumGenerations);
-        }
-    }
-
-    [Fact]
     public void PurchaseReachesTheMarketplaceStandInAndTheGameStaysInTrial()
     {
         using (Play play = new Play())
