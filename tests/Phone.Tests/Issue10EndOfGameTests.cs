@@ -49,76 +49,6 @@ public class Issue10EndOfGameTests
             return storage.FileExists(pnp ? SaveGame.getPNPFilename() : SaveGame.getFilename());
     }
 
-    private static Player Seat(Player.Character character, int color, bool ai, int space, bool retired, int cash)
-    {
-        Car car = new Car();
-        Player player = new Player();
-        player.init(color, character.ToString(), 0, ai, false, ref car, character);
-        player.takeJob(CareerCard.create(color), false);
-        player.buyHouse(HouseCard.create(color + 1));
-        player.transactCash(cash - player.getCash());
-        player.setChosenPath(true);
-        player.putInGame();
-        car.Place(Board.Instance.getBoardSpaces()[space]);
-        if (retired)
-            player.retire(ModeRetire.kCountryside);
-        return player;
-    }
-
-    /// <summary>
-    /// Writes a two-player save (a human Bob, then Mary, an AI; or two humans in pass-and-play) in
-    /// the order ModeGame.saveGame writes at its turn save point (kStateWaitForAnim), with the
-    /// reserved tokens 20000, 50000 and 40000 or, when all are taken, none.
-    /// </summary>
-    private void WriteSave(bool pnp, int current, Player first, Player second, bool tokensLeft)
-    {
-        SaveGame save = new SaveGame();
-        save.init(pnp);
-        BinaryWriter writer = save.getDataWriter();
-        writer.Write(current);
-        writer.Write(false);
-        for (int i = 0; i < 10; i++)
-            writer.Write(4);
-        CardPile[] piles = { new CareerCardPile(), new CollegeCareerCardPile(), new LifeCardPile(), new ShareTheWealthCardPile() };
-        foreach (CardPile pile in piles)
-        {
-            pile.init();
-            for (int i = 0; pile is LifeCardPile && i < 3; i++)
-                pile.drawOne();
-            pile.save(writer);
-        }
-        writer.Write(2);
-        first.save(writer);
-        second.save(writer);
-        int[] tokens = tokensLeft ? new[] { 20000, 50000, 40000 } : new int[0];
-        writer.Write(tokens.Length);
-        foreach (int token in tokens)
-            writer.Write(token);
-        writer.Write(false);
-        writer.Write(0);
-        writer.Write((int)ModeGame.State.kStateWaitForAnim);
-        writer.Write(false);
-        writer.Write(0);
-        writer.Write(0);
-        if (pnp)
-            writer.Write(false);
-        save.flushToDisk();
-    }
-
-    private void Save(bool pnp, int current, int bobSpace, bool bobRetired, int bobCash, bool maryAI, int marySpace, bool maryRetired, int maryCash, bool tokensLeft = true)
-    {
-        ToMainMenu();
-        phone.Invoke(() =>
-        {
-            SaveGame.deleteSaveFile();
-            if (!Board.Instance.fullyLoaded)
-                Board.Instance.LoadDataPart2();
-            WriteSave(pnp, current,
-                Seat(Player.Character.kBob, 0, false, bobSpace, bobRetired, bobCash),
-                Seat(Player.Character.kMary, 1, maryAI, marySpace, maryRetired, maryCash), tokensLeft);
-        });
-    }
-
     /// <summary>
     /// Clicks a button of the page shown until the page changes (a mode change is refused for
     /// 400 ms after the last one).
@@ -156,17 +86,6 @@ public class Issue10EndOfGameTests
         Assert.IsType<ModeMainMenu>(Page);
     }
 
-    private ModeGame ContinueFromPlayMenu()
-    {
-        ToMainMenu();
-        Click("buttonPlayGame");
-        Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModePlayGame, 10));
-        Assert.True(phone.Invoke(() => ((Button)Get(phone.App.RootFrame.Content, "buttonContinue")).IsEnabled));
-        Click("buttonContinue");
-        Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModeGame, 60), "Continue reached no game: " + Page);
-        return (ModeGame)Page;
-    }
-
     private void HumanSpins(ModeGame game)
     {
         Assert.True(phone.WaitFor(() => game.m_currState == ModeGame.State.kStatePowerBar, 30), "no spin: " + game.m_currState);
@@ -176,8 +95,8 @@ public class Issue10EndOfGameTests
     [Fact]
     public void ContinueLoadsTheSaveAndANewGameDeletesIt()
     {
-        Save(false, 0, 100, false, 70000, true, 90, false, 60000);
-        ModeGame game = ContinueFromPlayMenu();
+        phone.Save(false, 0, 100, false, 70000, true, 90, false, 60000);
+        ModeGame game = phone.ContinueFromPlayMenu();
         phone.Invoke(() =>
         {
             Player bob = ((Player[])Get(game, "m_pPlayers"))[0];
@@ -188,9 +107,9 @@ public class Issue10EndOfGameTests
         ToMainMenu();
 
         // Pass-and-play's save is loaded by the same Continue.
-        Save(true, 1, 100, false, 70000, false, 90, false, 60000);
+        phone.Save(true, 1, 100, false, 70000, false, 90, false, 60000);
         Assert.False(SaveExists(false));
-        game = ContinueFromPlayMenu();
+        game = phone.ContinueFromPlayMenu();
         phone.Invoke(() =>
         {
             Assert.True((bool)Get(game, "m_isPNP"));
@@ -217,8 +136,8 @@ public class Issue10EndOfGameTests
     [Fact]
     public void RetirementToMillionaireEstatesTakesTheLargestTokenAndIsSaved()
     {
-        Save(false, 0, 151, false, 300000, true, 90, false, 60000);
-        ModeGame game = ContinueFromPlayMenu();
+        phone.Save(false, 0, 151, false, 300000, true, 90, false, 60000);
+        ModeGame game = phone.ContinueFromPlayMenu();
         Player bob = phone.Invoke(() => ((Player[])Get(game, "m_pPlayers"))[0]);
         HumanSpins(game);
 
@@ -275,9 +194,9 @@ public class Issue10EndOfGameTests
     public void EndgameRanksByNetWorthWritesTheLocalLeaderboardAndAwardsNothingInTrial()
     {
         Assert.True(Guide.IsTrialMode);
-        Save(false, 1, 152, true, 900000, true, 151, false, 10000, false);
+        phone.Save(false, 1, 152, true, 900000, true, 151, false, 10000, false);
         Dictionary<string, bool> before = new Dictionary<string, bool>(XBLAService.Instance.GetAchievements());
-        ModeGame game = ContinueFromPlayMenu();
+        ModeGame game = phone.ContinueFromPlayMenu();
         Player bob = phone.Invoke(() => ((Player[])Get(game, "m_pPlayers"))[0]);
         Player mary = phone.Invoke(() => ((Player[])Get(game, "m_pPlayers"))[1]);
 
@@ -308,8 +227,8 @@ public class Issue10EndOfGameTests
     public void TrialStopsPastSpace125AsksToBuyAndQuitsToTheMenu()
     {
         Assert.True(Guide.IsTrialMode);
-        Save(false, 0, 124, false, 70000, true, 90, false, 60000);
-        ModeGame game = ContinueFromPlayMenu();
+        phone.Save(false, 0, 124, false, 70000, true, 90, false, 60000);
+        ModeGame game = phone.ContinueFromPlayMenu();
         Player bob = phone.Invoke(() => ((Player[])Get(game, "m_pPlayers"))[0]);
         HumanSpins(game);
 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -52,6 +53,120 @@ public static class Issue9Driver
             phone.Click("DeleteConfirm.buttonYes");
         }
         Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModeChoosePlayer, 30));
+    }
+
+    /// <summary>
+    /// A player as a save holds one: the job and house of its colour, its cash, its car on a space.
+    /// </summary>
+    private static Player Seat(Player.Character character, int color, bool ai, int space, bool retired, int cash)
+    {
+        Car car = new Car();
+        Player player = new Player();
+        player.init(color, character.ToString(), 0, ai, false, ref car, character);
+        player.takeJob(CareerCard.create(color), false);
+        player.buyHouse(HouseCard.create(color + 1));
+        player.transactCash(cash - player.getCash());
+        player.setChosenPath(true);
+        player.putInGame();
+        car.Place(Board.Instance.getBoardSpaces()[space]);
+        if (retired)
+            player.retire(ModeRetire.kCountryside);
+        return player;
+    }
+
+    /// <summary>
+    /// Writes a two-player save (a human Bob, then Mary, an AI; or two humans in pass-and-play) in
+    /// the order ModeGame.saveGame writes at its turn save point (kStateWaitForAnim), with the
+    /// reserved tokens 20000, 50000 and 40000 or, when all are taken, none.
+    /// </summary>
+    private static void WriteSave(bool pnp, int current, Player first, Player second, bool tokensLeft)
+    {
+        SaveGame save = new SaveGame();
+        save.init(pnp);
+        BinaryWriter writer = save.getDataWriter();
+        writer.Write(current);
+        writer.Write(false);
+        for (int i = 0; i < 10; i++)
+            writer.Write(4);
+        CardPile[] piles = { new CareerCardPile(), new CollegeCareerCardPile(), new LifeCardPile(), new ShareTheWealthCardPile() };
+        foreach (CardPile pile in piles)
+        {
+            pile.init();
+            for (int i = 0; pile is LifeCardPile && i < 3; i++)
+                pile.drawOne();
+            pile.save(writer);
+        }
+        writer.Write(2);
+        first.save(writer);
+        second.save(writer);
+        int[] tokens = tokensLeft ? new[] { 20000, 50000, 40000 } : new int[0];
+        writer.Write(tokens.Length);
+        foreach (int token in tokens)
+            writer.Write(token);
+        writer.Write(false);
+        writer.Write(0);
+        writer.Write((int)ModeGame.State.kStateWaitForAnim);
+        writer.Write(false);
+        writer.Write(0);
+        writer.Write(0);
+        if (pnp)
+            writer.Write(false);
+        save.flushToDisk();
+    }
+
+    /// <summary>
+    /// From the main menu, replaces the save with one of Bob and Mary (see WriteSave).
+    /// </summary>
+    public static void Save(this PhoneFixture phone, bool pnp, int current, int bobSpace, bool bobRetired, int bobCash, bool maryAI, int marySpace, bool maryRetired, int maryCash, bool tokensLeft = true)
+    {
+        phone.ToMainMenu();
+        phone.Invoke(() =>
+        {
+            SaveGame.deleteSaveFile();
+            if (!Board.Instance.fullyLoaded)
+                Board.Instance.LoadDataPart2();
+            WriteSave(pnp, current,
+                Seat(Player.Character.kBob, 0, false, bobSpace, bobRetired, bobCash),
+                Seat(Player.Character.kMary, 1, maryAI, marySpace, maryRetired, maryCash), tokensLeft);
+        });
+    }
+
+    /// <summary>
+    /// From the main menu: Play, then Continue, which loads the save; returns the game it shows.
+    /// </summary>
+    public static ModeGame ContinueFromPlayMenu(this PhoneFixture phone)
+    {
+        phone.ToMainMenu();
+        phone.Click("buttonPlayGame");
+        Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModePlayGame, 10));
+        Assert.True(phone.Invoke(() => ((ModePlayGame)phone.App.RootFrame.Content).buttonContinue.IsEnabled));
+        phone.Click("buttonContinue");
+        Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModeGame, 60), "Continue reached no game: " + phone.Invoke(() => phone.App.RootFrame.Content));
+        return phone.Invoke(() => (ModeGame)phone.App.RootFrame.Content);
+    }
+
+    /// <summary>
+    /// Runs a test's body and leaves the app at the main menu, also on failure (the body's
+    /// failure is the one reported).
+    /// </summary>
+    public static void Run(this PhoneFixture phone, Action body)
+    {
+        try
+        {
+            body();
+        }
+        catch
+        {
+            try
+            {
+                phone.ToMainMenu();
+            }
+            catch
+            {
+            }
+            throw;
+        }
+        phone.ToMainMenu();
     }
 
     /// <summary>
@@ -121,7 +236,8 @@ public static class Issue9Driver
     }
 
     /// <summary>
-    /// Spins for the current player and, once the spinner's value shows (before the car moves),
+    /// Spins for the current player (an AI spins by itself) and, once the spinner's value shows
+    /// (before the car moves),
     /// places the car that many spaces before a space that target accepts (no stop or fork on the
     /// way, no other car on it): the game's own move lands it there. Where no such place exists
     /// (twins lie five spaces past the starter home, where every car stops) the spin's value is
@@ -129,7 +245,10 @@ public static class Issue9Driver
     /// </summary>
     public static BoardSpace SpinAndLandOn(this PhoneFixture phone, Func<BoardSpace, bool> target)
     {
-        phone.SwipeSpinner();
+        if (!phone.Invoke(() => Game.m_pPlayers[Game.m_currPlayer].isAI()))
+        {
+            phone.SwipeSpinner();
+        }
         BoardSpace landing = null;
         Assert.True(phone.WaitFor(() =>
         {

@@ -99,30 +99,6 @@ public class Issue9LifeEventsTests
     }
 
     /// <summary>
-    /// Runs a test's body and leaves the app at the main menu, also on failure (the body's
-    /// failure is the one reported).
-    /// </summary>
-    private void Run(Action body)
-    {
-        try
-        {
-            body();
-        }
-        catch
-        {
-            try
-            {
-                phone.ToMainMenu();
-            }
-            catch
-            {
-            }
-            throw;
-        }
-        phone.ToMainMenu();
-    }
-
-    /// <summary>
     /// Waits until the baby's events (the peg, its popup, the gifts) are over, the gifts' money
     /// moved.
     /// </summary>
@@ -135,7 +111,7 @@ public class Issue9LifeEventsTests
     [Fact]
     public void AnElopementTakesTheCarOnToTheWeddingAndABabyThenIsAChildWithEachOthersGift()
     {
-        Run(() =>
+        phone.Run(() =>
         {
             Player me = Issue9TurnTests.FirstPlayersTurn(phone);
             Player other = phone.Invoke(() => Game.m_pPlayers.First(p => p != null && p != me));
@@ -175,7 +151,7 @@ public class Issue9LifeEventsTests
     [Fact]
     public void TwinsAddTwoChildrenAndATileAndALifeSpaceWithThePileEmptyStealsAnothersTile()
     {
-        Run(() =>
+        phone.Run(() =>
         {
             Player me = Issue9TurnTests.FirstPlayersTurn(phone);
             Player other = phone.Invoke(() => Game.m_pPlayers.First(p => p != null && p != me));
@@ -220,7 +196,7 @@ public class Issue9LifeEventsTests
     [Fact]
     public void AtALawsuitThePlayerPicksWhomToSueAndTakesAHundredThousandFromThem()
     {
-        Run(() =>
+        phone.Run(() =>
         {
             phone.StartGame(true);
             phone.Click("button3Ply");
