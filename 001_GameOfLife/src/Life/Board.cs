@@ -3235,6 +3235,7 @@ namespace GameOfLife.Life
                         if (died == 0)
                         {
                             msg = Localization.Instance.GetString("S_MILLION");
+                            ModeRetire.takeLargestLifeToken(m_pCurrPlayer, m_pMillionTokens);
                         }
                         else
                         {
@@ -3677,7 +3678,7 @@ namespace GameOfLife.Life
             int bestPlayer = -1;
             for (int i = 0; i < m_numPlayers; i++)
             {
-                if (i != askingPlayer && m_ppPlayers[i].getCash() > bestCash && m_ppPlayers[i].getLifeCards() != null)
+                if (i != askingPlayer && m_ppPlayers[i].getCash() > bestCash && m_ppPlayers[i].getNumLifeCards() != 0)
                 {
                     if (!(m_ppPlayers[i].isRetired() && m_ppPlayers[i].getRetirementHome() == 1))//filterout nursing home goes here
                     {

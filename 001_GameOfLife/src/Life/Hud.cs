@@ -1273,7 +1273,7 @@ public class Hud
     public int EnterLifeCardTransferWithPlayer(Player.Character otherPlayerInTransfer, bool currPlayerGainsCard, int cardVal, bool cardAlreadyTransferred)
     {
         m_TransfereePlayerIndex = GetPlayerIndex(otherPlayerInTransfer);
-        m_CurrPlayerTransferDelta = currPlayerGainsCard ? 1 : -1;
+        int currPlayerTransferDelta = currPlayerGainsCard ? 1 : -1;
         // Life card counts are captured now, when the call is made, not when the queued entry
         // runs. A later queued life card transfer overwrites them.
         m_PreTransferCurrPlayerLifeCards = m_ppPlayerOrder[m_CurrTopTabIndex].getNumLifeCards();
@@ -1283,8 +1283,8 @@ public class Hud
             // Backs out a transfer that has already happened. If the current player gained a card
             // (delta +1), the card count before the transfer was one lower and the other player's
             // was one higher.
-            m_PreTransferCurrPlayerLifeCards -= m_CurrPlayerTransferDelta;
-            m_PreTransferTransfereeLifeCards += m_CurrPlayerTransferDelta;
+            m_PreTransferCurrPlayerLifeCards -= currPlayerTransferDelta;
+            m_PreTransferTransfereeLifeCards += currPlayerTransferDelta;
         }
         Func<int[],int> transferFunc = _EnterLifeCardTransferWithPlayer;
         TransferStruct transfer = new TransferStruct();
@@ -1298,11 +1298,10 @@ public class Hud
 
     public int EnterLifeCardTransferFromBank(int cardVal, bool cardAlreadyTransferred)
     {
-        m_CurrPlayerTransferDelta = 1;
         m_PreTransferCurrPlayerLifeCards = m_ppPlayerOrder[m_CurrTopTabIndex].getNumLifeCards();
         if (cardAlreadyTransferred) // destroyAllPopups can stuff up the cached transfer info so we get the current right away here
         {
-            m_PreTransferCurrPlayerLifeCards -= m_CurrPlayerTransferDelta;
+            m_PreTransferCurrPlayerLifeCards -= 1;
         }
 
         Func<int[],int> transferFunc = _EnterLifeCardTransferFromBank;

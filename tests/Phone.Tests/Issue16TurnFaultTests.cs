@@ -1,0 +1,132 @@
+using System;
+using System.Reflection;
+using System.Threading;
+using GameOfLife.Life;
+using Xunit;
+
+/// <summary>
+/// Issue 16: life tiles and reserved tokens on a computer player's turn, met in a game continued
+/// from a save of Bob, the human, and Mary, the AI, whose turn it is.
+/// </summary>
+[Collection("Phone")]
+public class Issue16TurnFaultTests
+{
+    private readonly PhoneFixture phone;
+
+    public Issue16TurnFaultTests(PhoneFixture phone)
+    {
+        this.phone = phone;
+    }
+
+    private static ModeGame Game
+    {
+        get { return Issue9Driver.Game; }
+    }
+
+    /// <summary>
+    /// An even-only draw: the AI's coin flip at the retirement space picks Millionaire Estates.
+    /// </summary>
+    private sealed class EvenRandom : Random
+    {
+        public override int Next(int maxValue)
+        {
+            return base.Next(maxValue / 2) * 2;
+        }
+    }
+
+    /// <summary>
+    /// Continues a save with Mary, the AI, to play from marySpace; returns Bob and Mary.
+    /// </summary>
+    private Player[] MarysTurn(int marySpace)
+    {
+        phone.Save(false, 1, 100, false, 70000, true, marySpace, false, 60000);
+        ModeGame game = phone.ContinueFromPlayMenu();
+        return phone.Invoke(() => new[] { game.m_pPlayers[0], game.m_pPlayers[1] });
+    }
+
+    /// <summary>
+    /// Waits, answering No to any question, until Mary's turn is over and Bob's spin is awaited.
+    /// </summary>
+    private void WaitForBobsTurn()
+    {
+        Assert.True(phone.WaitAnsweringNo(() => Game.m_currPlayer == 0 && Game.m_currState == ModeGame.State.kStatePowerBar && Game.HUD.IsTransferDone(), 120), "no turn for Bob: " + phone.Describe());
+    }
+
+    [Fact]
+    public void AnAIsStealWhenNoOtherPlayerHoldsATileTakesNothingAndTheGameGoesOn()
+    {
+        phone.Run(() =>
+        {
+            Player[] players = MarysTurn(90);
+            phone.Invoke(() =>
+            {
+                while (Game.m_pLifeCardPile.drawOne() != null)
+                {
+                }
+            });
+            phone.SpinAndLandOn(s => s.m_spaceType == BoardSpace.SpaceType.kLife);
+            WaitForBobsTurn();
+            Assert.Equal(0, phone.Invoke(() => players[0].getNumLifeCards()));
+            Assert.Equal(0, phone.Invoke(() => players[1].getNumLifeCards()));
+        });
+    }
+
+    [Fact]
+    public void ABabysGiftWithThePileEmptyMovesItsFullAmountBeforeTheAIStealsATile()
+    {
+        phone.Run(() =>
+        {
+            Player[] players = MarysTurn(90);
+            // Bob holds a tile, the rest of the pile is gone
+            phone.Invoke(() =>
+            {
+                players[0].addLifeCard((LifeCard)Game.m_pLifeCardPile.drawOne());
+                while (Game.m_pLifeCardPile.drawOne() != null)
+                {
+                }
+            });
+            phone.SpinAndLandOn(s => s.m_spaceType == BoardSpace.SpaceType.kBaby);
+            Assert.True(phone.WaitFor(() => Game.m_pBoard.getState() == Board.State.kStateShowingBaby, 60), "no baby: " + phone.Describe());
+            int bobs = phone.Invoke(() => players[0].getCash()); // pay days passed on the way are in
+            int marys = phone.Invoke(() => players[1].getCash());
+            // Bob pauses while the gift is paid: the board's wait for it runs on, the gift's tally
+            // does not, so the steal comes while the gift's transfer is under way.
+            Assert.True(phone.WaitFor(() => Game.m_pBoard.getState() == Board.State.kShowingBabyGifts, 60), "no gifts: " + phone.Describe());
+            phone.Back();
+            Assert.True(phone.OnPage<ModePause>(5));
+            Thread.Sleep(3000);
+            phone.Click("buttonReturnGame");
+            Assert.True(phone.OnPage<ModeGame>(5));
+            WaitForBobsTurn();
+            Assert.Equal(1, phone.Invoke(() => players[1].getNumLifeCards())); // the steal came
+            Assert.Equal(bobs - Board.kBabyGiftAmount, phone.Invoke(() => players[0].getCash()));
+            Assert.Equal(marys + Board.kBabyGiftAmount, phone.Invoke(() => players[1].getCash()));
+        });
+    }
+
+    [Fact]
+    public void AnAIRetiringToMillionaireEstatesTakesTheLargestReservedToken()
+    {
+        FieldInfo random = typeof(LifeEngine).GetField("random", BindingFlags.Instance | BindingFlags.NonPublic);
+        object before = random.GetValue(LifeEngine.Instance);
+        phone.Run(() =>
+        {
+            Player mary = MarysTurn(151)[1];
+            try
+            {
+                phone.Invoke(() => random.SetValue(LifeEngine.Instance, new EvenRandom()));
+                Assert.True(phone.WaitAnsweringNo(() => mary.isRetired(), 120), "Mary did not retire: " + phone.Describe());
+            }
+            finally
+            {
+                phone.Invoke(() => random.SetValue(LifeEngine.Instance, before));
+            }
+            phone.Invoke(() =>
+            {
+                Assert.Equal(ModeRetire.kMillionEstates, mary.getRetirementHome());
+                Assert.Equal(new[] { 50000 }, mary.getLifeCards().ConvertAll(t => t.m_denom).ToArray());
+                Assert.Equal(new[] { 20000, 40000 }, Board.Instance.m_pMillionTokens.ConvertAll(t => t.m_denom).ToArray());
+            });
+        });
+    }
+}
