@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using GameOfLife.Life;
@@ -112,6 +114,9 @@ public class Issue16TurnFaultTests
         phone.Run(() =>
         {
             Player mary = MarysTurn(151)[1];
+            List<int> tokens = phone.Invoke(() => Board.Instance.m_pMillionTokens.ConvertAll(t => t.m_denom));
+            int largest = tokens.Max();
+            tokens.Remove(largest);
             try
             {
                 phone.Invoke(() => random.SetValue(LifeEngine.Instance, new EvenRandom()));
@@ -124,8 +129,8 @@ public class Issue16TurnFaultTests
             phone.Invoke(() =>
             {
                 Assert.Equal(ModeRetire.kMillionEstates, mary.getRetirementHome());
-                Assert.Equal(new[] { 50000 }, mary.getLifeCards().ConvertAll(t => t.m_denom).ToArray());
-                Assert.Equal(new[] { 20000, 40000 }, Board.Instance.m_pMillionTokens.ConvertAll(t => t.m_denom).ToArray());
+                Assert.Equal(new[] { largest }, mary.getLifeCards().ConvertAll(t => t.m_denom).ToArray());
+                Assert.Equal(tokens, Board.Instance.m_pMillionTokens.ConvertAll(t => t.m_denom));
             });
         });
     }
