@@ -76,6 +76,8 @@ public class Issue9SetupTests
         Assert.True(salary > 0);
 
         phone.SwipeSpinner();
+        int spun = 0; // read in the human's turn: the next player's spin resets it
+        Assert.True(phone.WaitFor(() => (spun = Game.m_pBoard.getSpinnerValue()) > 0, 30));
         Assert.True(phone.WaitAnsweringNo(() => Game.m_pBoard.getState() == Board.State.kShowPayDay || Game.m_pPlayers[Game.m_currPlayer] != me, 60));
         bool paid = phone.Invoke(() => Game.m_pBoard.getState() == Board.State.kShowPayDay);
         if (paid)
@@ -87,7 +89,6 @@ public class Issue9SetupTests
         // the car went on along the board's next-space links, at most as many spaces as spun
         phone.Invoke(() =>
         {
-            int spun = Game.m_pBoard.getSpinnerValue();
             int end = me.getCar().GetSpace().m_id;
             int at = start.m_id;
             int steps = 0;
