@@ -237,11 +237,10 @@ public static class Issue9Driver
 
     /// <summary>
     /// Spins for the current player (an AI spins by itself) and, once the spinner's value shows
-    /// (before the car moves),
-    /// places the car that many spaces before a space that target accepts (no stop or fork on the
-    /// way, no other car on it): the game's own move lands it there. Where no such place exists
-    /// (twins lie five spaces past the starter home, where every car stops) the spin's value is
-    /// cut to the largest that reaches one. Returns that space.
+    /// (before the car moves), places the car that many spaces before a space that target accepts
+    /// (no stop or fork on the way, no other car on it): the game's own move lands it there. Where
+    /// no such place exists (twins lie five spaces past the starter home, where every car stops)
+    /// the spin's value is cut to the largest that reaches one. Returns that space.
     /// </summary>
     public static BoardSpace SpinAndLandOn(this PhoneFixture phone, Func<BoardSpace, bool> target)
     {
