@@ -37,13 +37,14 @@ public class Issue16TurnFaultTests
     }
 
     /// <summary>
-    /// Continues a save with Mary, the AI, to play from marySpace; returns Bob and Mary.
+    /// Continues a save with Mary, the AI, to play from marySpace (and John, an AI, after her when
+    /// johnCash is given); returns Bob, Mary and John.
     /// </summary>
-    private Player[] MarysTurn(int marySpace)
+    private Player[] MarysTurn(int marySpace, int johnCash = 0)
     {
-        phone.Save(false, 1, 100, false, 70000, true, marySpace, false, 60000);
+        phone.Save(false, 1, 100, false, 70000, true, marySpace, false, 60000, true, johnCash);
         ModeGame game = phone.ContinueFromPlayMenu();
-        return phone.Invoke(() => new[] { game.m_pPlayers[0], game.m_pPlayers[1] });
+        return phone.Invoke(() => new[] { game.m_pPlayers[0], game.m_pPlayers[1], game.m_pPlayers[2] });
     }
 
     /// <summary>
@@ -74,11 +75,11 @@ public class Issue16TurnFaultTests
     }
 
     [Fact]
-    public void ABabysGiftWithThePileEmptyMovesItsFullAmountBeforeTheAIStealsATile()
+    public void EachBabysGiftWithThePileEmptyIsPaidByItsOwnGiverWhenTheAIStealsATile()
     {
         phone.Run(() =>
         {
-            Player[] players = MarysTurn(90);
+            Player[] players = MarysTurn(90, 50000);
             // Bob holds a tile, the rest of the pile is gone
             phone.Invoke(() =>
             {
@@ -89,20 +90,20 @@ public class Issue16TurnFaultTests
             });
             phone.SpinAndLandOn(s => s.m_spaceType == BoardSpace.SpaceType.kBaby);
             Assert.True(phone.WaitFor(() => Game.m_pBoard.getState() == Board.State.kStateShowingBaby, 60), "no baby: " + phone.Describe());
-            int bobs = phone.Invoke(() => players[0].getCash()); // pay days passed on the way are in
-            int marys = phone.Invoke(() => players[1].getCash());
-            // Bob pauses while the gift is paid: the board's wait for it runs on, the gift's tally
-            // does not, so the steal comes while the gift's transfer is under way.
+            int[] cash = phone.Invoke(() => players.Select(p => p.getCash()).ToArray()); // pay days passed on the way are in
+            // Bob pauses while the gifts are paid, John's first: the board's wait for them runs on,
+            // the gift's tally does not, so the steal from Bob comes while John's gift is under way.
             Assert.True(phone.WaitFor(() => Game.m_pBoard.getState() == Board.State.kShowingBabyGifts, 60), "no gifts: " + phone.Describe());
             phone.Back();
             Assert.True(phone.OnPage<ModePause>(5));
             Thread.Sleep(3000);
             phone.Click("buttonReturnGame");
             Assert.True(phone.OnPage<ModeGame>(5));
-            WaitForBobsTurn();
+            int[] after = null;
+            Assert.True(phone.WaitAnsweringNo(() => Game.m_currPlayer == 2 && Game.HUD.IsTransferDone() && (after = players.Select(p => p.getCash()).ToArray()) != null, 120), "no turn for John: " + phone.Describe());
             Assert.Equal(1, phone.Invoke(() => players[1].getNumLifeCards())); // the steal came
-            Assert.Equal(bobs - Board.kBabyGiftAmount, phone.Invoke(() => players[0].getCash()));
-            Assert.Equal(marys + Board.kBabyGiftAmount, phone.Invoke(() => players[1].getCash()));
+            // John, an AI with no investment, buys one as his turn begins
+            Assert.Equal(new[] { cash[0] - Board.kBabyGiftAmount, cash[1] + 2 * Board.kBabyGiftAmount, cash[2] - Board.kBabyGiftAmount - ModeGame.kInvestmentCost }, after);
         });
     }
 

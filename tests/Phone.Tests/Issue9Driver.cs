@@ -75,11 +75,12 @@ public static class Issue9Driver
     }
 
     /// <summary>
-    /// Writes a two-player save (a human Bob, then Mary, an AI; or two humans in pass-and-play) in
-    /// the order ModeGame.saveGame writes at its turn save point (kStateWaitForAnim), with the
-    /// reserved tokens 20000, 50000 and 40000 or, when all are taken, none.
+    /// Writes a save of a human Bob, then Mary, an AI (or two humans in pass-and-play), and John, an
+    /// AI, when three are given, in the order ModeGame.saveGame writes at its turn save point
+    /// (kStateWaitForAnim), with the reserved tokens 20000, 50000 and 40000 or, when all are
+    /// taken, none.
     /// </summary>
-    private static void WriteSave(bool pnp, int current, Player first, Player second, bool tokensLeft)
+    private static void WriteSave(bool pnp, int current, Player[] players, bool tokensLeft)
     {
         SaveGame save = new SaveGame();
         save.init(pnp);
@@ -96,9 +97,9 @@ public static class Issue9Driver
                 pile.drawOne();
             pile.save(writer);
         }
-        writer.Write(2);
-        first.save(writer);
-        second.save(writer);
+        writer.Write(players.Length);
+        foreach (Player player in players)
+            player.save(writer);
         int[] tokens = tokensLeft ? new[] { 20000, 50000, 40000 } : new int[0];
         writer.Write(tokens.Length);
         foreach (int token in tokens)
@@ -115,9 +116,10 @@ public static class Issue9Driver
     }
 
     /// <summary>
-    /// From the main menu, replaces the save with one of Bob and Mary (see WriteSave).
+    /// From the main menu, replaces the save with one of Bob and Mary (see WriteSave), and John on
+    /// Bob's space when johnCash is given.
     /// </summary>
-    public static void Save(this PhoneFixture phone, bool pnp, int current, int bobSpace, bool bobRetired, int bobCash, bool maryAI, int marySpace, bool maryRetired, int maryCash, bool tokensLeft = true)
+    public static void Save(this PhoneFixture phone, bool pnp, int current, int bobSpace, bool bobRetired, int bobCash, bool maryAI, int marySpace, bool maryRetired, int maryCash, bool tokensLeft = true, int johnCash = 0)
     {
         phone.ToMainMenu();
         phone.Invoke(() =>
@@ -125,9 +127,13 @@ public static class Issue9Driver
             SaveGame.deleteSaveFile();
             if (!Board.Instance.fullyLoaded)
                 Board.Instance.LoadDataPart2();
-            WriteSave(pnp, current,
+            Player[] players =
+            {
                 Seat(Player.Character.kBob, 0, false, bobSpace, bobRetired, bobCash),
-                Seat(Player.Character.kMary, 1, maryAI, marySpace, maryRetired, maryCash), tokensLeft);
+                Seat(Player.Character.kMary, 1, maryAI, marySpace, maryRetired, maryCash),
+                Seat(Player.Character.kJohn, 2, true, bobSpace, false, johnCash)
+            };
+            WriteSave(pnp, current, johnCash > 0 ? players : players.Take(2).ToArray(), tokensLeft);
         });
     }
 

@@ -1272,12 +1272,12 @@ public class Hud
 
     public int EnterLifeCardTransferWithPlayer(Player.Character otherPlayerInTransfer, bool currPlayerGainsCard, int cardVal, bool cardAlreadyTransferred)
     {
-        m_TransfereePlayerIndex = GetPlayerIndex(otherPlayerInTransfer);
+        int transfereePlayerIndex = GetPlayerIndex(otherPlayerInTransfer);
         int currPlayerTransferDelta = currPlayerGainsCard ? 1 : -1;
         // Life card counts are captured now, when the call is made, not when the queued entry
         // runs. A later queued life card transfer overwrites them.
         m_PreTransferCurrPlayerLifeCards = m_ppPlayerOrder[m_CurrTopTabIndex].getNumLifeCards();
-        m_PreTransferTransfereeLifeCards = m_ppPlayerOrder[m_TransfereePlayerIndex].getNumLifeCards();
+        m_PreTransferTransfereeLifeCards = m_ppPlayerOrder[transfereePlayerIndex].getNumLifeCards();
         if (cardAlreadyTransferred) // destroyAllPopups can stuff up the cached transfer info so we get the current right away here
         {
             // Backs out a transfer that has already happened. If the current player gained a card
