@@ -139,7 +139,7 @@ public class Issue9SetupTests
 
         // a lost turn: his next announcement passes the turn on without a spin
         phone.Invoke(() => me.loseNextTurn(true));
-        phone.SwipeSpinner();
+        phone.SpinAndLandOn(s => s.m_spaceType == BoardSpace.SpaceType.kCollectFromBank); // a space that asks him nothing, as a lawsuit would
         Assert.True(phone.WaitAnsweringNo(() => Game.m_pPlayers[Game.m_currPlayer] != me, 120), "the turn did not end: " + phone.Describe());
         BoardSpace before = phone.Invoke(() => me.getCar().GetSpace());
         // the lost turn's announcement (kStateLostTurn) clears the mark and hands the turn on
