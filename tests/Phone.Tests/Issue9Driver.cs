@@ -127,13 +127,9 @@ public static class Issue9Driver
             SaveGame.deleteSaveFile();
             if (!Board.Instance.fullyLoaded)
                 Board.Instance.LoadDataPart2();
-            Player[] players =
-            {
-                Seat(Player.Character.kBob, 0, false, bobSpace, bobRetired, bobCash),
-                Seat(Player.Character.kMary, 1, maryAI, marySpace, maryRetired, maryCash),
-                Seat(Player.Character.kJohn, 2, true, bobSpace, false, johnCash)
-            };
-            WriteSave(pnp, current, johnCash > 0 ? players : players.Take(2).ToArray(), tokensLeft);
+            Player bob = Seat(Player.Character.kBob, 0, false, bobSpace, bobRetired, bobCash);
+            Player mary = Seat(Player.Character.kMary, 1, maryAI, marySpace, maryRetired, maryCash);
+            WriteSave(pnp, current, johnCash > 0 ? new[] { bob, mary, Seat(Player.Character.kJohn, 2, true, bobSpace, false, johnCash) } : new[] { bob, mary }, tokensLeft);
         });
     }
 
