@@ -17,8 +17,10 @@ namespace GameOfLife
 		   throw new ArgumentNullException("serviceType");
 		  }
 	 
-		  // An unregistered type throws KeyNotFoundException instead of returning null.
-		  return services[serviceType];
+		  // An unregistered type returns null.
+		  object service;
+		  services.TryGetValue(serviceType, out service);
+		  return service;
 		 }
 	 
 		 public void AddService(Type serviceType, object service)
