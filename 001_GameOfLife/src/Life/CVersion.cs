@@ -18,7 +18,7 @@ namespace GameOfLife.Life
             string version = parts[1].Split('=')[1];
             parts = version.Split('.');
 
-            retval = parts[0] + "." + parts[1] + "." + parts[2] + "." + 162;
+            retval = parts[0] + "." + parts[1] + "." + parts[2] + "." + parts[3];
 
             return retval;
         }
