@@ -20,8 +20,9 @@ namespace GameOfLife.Life
         private const int ZOOM_MAX_Y = 1200;
 
         /// <summary>
-        /// The first six states are resting states (see DestinationReached); the eTransition states
-        /// are passing states that UpdateState moves on from once the interpolator finishes.
+        /// The first six states and eFreeLookRot are resting states (see DestinationReached); the
+        /// eTransition states are passing states that UpdateState moves on from once the interpolator
+        /// finishes.
         /// </summary>
         public enum eState
         {
@@ -373,6 +374,7 @@ namespace GameOfLife.Life
                    m_currCamState == eState.eStateLookAtSpinner ||
                    m_currCamState == eState.eStateEvent ||
                    m_currCamState == eState.eStateLookAtPeg ||
+                   m_currCamState == eState.eFreeLookRot ||
                    m_currCamState == eState.eNone;
         }
 
