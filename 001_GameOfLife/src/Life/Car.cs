@@ -245,7 +245,7 @@ namespace GameOfLife.Life
             if (pegAnimationB != null)
             {
                 pegAnimationB.Update(dt, ref m_pegPos, ref m_pegRot);
-                if (pegAnimation.IsFinished())
+                if (pegAnimationB.IsFinished())
                 {
                     m_retired = false;
                 }
