@@ -9,7 +9,7 @@ namespace GameOfLife.Life
 {
     /// <summary>
     /// Deck of cards. m_numCards is kept apart from the list count and is changed by drawOne,
-    /// putBack and load.
+    /// drawThisCard, putBack and load.
     /// </summary>
     public abstract class CardPile
     {
@@ -79,6 +79,7 @@ namespace GameOfLife.Life
                     pCard = m_pCards[ii];
 
                     m_pCards.RemoveAt(ii);
+                    m_numCards--;
                     break;
                 }
             }
