@@ -233,9 +233,8 @@ namespace GameOfLife.Life
         public void unwindModeStack(string stopAt)
         {
             string currMode = getCurrentModeName();
-            // Stops with stopAt on top; if stopAt is absent the clamp to 0 and a non-matching slot
-            // 0 make this loop never end.
-            while(m_modeStackPos >= 0)
+            // Stops with stopAt on top; if stopAt is absent it stops with the bottom mode on top.
+            while(m_modeStackPos > 0)
             {
                 if (m_modeStack[m_modeStackPos] == stopAt)
                 {
