@@ -376,9 +376,8 @@ public class Hud
 
     public bool IsTransferDone()
     {
-        // Also false while transfers are still queued and none has started; check the queue as
-        // well if that matters.
-        return (m_TransferMode == TransferMode.eNotInTransfer);
+        // Also false while transfers are still queued and none has started.
+        return (m_TransferMode == TransferMode.eNotInTransfer) && (m_TransferQueue.Count == 0);
     }
 
     public void finalize()
