@@ -63,7 +63,7 @@ namespace GameOfLife.Life
             }
             else
             {
-                m_pCards = null;
+                m_pCards.Clear();
             }
         }
 
@@ -82,7 +82,7 @@ namespace GameOfLife.Life
             }
             else
             {
-                m_pCards = null;
+                m_pCards.Clear();
             }
         }
 
