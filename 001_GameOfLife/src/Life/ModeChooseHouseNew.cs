@@ -83,6 +83,7 @@ namespace GameOfLife.Life
 		public void init( CardPile pCardPile, Player pPlayer, int duration)
 		{
 			m_timer.start(duration);
+			m_isTimer = false;
 			
 			m_showHouse = false;
 			buttonBuy.SetVisible( true );
