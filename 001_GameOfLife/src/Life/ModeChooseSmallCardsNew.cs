@@ -29,7 +29,7 @@ namespace GameOfLife.Life
             m_mainLayout = new Element(Vector2.Zero, new Vector2(800, 480));
 
             string fontToUse = "georgiaSmallBold";
-            if (Thread.CurrentThread.CurrentUICulture.Name == "jp-JA" ||
+            if (Thread.CurrentThread.CurrentUICulture.Name == "ja-JP" ||
                 Thread.CurrentThread.CurrentUICulture.Name == "ko-KR" ||
                 Thread.CurrentThread.CurrentUICulture.Name == "zh-CN" ||
                 Thread.CurrentThread.CurrentUICulture.Name == "zh-TW")
