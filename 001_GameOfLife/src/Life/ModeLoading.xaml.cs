@@ -31,6 +31,8 @@ namespace GameOfLife.Life
 
 		private volatile bool m_loadingComplete;
 
+		private volatile bool m_loadingFailed;
+
 		private Thread m_loadingThread;
 
 		private bool m_passNplay;
@@ -72,6 +74,7 @@ namespace GameOfLife.Life
 				List<object> initParams = LifeEngine.Instance.GetInitParams();
 				this.init((bool)initParams[0], (bool)initParams[1]);
 			}
+			this.m_loadingFailed = false;
 			this.m_loadingThread = new Thread(new ThreadStart(this.BackgroundLoading));
 			this.m_loadingThread.Start();
 			base.OnNavigatedTo(e);
@@ -98,6 +101,10 @@ namespace GameOfLife.Life
 		protected override void OnBackKeyPress(CancelEventArgs e)
 		{
 			e.Cancel = true;
+			if (this.m_loadingFailed)
+			{
+				FGModeManager.Instance.setMode("ModeMainMenu");
+			}
 		}
 
 		private void BackgroundLoading()
@@ -122,9 +129,10 @@ namespace GameOfLife.Life
 			}
 			catch (Exception)
 			{
-				// A failure leaves the flag false, so OnUpdate never leaves this page and the
-				// spinner keeps turning.
+				// A failure leaves the flag false, so OnUpdate never leaves this page; the back
+				// key then returns to the main menu through the mode manager.
 				this.m_loadingComplete = false;
+				this.m_loadingFailed = true;
 			}
 		}
 
