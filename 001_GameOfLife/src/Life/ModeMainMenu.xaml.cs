@@ -90,7 +90,8 @@ namespace GameOfLife.Life
 
             // Removing the previous page means the back key on this page is always handled by
             // OnBackKeyPress.
-            NavigationService.RemoveBackEntry();
+            if (NavigationService.CanGoBack)
+                NavigationService.RemoveBackEntry();
             version.Text = LifeEngine.version;
 
             // Starts the one second cooldown that buttonMoreGames_Click checks.

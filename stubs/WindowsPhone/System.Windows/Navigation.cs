@@ -69,7 +69,7 @@ namespace System.Windows.Navigation
 
         private Uri currentSource;
 
-        internal bool CanGoBack
+        public bool CanGoBack
         {
             get { return backStack.Count > 0; }
         }
