@@ -64,8 +64,8 @@ public partial class ModeMap : LifeMode
 		
         spriteBatch = new SpriteBatch(SharedGraphicsDeviceManager.Current.GraphicsDevice);
 
-        // Tokens are added on every visit; the list is never cleared here, so earlier visits leave
-        // their tokens in it.
+        // Tokens are rebuilt on every visit from the current player positions.
+        m_blobs.Clear();
         for (int i = 0; i < Board.Instance.GetNumPlayers(); i++)
         {
             PositionPlayerBlob( Board.Instance.GetPlayer( i ) );
