@@ -320,8 +320,8 @@ namespace GameOfLife.Life
             // This uses the same 10000 per kid as calcNetWorth, so the rows add up to the total.
             childernGift.Text = ModeChoosePlayer.getMoneyString(m_numKids * 10000);
 
-            // The house is read here without the null check calcNetWorth makes.
-            houseValue.Text = ModeChoosePlayer.getMoneyString(m_pPlayer.getHouse().m_price);
+            // The house is read here with the same null check calcNetWorth makes.
+            houseValue.Text = ModeChoosePlayer.getMoneyString(m_pPlayer.getHouse() != null ? m_pPlayer.getHouse().m_price : 0);
 
             // loans
             loans.Text = ModeChoosePlayer.getMoneyString(-m_pPlayer.getLoansPlusInterest());
