@@ -48,6 +48,7 @@ namespace GameOfLife.Life
 		private Button buttonMore;
 		private Button buttonS2WOK;
 		private Text choiceAmount;
+		private Image choiceTab;
 		private readonly int[] m_choices = new int[4];
 		private readonly ContentManager content;
 		private bool m_autoScroll;
@@ -214,6 +215,7 @@ namespace GameOfLife.Life
 			m_displayAmount = 0;
 			m_numSelected = 0;
 			m_pPlayer = pPlayer;
+			m_pCardUsed = null;
 			
 			s2wElem.SetVisible(false);
 			amountElem.SetVisible(false);
@@ -516,9 +518,9 @@ namespace GameOfLife.Life
 		}
 		
 		/// <summary>
-		/// Adds a new tab image and counter to s2wElem on every call, and loads the tab texture
-		/// matching the player's car colour. A colour outside the four listed leaves the name as
-		/// just "ui/".
+		/// Replaces the previous tab image and counter in s2wElem with new ones, and loads the tab
+		/// texture matching the player's car colour. A colour outside the four listed leaves the
+		/// name as just "ui/".
 		/// </summary>
 		private void setupChoiceBoxes()
 		{
@@ -532,7 +534,13 @@ namespace GameOfLife.Life
 				case Car.Color.YELLOW:		textureName = "wagerTabOrange";	break;
 			}
 			
-			s2wElem.AddChild(new Image(new Vector2(510, 130), new Vector2(75, 75), "ui/" + textureName, Image.eImageStyle.normal));
+			if (choiceTab != null)
+				s2wElem.children.Remove(choiceTab);
+			if (choiceAmount != null)
+				s2wElem.children.Remove(choiceAmount);
+			
+			choiceTab = new Image(new Vector2(510, 130), new Vector2(75, 75), "ui/" + textureName, Image.eImageStyle.normal);
+			s2wElem.AddChild(choiceTab);
 			choiceAmount = new Text(new Vector2(508, 150), new Vector2(75, 64), Color.Black, "x" + m_numChoices,  Text.eTextStyle.border, Text.eTextAligment.center, "funhouse_hud", 0, false);
 			s2wElem.AddChild(choiceAmount);
 			
