@@ -78,9 +78,9 @@ namespace GameOfLife.Life
             // sign of the X axis follows whether the camera is below or above.
             dotProduct = Vector3.Dot(vectFrom, vectTo2);
             if (vectTo2.Y < 0)
-                rotationMat *= Matrix.CreateFromAxisAngle(new Vector3(1, 0, 0), (float)Math.Acos(dotProduct));
+                rotationMat = Matrix.CreateFromAxisAngle(new Vector3(1, 0, 0), (float)Math.Acos(dotProduct)) * rotationMat;
             else
-                rotationMat *= Matrix.CreateFromAxisAngle(new Vector3(-1, 0, 0), (float)Math.Acos(dotProduct));
+                rotationMat = Matrix.CreateFromAxisAngle(new Vector3(-1, 0, 0), (float)Math.Acos(dotProduct)) * rotationMat;
 
             List<Vector3> corners = new List<Vector3>();
             corners.Add(Vector3.Transform(OriginalPos0, rotationMat));
