@@ -18,6 +18,7 @@ namespace GameOfLife.Life.UI
         float m_height;
         bool m_isPopup;
         bool m_sizeToContent;
+        Button m_middle;
 
         public CustomElement(Vector2 pos, Vector2 size, Color textColor, string caption = "", string texture = "",
             Image.eImageStyle styleImg = Image.eImageStyle.normal,
@@ -49,7 +50,7 @@ namespace GameOfLife.Life.UI
                 AddChild(new Image(pos + new Vector2(width - 56, height - 56), new Vector2(56, 56), "ui/ChoosePopupRightBottom", Image.eImageStyle.normal));    // BR
                 AddChild(new Image(pos + new Vector2(56, height - 56), new Vector2(width - 56 - 56, 56), "ui/ChoosePopupBottom", Image.eImageStyle.normal));     // B
                 // Middle fills inside the borders: 450-53 = 397 wide, 400-68-56 = 276 high.
-                AddChild(new Button(pos + new Vector2(21, 68), new Vector2(width - 53, height - 68 - 56), Color.White, Color.White, "",
+                AddChild(m_middle = new Button(pos + new Vector2(21, 68), new Vector2(width - 53, height - 68 - 56), Color.White, Color.White, "",
                 "ui/ChoosePopupMid",
                 "", Image.eImageStyle.normal, Text.eTextStyle.normal, Text.eTextAligment.center, "georgiaSmall"));   // MIDDLE
             }
@@ -204,8 +205,9 @@ namespace GameOfLife.Life.UI
 
 		internal void SetHeight(int p)
 		{
-			// Removes every Image child, stepping i back after each removal so none is skipped;
-			// Buttons and Text stay.
+			// Removes the middle Button and every Image child, stepping i back after each removal so
+			// none is skipped; other Buttons and Text stay.
+			children.Remove(m_middle);
 			for(int i=0; i<children.Count; i++)
 			{
 				if(children[i] is Image)
@@ -229,9 +231,16 @@ namespace GameOfLife.Life.UI
 			AddChild(new Image(pos + new Vector2(width-32,68),      new Vector2(32,height-68-46),   "ui/ChoosePopupRight",   Image.eImageStyle.normal));		// R
 			AddChild(new Image(pos + new Vector2(width-56,height-56),   new Vector2(56,56),     "ui/ChoosePopupRightBottom",   Image.eImageStyle.normal));		// BR
 			AddChild(new Image(pos + new Vector2(56,height-56),     new Vector2(width-56-56,56),    "ui/ChoosePopupBottom",   Image.eImageStyle.normal));		// B
-			AddChild(new Button(pos + new Vector2(21,68),       new Vector2(width-53,height-68-56), Color.White, Color.White,  "",
+			AddChild(m_middle = new Button(pos + new Vector2(21,68),       new Vector2(width-53,height-68-56), Color.White, Color.White,  "",
 														"ui/ChoosePopupMid",
 														"",  Image.eImageStyle.normal, Text.eTextStyle.normal, Text.eTextAligment.center, "georgiaSmall" ));		// MIDDLE
+			// Move the nine new frame pieces to the front so text, title and other children draw above them.
+			for(int k=0; k<9; k++)
+			{
+				var c = children[children.Count-9+k];
+				children.RemoveAt(children.Count-9+k);
+				children.Insert(k, c);
+			}
 		}
     }
 }
