@@ -332,14 +332,14 @@ public class Scroll : Element
 	        {
 		        // The offset is clamped at 0 and at (count-1) widths plus 18, e.g. 4 elements 200
 		        // wide stop at 618.
+		        move.X -= m_scrollOffset.X;
 		        m_scrollOffset.X = 0;
-		        move.X = -m_scrollOffset.X;
 		
 	        }
 	        else if( m_scrollOffset.X > m_elemSize.X*(m_scrollElements.Count-1) + 18  )
 	        {
+		        move.X -= m_scrollOffset.X - (m_elemSize.X*(m_scrollElements.Count-1) + 18);
 		        m_scrollOffset.X = m_elemSize.X*(m_scrollElements.Count-1) + 18;
-		        move.X = m_scrollOffset.X - (m_elemSize.X*(m_scrollElements.Count-1) + 18);
 	        }
             for (int i = 0; i < m_scrollElements.Count; i++)
             {
