@@ -112,6 +112,7 @@ namespace GameOfLife.Life.UI
             }
             Vector2 tempVec = m_font.MeasureString(m_text);
 
+            m_textAligment = textAligment;
             m_wrap = true;
             // Wraps only when the measured width exceeds the box width less a 30-pixel margin;
             // e.g. box 260 wraps text wider than 230.
@@ -549,6 +550,7 @@ namespace GameOfLife.Life.UI
                 if (textVector[i].Equals(String.Empty))
                 {
                     textVector.RemoveAt(i);
+                    i--;
                 }
             }
 
