@@ -1,7 +1,8 @@
 // Stand-in for the parts of Microsoft.Xna.Framework.GamerServices the phone game calls: the
 // dispatcher, the phone's gamer (player one's local profile, which is never signed in to Live),
-// achievements and leaderboards. There is no Live service here: nobody signs in (SignedIn is never
-// raised), every asynchronous call completes at once, and its End call throws GamerPrivilegeException.
+// achievements and leaderboards. There is no Live service here: nobody signs in or out (SignedIn and
+// SignedOut are never raised), every asynchronous call completes at once, and its End call throws
+// GamerPrivilegeException.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -93,6 +94,16 @@ namespace Microsoft.Xna.Framework.GamerServices
 
         public static event EventHandler<SignedInEventArgs> SignedIn;
 
+        public static event EventHandler<SignedOutEventArgs> SignedOut;
+
+        /// <summary>
+        /// One: the phone's profile is player one.
+        /// </summary>
+        public PlayerIndex PlayerIndex
+        {
+            get { return PlayerIndex.One; }
+        }
+
         /// <summary>
         /// False: the phone's profile is never signed in to Live here.
         /// </summary>
@@ -133,6 +144,16 @@ namespace Microsoft.Xna.Framework.GamerServices
     public class SignedInEventArgs : EventArgs
     {
         public SignedInEventArgs(SignedInGamer gamer)
+        {
+            Gamer = gamer;
+        }
+
+        public SignedInGamer Gamer { get; }
+    }
+
+    public class SignedOutEventArgs : EventArgs
+    {
+        public SignedOutEventArgs(SignedInGamer gamer)
         {
             Gamer = gamer;
         }

@@ -209,6 +209,7 @@ namespace GameOfLife.Life
                 // We don't actually need to do anything about the signed in gamer 
                 // and signed out gamer, we just need to subscribe to the SignIn and SignOut events so we know what's going on.
                 SignedInGamer.SignedIn += new EventHandler<SignedInEventArgs>(SignedInGamer_SignedIn);
+                SignedInGamer.SignedOut += new EventHandler<SignedOutEventArgs>(SignedInGamer_SignedOut);
 
                 // The timer used to deal with the delay between 2 asynchronous calls of AwardAchievement
                 m_timer = new FGTimer();
@@ -251,13 +252,13 @@ namespace GameOfLife.Life
             {
                 //this is a bit extreme, but it's safer:
                 //the goal is to synchronise the m_achievements list with those that are locked / unlocked remotely
-                m_achievements.Clear();
 
                 if (machine != null)
                 {
                     try
                     {
                         AchievementCollection achievements = machine.EndGetAchievements(result);
+                        m_achievements.Clear();
 
                         foreach (var ach in achievements)
                         {
@@ -315,6 +316,13 @@ namespace GameOfLife.Life
             }
         }
 
+        // When player one signs out, queued awards wait until the next sign-in
+        void SignedInGamer_SignedOut(object sender, SignedOutEventArgs e)
+        {
+            if (e.Gamer.PlayerIndex == PlayerIndex.One)
+                m_isLoged = false;
+        }
+
         public XBLState GetState()
         {
             return m_state;
@@ -367,7 +375,6 @@ namespace GameOfLife.Life
 
             //this is a bit extreme, but it's safer:
             //the goal is to synchronise the m_achievements list with those that are locked / unlocked remotely
-            m_achievements.Clear();
 
             // If a gamer was signed in
             if (machine != null)
@@ -376,6 +383,7 @@ namespace GameOfLife.Life
                 {
                     // Get an achievement collection.
                     AchievementCollection achievements = machine.EndGetAchievements(result);
+                    m_achievements.Clear();
 
                     foreach (var ach in achievements)
                     {
@@ -446,7 +454,18 @@ namespace GameOfLife.Life
             // If a gamer was signed in
             if (machine != null)
             {
-                machine.EndAwardAchievement(result);
+                try
+                {
+                    machine.EndAwardAchievement(result);
+                }
+                catch (GameUpdateRequiredException)
+                {
+                    m_state = XBLState.update;
+                }
+                catch
+                {
+                    // the award is sent again at the next start from the saved achievements
+                }
                 return;
             }
         }
@@ -590,11 +609,10 @@ namespace GameOfLife.Life
 
 
                     // PageDown is called but the new page is never read, so only the first 10 rows
-                    // show up and the state stays waiting.
+                    // show up.
                     if (reader.CanPageDown)
                         reader.PageDown();
-                    else
-                        m_state = XBLState.comleted;
+                    m_state = XBLState.comleted;
 
                 }
                 catch (GameUpdateRequiredException)
