@@ -138,6 +138,7 @@ namespace GameOfLife.Life
 
             m_currFrame = 0;
             m_timeLine = 0;
+            m_frameTime = 0;
 
           }
 
@@ -157,6 +158,17 @@ namespace GameOfLife.Life
                 return;
             if (m_finished)
                 return;
+
+            if (m_frameTime == 0)
+            {
+                m_currFrameStartPos = m_keyFrames[m_currFrame].pos;
+                m_currFrameEndPos = m_keyFrames[m_currFrame + 1].pos;
+
+                m_currFrameStartRot = m_keyFrames[m_currFrame].rot;
+                m_currFrameEndRot = m_keyFrames[m_currFrame + 1].rot;
+
+                m_frameTime = m_keyFrames[m_currFrame + 1].time - m_keyFrames[m_currFrame].time;
+            }
 
             // dt is in milliseconds and keyframe times are in seconds: 16 ms adds 0.016, which is
             // 0.032 of a 0.5 s segment.
@@ -312,7 +324,7 @@ namespace GameOfLife.Life
 
         public Vector3 GetPoint(int p)
         {
-            return new Vector3(this.curveX.Keys[p].Position, curveY.Keys[p].Position, curveZ.Keys[p].Position);
+            return new Vector3(this.curveX.Keys[p].Value, curveY.Keys[p].Value, curveZ.Keys[p].Value);
         }
 
         public Vector3 GetPointOnCurve( float distance )
