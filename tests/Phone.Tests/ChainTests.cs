@@ -8,7 +8,7 @@ using Microsoft.Xna.Framework.Input.Touch;
 using Xunit;
 
 /// <summary>
-/// Issue 7's chain through the project's own pages: from the main menu the launcher reaches, Play,
+/// The chain through the project's own pages: from the main menu the launcher reaches, Play,
 /// New game, the loading page, the game with its player chooser, and the board waiting for the
 /// first spin. Buttons are pressed through their Click handlers; taps go to the game's own modes.
 /// </summary>

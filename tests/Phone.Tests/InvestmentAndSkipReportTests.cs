@@ -7,9 +7,9 @@ using Microsoft.Xna.Framework.Input.Touch;
 using Xunit;
 
 /// <summary>
-/// Issue 6's own classes on the running app: the human's long-term-investment purchase (the report
-/// shown after turns were skipped is seen through the game in Issue9SetupTests). Taps go through the
-/// overlay's own buttons.
+/// The investment and skip-report classes on the running app: the human's long-term-investment
+/// purchase (the report shown after turns were skipped is seen through the game in SetupTests).
+/// Taps go through the overlay's own buttons.
 /// </summary>
 [Collection("Phone")]
 public class InvestmentAndSkipReportTests

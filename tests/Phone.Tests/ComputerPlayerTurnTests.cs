@@ -7,22 +7,22 @@ using GameOfLife.Life;
 using Xunit;
 
 /// <summary>
-/// Issue 16: life tiles and reserved tokens on a computer player's turn, met in a game continued
+/// Life tiles and reserved tokens on a computer player's turn, met in a game continued
 /// from a save of Bob, the human, and Mary, the AI, whose turn it is.
 /// </summary>
 [Collection("Phone")]
-public class Issue16TurnFaultTests
+public class ComputerPlayerTurnTests
 {
     private readonly PhoneFixture phone;
 
-    public Issue16TurnFaultTests(PhoneFixture phone)
+    public ComputerPlayerTurnTests(PhoneFixture phone)
     {
         this.phone = phone;
     }
 
     private static ModeGame Game
     {
-        get { return Issue9Driver.Game; }
+        get { return GameDriver.Game; }
     }
 
     /// <summary>

@@ -7,24 +7,24 @@ using GameOfLife.Life.Templates;
 using Xunit;
 
 /// <summary>
-/// Issue 9: the better home, the career change and the lost career, each met by a pass-and-play
+/// The better home, the career change and the lost career, each met by a pass-and-play
 /// player's own spin on the board. Career cards are counted by id in the game's piles: a card
 /// is either held or in its pile, once.
 /// </summary>
 [Collection("Phone")]
-public class Issue9CareerAndHouseTests
+public class CareerAndHouseTests
 {
     private const BindingFlags Hidden = BindingFlags.Instance | BindingFlags.NonPublic;
     private readonly PhoneFixture phone;
 
-    public Issue9CareerAndHouseTests(PhoneFixture phone)
+    public CareerAndHouseTests(PhoneFixture phone)
     {
         this.phone = phone;
     }
 
     private static ModeGame Game
     {
-        get { return Issue9Driver.Game; }
+        get { return GameDriver.Game; }
     }
 
     private static int InPile(CardPile pile, int id)
@@ -59,7 +59,7 @@ public class Issue9CareerAndHouseTests
     {
         try
         {
-            Player me = Issue9TurnTests.FirstPlayersTurn(phone);
+            Player me = TurnTests.FirstPlayersTurn(phone);
             HouseCard starter = phone.Invoke(() =>
             {
                 HouseCard h = (HouseCard)Board.Instance.m_pStarterHouseCardPile.drawOne();
@@ -101,7 +101,7 @@ public class Issue9CareerAndHouseTests
     {
         try
         {
-            Player me = Issue9TurnTests.FirstPlayersTurn(phone);
+            Player me = TurnTests.FirstPlayersTurn(phone);
             int first = phone.Invoke(() => me.getJob().m_id);
             int previous = first;
             for (int n = 0; n < 2; n++)
@@ -139,7 +139,7 @@ public class Issue9CareerAndHouseTests
     {
         try
         {
-            Player me = Issue9TurnTests.FirstPlayersTurn(phone);
+            Player me = TurnTests.FirstPlayersTurn(phone);
             CareerCard old = phone.Invoke(() => me.getJob());
             phone.Invoke(() => me.payRaise());
             Assert.Equal(old.m_salary + 10000, phone.Invoke(() => me.getSalary()));

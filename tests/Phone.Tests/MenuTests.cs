@@ -12,16 +12,16 @@ using Microsoft.Xna.Framework.Input.Touch;
 using Xunit;
 
 /// <summary>
-/// Issue 8: the main menu and the pages it opens, driven through the pages' own handlers on the
+/// The main menu and the pages it opens, driven through the pages' own handlers on the
 /// running app (Silverlight buttons by their Click, XNA touch through MonoGame's TouchPanel).
 /// </summary>
 [Collection("Phone")]
-public class Issue8MenuTests
+public class MenuTests
 {
     private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
     private readonly PhoneFixture phone;
 
-    public Issue8MenuTests(PhoneFixture phone)
+    public MenuTests(PhoneFixture phone)
     {
         this.phone = phone;
     }

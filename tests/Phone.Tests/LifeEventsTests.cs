@@ -6,22 +6,22 @@ using GameOfLife.Life;
 using Xunit;
 
 /// <summary>
-/// Issue 9: babies, elopement, lawsuits and life tiles, met by pass-and-play players' own spins.
+/// Babies, elopement, lawsuits and life tiles, met by pass-and-play players' own spins.
 /// </summary>
 [Collection("Phone")]
-public class Issue9LifeEventsTests
+public class LifeEventsTests
 {
     private const BindingFlags Hidden = BindingFlags.Instance | BindingFlags.NonPublic;
     private readonly PhoneFixture phone;
 
-    public Issue9LifeEventsTests(PhoneFixture phone)
+    public LifeEventsTests(PhoneFixture phone)
     {
         this.phone = phone;
     }
 
     private static ModeGame Game
     {
-        get { return Issue9Driver.Game; }
+        get { return GameDriver.Game; }
     }
 
     private static Player Current
@@ -113,7 +113,7 @@ public class Issue9LifeEventsTests
     {
         phone.Run(() =>
         {
-            Player me = Issue9TurnTests.FirstPlayersTurn(phone);
+            Player me = TurnTests.FirstPlayersTurn(phone);
             Player other = phone.Invoke(() => Game.m_pPlayers.First(p => p != null && p != me));
             int wedding = phone.Invoke(() => Board.Instance.m_spaces.First(Type(BoardSpace.SpaceType.kGetMarried)).m_id);
             Assert.Equal(1, phone.Invoke(() => People(me)));
@@ -153,7 +153,7 @@ public class Issue9LifeEventsTests
     {
         phone.Run(() =>
         {
-            Player me = Issue9TurnTests.FirstPlayersTurn(phone);
+            Player me = TurnTests.FirstPlayersTurn(phone);
             Player other = phone.Invoke(() => Game.m_pPlayers.First(p => p != null && p != me));
             int tiles = phone.Invoke(() => LifePile.getNumCards());
             BoardSpace twins = phone.SpinAndLandOn(Type(BoardSpace.SpaceType.kBaby, s => s.m_parm == 2));

@@ -15,12 +15,12 @@ using Xunit;
 /// the game's own writers, which the play menu's Continue then loads.
 /// </summary>
 [Collection("Phone")]
-public class Issue10EndOfGameTests
+public class EndOfGameTests
 {
     private const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
     private readonly PhoneFixture phone;
 
-    public Issue10EndOfGameTests(PhoneFixture phone)
+    public EndOfGameTests(PhoneFixture phone)
     {
         this.phone = phone;
     }

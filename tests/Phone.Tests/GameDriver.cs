@@ -13,7 +13,7 @@ using Xunit;
 /// Drives the phone game as its user does: the pages' own buttons and touches on the XNA screen,
 /// handed to MonoGame's TouchPanel the way the launcher hands on the mouse.
 /// </summary>
-public static class Issue9Driver
+public static class GameDriver
 {
     private static readonly MethodInfo AddTouch = typeof(TouchPanel).GetMethod(
         "AddEvent", BindingFlags.NonPublic | BindingFlags.Static, null,

@@ -5,23 +5,23 @@ using GameOfLife.Life;
 using Xunit;
 
 /// <summary>
-/// Issue 9: share-the-wealth cards (drawn, used, blocked), spin to win, the pension and the
+/// Share-the-wealth cards (drawn, used, blocked), spin to win, the pension and the
 /// computer's long-term investment, each met on the board through the game's own turns.
 /// </summary>
 [Collection("Phone")]
-public class Issue9CardsAndSpinsTests
+public class CardsAndSpinsTests
 {
     private const BindingFlags Hidden = BindingFlags.Instance | BindingFlags.NonPublic;
     private readonly PhoneFixture phone;
 
-    public Issue9CardsAndSpinsTests(PhoneFixture phone)
+    public CardsAndSpinsTests(PhoneFixture phone)
     {
         this.phone = phone;
     }
 
     private static ModeGame Game
     {
-        get { return Issue9Driver.Game; }
+        get { return GameDriver.Game; }
     }
 
     private static object Field(object o, string name)
@@ -82,7 +82,7 @@ public class Issue9CardsAndSpinsTests
     {
         try
         {
-            Player first = Issue9TurnTests.FirstPlayersTurn(phone);
+            Player first = TurnTests.FirstPlayersTurn(phone);
             Player second = phone.Invoke(() => Game.m_pPlayers.First(p => p != null && p != first));
             Hand(first);
             Hand(second, ShareTheWealthCard.ShareTheWealth.kCollect, ShareTheWealthCard.ShareTheWealth.kCollect);
@@ -198,7 +198,7 @@ public class Issue9CardsAndSpinsTests
     {
         try
         {
-            Player first = Issue9TurnTests.FirstPlayersTurn(phone);
+            Player first = TurnTests.FirstPlayersTurn(phone);
             Hand(first); // no spin-to-win card: one number to choose
             BoardSpace s2w = phone.SpinAndLandOn(s => s.m_spaceType == BoardSpace.SpaceType.kSpinToWin);
             Assert.True(phone.WaitFor(() => Game.m_activeMode == Game.m_modeSpin2Win && Game.m_modeSpin2Win.IsActivated(), 60), "no spin to win: " + phone.Describe());

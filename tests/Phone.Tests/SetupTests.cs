@@ -6,22 +6,22 @@ using GameOfLife.Life;
 using Xunit;
 
 /// <summary>
-/// Issue 9: a new game set up from the main menu and the first turns, through the pages' own
+/// A new game set up from the main menu and the first turns, through the pages' own
 /// buttons and touches on the board.
 /// </summary>
 [Collection("Phone")]
-public class Issue9SetupTests
+public class SetupTests
 {
     private readonly PhoneFixture phone;
 
-    public Issue9SetupTests(PhoneFixture phone)
+    public SetupTests(PhoneFixture phone)
     {
         this.phone = phone;
     }
 
     private static ModeGame Game
     {
-        get { return Issue9Driver.Game; }
+        get { return GameDriver.Game; }
     }
 
     [Fact]

@@ -5,22 +5,22 @@ using GameOfLife.Life;
 using Xunit;
 
 /// <summary>
-/// Issue 9: the screens during a game (pause and what it leads to, a player's status, the map and
+/// The screens during a game (pause and what it leads to, a player's status, the map and
 /// free look), through the HUD's buttons, the pages' own buttons and the Back key.
 /// </summary>
 [Collection("Phone")]
-public class Issue9ScreensTests
+public class ScreensTests
 {
     private readonly PhoneFixture phone;
 
-    public Issue9ScreensTests(PhoneFixture phone)
+    public ScreensTests(PhoneFixture phone)
     {
         this.phone = phone;
     }
 
     private static ModeGame Game
     {
-        get { return Issue9Driver.Game; }
+        get { return GameDriver.Game; }
     }
 
     [Fact]

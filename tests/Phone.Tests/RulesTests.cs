@@ -6,14 +6,14 @@ using GameOfLife.Life;
 using Xunit;
 
 /// <summary>
-/// Issue 9: the rules the turn rests on, through the game's own Player, card piles and Spinner.
+/// The rules the turn rests on, through the game's own Player, card piles and Spinner.
 /// </summary>
 [Collection("Phone")]
-public class Issue9RulesTests
+public class RulesTests
 {
     private readonly PhoneFixture phone;
 
-    public Issue9RulesTests(PhoneFixture phone)
+    public RulesTests(PhoneFixture phone)
     {
         this.phone = phone;
     }
@@ -154,7 +154,7 @@ public class Issue9RulesTests
     [Fact]
     public void TheBoardsSpacesPayTaxAndTakeATurnAsTheirTypesSay()
     {
-        if (phone.Invoke(() => Issue9Driver.Game?.HUD == null || !(phone.App.RootFrame.Content is ModeGame)))
+        if (phone.Invoke(() => GameDriver.Game?.HUD == null || !(phone.App.RootFrame.Content is ModeGame)))
         {
             phone.StartGame(true); // a game's HUD shows the transfers
             phone.Click("button2Ply");
@@ -166,7 +166,7 @@ public class Issue9RulesTests
         }
         phone.Invoke(() =>
         {
-            Hud hud = Issue9Driver.Game.HUD;
+            Hud hud = GameDriver.Game.HUD;
             Func<BoardSpace.SpaceType, Func<BoardSpace, bool>, BoardSpace> space = (t, f) => Board.Instance.m_spaces.First(b => b.m_spaceType == t && f(b));
             Player p = NewPlayer(true);
             p.takeJob(CareerCard.create((int)CareerCard.Career.kPoliceOfficer), false);

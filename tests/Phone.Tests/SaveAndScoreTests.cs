@@ -9,11 +9,11 @@ using Xunit;
 /// retirement scoring (net worth, life tiles, the largest reserved token).
 /// </summary>
 [Collection("Phone")]
-public class Issue10SaveAndScoreTests
+public class SaveAndScoreTests
 {
     private readonly PhoneFixture phone;
 
-    public Issue10SaveAndScoreTests(PhoneFixture phone)
+    public SaveAndScoreTests(PhoneFixture phone)
     {
         this.phone = phone;
     }

@@ -5,21 +5,21 @@ using GameOfLife.Life.Templates;
 using Xunit;
 
 /// <summary>
-/// Issue 9: events of the turn, met by a pass-and-play player's own spins on the board.
+/// Events of the turn, met by a pass-and-play player's own spins on the board.
 /// </summary>
 [Collection("Phone")]
-public class Issue9TurnTests
+public class TurnTests
 {
     private readonly PhoneFixture phone;
 
-    public Issue9TurnTests(PhoneFixture phone)
+    public TurnTests(PhoneFixture phone)
     {
         this.phone = phone;
     }
 
     private static ModeGame Game
     {
-        get { return Issue9Driver.Game; }
+        get { return GameDriver.Game; }
     }
 
     /// <summary>
