@@ -164,6 +164,24 @@ public class EndOfGameTests
         ToMainMenu();
     }
 
+    [Fact]
+    public void RetirementWithoutAHouseShowsTheStats()
+    {
+        phone.Save(false, 0, 151, false, 300000, true, 90, false, 60000);
+        ModeGame game = phone.ContinueFromPlayMenu();
+        phone.Invoke(() => ((Player[])Get(game, "m_pPlayers"))[0].sellHouse());
+        HumanSpins(game);
+        Assert.True(phone.WaitFor(() => game.m_modeBranch.IsActivated(), 60), "no home choice: " + game.m_currState);
+        phone.Invoke(() => Call(game.m_modeBranch, "cardLeftImage_Tap"));
+        Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModeRetire, 60), "no retirement: " + Page);
+        ModeRetire retire = (ModeRetire)Page;
+        Assert.True(phone.WaitFor(() => ((TextBlock)Get(retire, "totalCash")).Text != null, 10));
+        Assert.Equal(phone.Invoke(() => ModeChoosePlayer.getMoneyString(0)), phone.Invoke(() => ((TextBlock)Get(retire, "houseValue")).Text));
+        phone.Invoke(() => ((ButtonBase)Get(retire, "buttonOK")).OnClick());
+        Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModeGame, 60));
+        ToMainMenu();
+    }
+
     private Player SavedPlayer(int index)
     {
         SaveGame save = new SaveGame();

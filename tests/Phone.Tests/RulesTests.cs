@@ -130,6 +130,36 @@ public class RulesTests
     }
 
     [Fact]
+    public void APileEmptiedByDrawingChosenCardsOrSavedEmptyStaysUsable()
+    {
+        phone.Invoke(() =>
+        {
+            CardPile houses = new StarterHouseCardPile();
+            houses.init();
+            foreach (Card card in houses.getCards().ToList())
+                houses.drawThisCard(card);
+            Assert.True(houses.empty());
+            Assert.Null(houses.drawOne());
+
+            CardPile tiles = new LifeCardPile();
+            tiles.init();
+            while (tiles.drawOne() != null)
+            {
+            }
+            var stream = new MemoryStream();
+            tiles.save(new BinaryWriter(stream));
+            stream.Position = 0;
+            CardPile loaded = new LifeCardPile();
+            loaded.load(new BinaryReader(stream));
+            foreach (CardPile pile in new[] { tiles, loaded })
+            {
+                pile.putBack(new LifeCard(50000));
+                Assert.Equal(50000, ((LifeCard)pile.drawOne()).m_denom);
+            }
+        });
+    }
+
+    [Fact]
     public void TheSpinnersValueIsTheTenthOfTheCircleItsAngleIsIn()
     {
         phone.Invoke(() =>

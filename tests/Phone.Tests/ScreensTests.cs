@@ -2,6 +2,8 @@ using System;
 using System.Threading;
 using System.Windows;
 using GameOfLife.Life;
+using GameOfLife.Life.UI;
+using Microsoft.Xna.Framework;
 using Xunit;
 
 /// <summary>
@@ -21,6 +23,12 @@ public class ScreensTests
     private static ModeGame Game
     {
         get { return GameDriver.Game; }
+    }
+
+    [Fact]
+    public void ACaptionWithARunOfSpacesWrapsInItsBox()
+    {
+        phone.Invoke(() => new Text(Vector2.Zero, new Vector2(100, 50), Color.Black, "word   word word word word word"));
     }
 
     [Fact]
