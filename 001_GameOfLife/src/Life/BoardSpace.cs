@@ -250,13 +250,12 @@ namespace GameOfLife.Life
 				// into one int, flat in the high 16 bits. Example: "500&200" gives 500 << 16 |
 				// 200; calcPayPerChild charges 500 + 200 per child. The text must contain '&', or
 				// Substring throws.
-				string text2 = text;
-				int num = text2.IndexOf('&');
-				string s = text2.Substring(0, num);
-				string s2 = text2.Substring(num + 1);
-				int num2 = Convert.ToInt32(s);
-				int num3 = Convert.ToInt32(s2);
-				this.m_parm = (num2 << 16 | num3);
+				int ampIndex = text.IndexOf('&');
+				string flatText = text.Substring(0, ampIndex);
+				string perChildText = text.Substring(ampIndex + 1);
+				int flat = Convert.ToInt32(flatText);
+				int perChild = Convert.ToInt32(perChildText);
+				this.m_parm = (flat << 16 | perChild);
 			}
 			BoardSpace.GetToken(pDataReader, out text);
 			this.m_nextSpace = Convert.ToInt32(text);
@@ -384,13 +383,13 @@ namespace GameOfLife.Life
 			}
 			case BoardSpace.SpaceType.kPayPerChild:
 			{
-				int num = BoardSpace.calcPayPerChild(pPlayer, this.m_parm);
-				if (num == 0)
+				int amount = BoardSpace.calcPayPerChild(pPlayer, this.m_parm);
+				if (amount == 0)
 				{
 					break;
 				}
-				Board.Instance.EnterMoneyTransferWithBank(pPlayer.getCharacter(), -num);
-				pPlayer.transactCash(-num);
+				Board.Instance.EnterMoneyTransferWithBank(pPlayer.getCharacter(), -amount);
+				pPlayer.transactCash(-amount);
 				SoundManager.Instance.PlaySound(SoundManager.Sounds.eLostMoney, false);
 				break;
 			}
@@ -403,13 +402,13 @@ namespace GameOfLife.Life
 			}
 			case BoardSpace.SpaceType.kPaySchoolFees:
 			{
-				int num2 = BoardSpace.calcPayPerChild(pPlayer, this.m_parm);
-				if (num2 == 0)
+				int amount = BoardSpace.calcPayPerChild(pPlayer, this.m_parm);
+				if (amount == 0)
 				{
 					break;
 				}
-				Board.Instance.EnterMoneyTransferWithBank(pPlayer.getCharacter(), -num2);
-				pPlayer.transactCash(-num2);
+				Board.Instance.EnterMoneyTransferWithBank(pPlayer.getCharacter(), -amount);
+				pPlayer.transactCash(-amount);
 				SoundManager.Instance.PlaySound(SoundManager.Sounds.eSchoolFees, false);
 				break;
 			}
@@ -422,13 +421,13 @@ namespace GameOfLife.Life
 			}
 			case BoardSpace.SpaceType.kHolidayWithKids:
 			{
-				int num3 = BoardSpace.calcPayPerChild(pPlayer, this.m_parm);
-				if (num3 == 0)
+				int amount = BoardSpace.calcPayPerChild(pPlayer, this.m_parm);
+				if (amount == 0)
 				{
 					break;
 				}
-				Board.Instance.EnterMoneyTransferWithBank(pPlayer.getCharacter(), -num3);
-				pPlayer.transactCash(-num3);
+				Board.Instance.EnterMoneyTransferWithBank(pPlayer.getCharacter(), -amount);
+				pPlayer.transactCash(-amount);
 				SoundManager.Instance.PlaySound(SoundManager.Sounds.ePlayerHoliday, false);
 				break;
 			}
@@ -581,26 +580,26 @@ namespace GameOfLife.Life
 		{
 			// Unpacks m_parm as built in Read: high 16 bits are the flat amount, low 16 bits the
 			// per-child amount. Example: parm 0x01F400C8 gives 500 flat and 200 per child.
-			int num = (int)((parm & 4294901760L) >> 16);
-			int num2 = parm & 65535;
+			int flat = (int)((parm & 4294901760L) >> 16);
+			int perChild = parm & 65535;
 			int[] carOccupants = pPlayer.getCarOccupants();
-			int num3 = 0;
+			int numKids = 0;
 			// Counts occupied car seats from index 2 up to 15 as children; a seat holding -1 is
 			// empty. The car occupants array must have at least 16 entries.
 			for (int i = 2; i < 16; i++)
 			{
 				if (carOccupants[i] != -1)
 				{
-					num3++;
+					numKids++;
 				}
 			}
 			// Returns 0 only when there is no flat amount and no child, so callers skip the
 			// transfer and sound; a nonzero flat amount is charged even with no children.
-			if (num == 0 && num3 == 0)
+			if (flat == 0 && numKids == 0)
 			{
 				return 0;
 			}
-			return num + num2 * num3;
+			return flat + perChild * numKids;
 		}
 
 		private string space2string(BoardSpace.SpaceType type)
