@@ -279,14 +279,12 @@ namespace GameOfLife.Life
 		public static void GetToken(FGDataReader pDataReader, out string pToken)
 		{
 			char c = ' ';
-			int num = 0;
 			string text = "";
 			while (c != ',')
 			{
 				c = (char)pDataReader.readByte();
 				if (c == '\n' || c == '\0')
 				{
-					num++;
 					break;
 				}
 				if (c != '\r' && c < '\u0080' && c != ',')
