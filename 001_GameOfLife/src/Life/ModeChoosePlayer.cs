@@ -813,17 +813,17 @@ namespace GameOfLife.Life
 		
 		public static string getMoneyString(int value)
 		{
-			string cs = Localization.Instance.GetString("S_CURRENCY");
+			string currencyPattern = Localization.Instance.GetString("S_CURRENCY");
 			if (LifeEngine.Instance.IsCanada())
 			{
 				// The Canada build always shows a plain dollar prefix, whatever S_CURRENCY holds.
-				cs = "$\\0"; // no localization suffix for two dollar types
+				currencyPattern = "$\\0"; // no localization suffix for two dollar types
 			}
 			// Drops the space in this one currency pattern so the symbol sits directly against the
 			// number.
-			if (cs.Equals("R$ \\0"))
+			if (currencyPattern.Equals("R$ \\0"))
 			{
-				cs = "R$\\0";
+				currencyPattern = "R$\\0";
 			}
 
 			string localSep = Localization.Instance.GetString("S_1000_SEP");
@@ -848,41 +848,41 @@ namespace GameOfLife.Life
 				divisor /= 1000;
 			}
 
-			string cs2;
+			string digits;
 
 			if (0 == value)
 			{
-				cs2 = "0";
+				digits = "0";
 			}
 			else if (value < 100)
 			{
 				// Values from 1 to 99 are padded to at least three digits, so 5 becomes "005" and
 				// 42 becomes "042".
-				cs2 = string.Format("{0:0##}", value);
+				digits = string.Format("{0:0##}", value);
 			}
 			else
 			{
 				// From 100 upwards a group separator is inserted under the current culture, e.g.
 				// 1234567 becomes "1,234,567" in en-US. The localized S_1000_SEP read above is not
 				// applied here.
-				cs2 = string.Format("{0:0,0##}", value);
+				digits = string.Format("{0:0,0##}", value);
 			}
 
 			// The currency pattern marks the number's place with the literal two characters "\0",
 			// so "$\0" with 1234 gives "$1,234".
-			string cs3 = cs.Replace("\\0", cs2);
-			string cs4 = "";
+			string formatted = currencyPattern.Replace("\\0", digits);
+			string result = "";
 
 			// The sign goes in front of the whole currency string, so -1500 becomes "-$1,500", not
 			// "$-1,500".
 			if (bNeg)
 			{
-				cs4 = "-";
+				result = "-";
 			}
 
-			cs4 += cs3;
+			result += formatted;
 
-			return cs4;
+			return result;
 		}
 
 		private void NextBtn_Click(object sender, RoutedEventArgs e)
