@@ -858,11 +858,11 @@ namespace GameOfLife.Life
 				// together in Place and after a slide, so they must stay paired.
 				this.m_pos = this.m_Path_new.GetCarPositionOnPath(this.m_Distance);
 				Vector3 carDirectionOnPath = this.m_Path_new.GetCarDirectionOnPath(this.m_Distance);
-				float num = (float)Math.Atan2((double)carDirectionOnPath.X, (double)carDirectionOnPath.Z);
+				float pathHeading = (float)Math.Atan2((double)carDirectionOnPath.X, (double)carDirectionOnPath.Z);
 
-				if (num != -this.m_modelRotation)
+				if (pathHeading != -this.m_modelRotation)
 				{
-					this.m_modelRotation = num;
+					this.m_modelRotation = pathHeading;
 				}
 
 				if (this.m_TargetSpace != null && this.m_TargetSpace.m_id == 54 && this.m_Distance < 119f)

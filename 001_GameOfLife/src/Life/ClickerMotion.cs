@@ -407,8 +407,8 @@ namespace GameOfLife.Life
             // the segment borders.
             float angle = Spinner.Instance.GetCurrentAngle();
             // add some displacement to get to normalized value for our shot
-            float out1 = -0.004f;
-            angle = ClampAngle(angle + out1);
+            float angleOffset = -0.004f;
+            angle = ClampAngle(angle + angleOffset);
             return angle;
         }
 

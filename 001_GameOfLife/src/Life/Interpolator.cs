@@ -54,20 +54,20 @@ namespace GameOfLife.Life
             // This is the fraction of the budget used so far. For example, 50 of 200 ms gives
             // 0.25. It can pass 1 on the last step, and SmoothStep clamps its amount to the 0..1
             // range.
-            float num = (float) m_elapsedTime/m_destTime;
+            float fraction = (float) m_elapsedTime/m_destTime;
             // "rotOnly" leaves the move offset alone and "posOnly" leaves the look offset alone.
             // Any other type, null included, eases both.
             if (string.Compare(m_InterpType, "rotOnly") != 0)
             {
-                moveInterp.X = MathHelper.SmoothStep(moveInterp.X, m_destMoveOffset.X, num);
-                moveInterp.Y = MathHelper.SmoothStep(moveInterp.Y, m_destMoveOffset.Y, num);
-                moveInterp.Z = MathHelper.SmoothStep(moveInterp.Z, m_destMoveOffset.Z, num);
+                moveInterp.X = MathHelper.SmoothStep(moveInterp.X, m_destMoveOffset.X, fraction);
+                moveInterp.Y = MathHelper.SmoothStep(moveInterp.Y, m_destMoveOffset.Y, fraction);
+                moveInterp.Z = MathHelper.SmoothStep(moveInterp.Z, m_destMoveOffset.Z, fraction);
             }
             if (string.Compare(m_InterpType, "posOnly") != 0)
             {
-                lookInterp.X = MathHelper.SmoothStep(lookInterp.X, m_destLookOffset.X, num);
-                lookInterp.Y = MathHelper.SmoothStep(lookInterp.Y, m_destLookOffset.Y, num);
-                lookInterp.Z = MathHelper.SmoothStep(lookInterp.Z, m_destLookOffset.Z, num);
+                lookInterp.X = MathHelper.SmoothStep(lookInterp.X, m_destLookOffset.X, fraction);
+                lookInterp.Y = MathHelper.SmoothStep(lookInterp.Y, m_destLookOffset.Y, fraction);
+                lookInterp.Z = MathHelper.SmoothStep(lookInterp.Z, m_destLookOffset.Z, fraction);
             }
             // Once both offsets land exactly on their targets, the interpolator counts as finished
             // early.
