@@ -4394,19 +4394,19 @@ namespace GameOfLife.Life
                 if (bValid)
                 {
                     int itICurr = pICurr;
-                    float fad = 0.0f;
+                    float pathDistance = 0.0f;
                     Carpath path = new Carpath();
                     path.Init(m_DelayedSplines[iSpline].m_nurb.Points, m_DelayedSplines[iSpline].m_nurb.Length);
                     // Walks the curve in steps of 0.05. A space is assigned when the point walked
                     // past it, which is when the dot product with the direction turns negative.
-                    for (; fad < spline.m_nurb.GetLength(); fad += (float)0.05f)
+                    for (; pathDistance < spline.m_nurb.GetLength(); pathDistance += (float)0.05f)
                     {
                         if (itICurr < 0)
                         {
                             break;
                         }
-                        Vector3 pos = path.GetCarPositionOnPath(fad);
-                        Vector3 dir = path.CalcCarDirectionOnPath(fad);
+                        Vector3 pos = path.GetCarPositionOnPath(pathDistance);
+                        Vector3 dir = path.CalcCarDirectionOnPath(pathDistance);
 
                         Vector3 diff = (m_spaces[itICurr].m_WorldPosition - pos);
                         float dot = Vector3.Dot(diff, dir);
@@ -4414,13 +4414,13 @@ namespace GameOfLife.Life
                         {
                             m_spaces[itICurr].m_CarPath = spline.GetNurb();
                             m_spaces[itICurr].m_CarPath_new = path;
-                            m_spaces[itICurr].m_Distance = fad += distanceOffsets[m_spaces[itICurr].m_id];
+                            m_spaces[itICurr].m_Distance = pathDistance += distanceOffsets[m_spaces[itICurr].m_id];
 
                             // Overwrites the offset sum from the line above, so the stored
-                            // distance is the raw walk position. The offset still advances fad for
-                            // the next spaces.
-                            m_spaces[itICurr].m_Distance = fad;
-                            vec = path.GetCarPositionOnPath(fad);
+                            // distance is the raw walk position. The offset still advances
+                            // pathDistance for the next spaces.
+                            m_spaces[itICurr].m_Distance = pathDistance;
+                            vec = path.GetCarPositionOnPath(pathDistance);
 
                             m_spaces[itICurr].m_CarPathStart = bBeginning;
                             bBeginning = false;
