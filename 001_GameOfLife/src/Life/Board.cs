@@ -4399,7 +4399,7 @@ namespace GameOfLife.Life
                     path.Init(m_DelayedSplines[iSpline].m_nurb.Points, m_DelayedSplines[iSpline].m_nurb.Length);
                     // Walks the curve in steps of 0.05. A space is assigned when the point walked
                     // past it, which is when the dot product with the direction turns negative.
-                    for (; pathDistance < spline.m_nurb.GetLength(); pathDistance += (float)0.05f)
+                    for (; pathDistance < spline.m_nurb.GetLength(); pathDistance += 0.05f)
                     {
                         if (itICurr < 0)
                         {

@@ -997,7 +997,7 @@ namespace GameOfLife.Life
 		{
 			Vector3 pos = GetDrawPos();
 
-			int frame = (int)GetSpriteFrame() * 2;
+			int frame = GetSpriteFrame() * 2;
 
 			pos.X += m_mediumCenterPoints[frame];
 
@@ -1010,7 +1010,7 @@ namespace GameOfLife.Life
 		{
 			Vector2 pos = Vector2.Zero;
 
-			int frame = (int)(spriteFrame * 2);
+			int frame = spriteFrame * 2;
 
 			pos.X += m_mediumCenterPoints[frame];
 

@@ -62,14 +62,14 @@ namespace GameOfLife.Life.UI
             // Rectangle.
             green1RectFinal.X = green1Rect.X + (int)m_pos.X + (int)parentPos.X;
             green1RectFinal.Y = green1Rect.Y + (int)m_pos.Y + (int)parentPos.Y;            
-            green2RectFinal.X = (int)green2Rect.X + (int)m_pos.X + (int)parentPos.X;
-            green2RectFinal.Y = (int)green2Rect.Y + (int)m_pos.Y + (int)parentPos.Y;
-            yellowRectFinal.X = (int)yellowRect.X + (int)m_pos.X + (int)parentPos.X;
-            yellowRectFinal.Y = (int)yellowRect.Y + (int)m_pos.Y + (int)parentPos.Y;
-            line1RectFinal.X = (int)line1Rect.X + (int)m_pos.X + (int)parentPos.X;
-            line1RectFinal.Y = (int)line1Rect.Y + (int)m_pos.Y + (int)parentPos.Y;
-            line2RectFinal.X = (int)line2Rect.X + (int)m_pos.X + (int)parentPos.X;
-            line2RectFinal.Y = (int)line2Rect.Y + (int)m_pos.Y + (int)parentPos.Y;
+            green2RectFinal.X = green2Rect.X + (int)m_pos.X + (int)parentPos.X;
+            green2RectFinal.Y = green2Rect.Y + (int)m_pos.Y + (int)parentPos.Y;
+            yellowRectFinal.X = yellowRect.X + (int)m_pos.X + (int)parentPos.X;
+            yellowRectFinal.Y = yellowRect.Y + (int)m_pos.Y + (int)parentPos.Y;
+            line1RectFinal.X = line1Rect.X + (int)m_pos.X + (int)parentPos.X;
+            line1RectFinal.Y = line1Rect.Y + (int)m_pos.Y + (int)parentPos.Y;
+            line2RectFinal.X = line2Rect.X + (int)m_pos.X + (int)parentPos.X;
+            line2RectFinal.Y = line2Rect.Y + (int)m_pos.Y + (int)parentPos.Y;
 
             spriteBatch.Draw(greenBox, green1RectFinal, Color.White);
             // The left divider is the same texture mirrored so both borders face the yellow
