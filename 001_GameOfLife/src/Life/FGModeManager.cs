@@ -133,7 +133,7 @@ namespace GameOfLife.Life
             m_modeStackPos++;
             m_modeStack[m_modeStackPos] = mode;
 
-            var rootFrame = (PhoneApplicationFrame)((App)Application.Current).RootFrame;
+            var rootFrame = ((App)Application.Current).RootFrame;
             PhoneApplicationPage pNewPage = rootFrame.Content as PhoneApplicationPage;
 
 			// Each mode name must match a page at /Life/<mode>.xaml or navigation fails.
@@ -166,7 +166,7 @@ namespace GameOfLife.Life
             pCurrentMode = getCurrentMode();
             if (bActivatePreviousMode && pCurrentMode != null)
             {
-                var rootFrame = (PhoneApplicationFrame)((App)Application.Current).RootFrame;
+                var rootFrame = ((App)Application.Current).RootFrame;
                 // The game page is never navigated back from; only the stack position changes.
                 ModeGame pCurrent = rootFrame.Content as ModeGame;
                 if (pCurrent != null)
@@ -306,7 +306,7 @@ namespace GameOfLife.Life
             // Any failure reaching the root frame is swallowed and treated as no current page.
             try
             {
-                var rootFrame = (PhoneApplicationFrame)((App)Application.Current).RootFrame;
+                var rootFrame = ((App)Application.Current).RootFrame;
                 p = rootFrame.Content as PhoneApplicationPage;
             }
             catch

@@ -733,7 +733,7 @@ public class Hud
 
             // The sine runs across half a period over 1500 ms, so the sprite rises by up to 20
             // pixels at mid-flight, 750 ms, and lands back on the straight line.
-            double y = (double)(t) * (double)(pi) / (double)(kDuration);
+            double y = t * pi / (double)(kDuration);
             double v = System.Math.Sin(y); //This is [-1,1];
             double amp = kAmplitude;
 
