@@ -813,13 +813,11 @@ namespace GameOfLife.Life
 
 		private int GetDist(Vector3 here, Vector3 there)
 		{
-			float v = Vector3.Distance(here, there);
-			return (int)v;
+			return (int)Vector3.Distance(here, there);
 		}
 		private int GetSpriteFrame(BoardSpace pSpace)
 		{
-			int frame = pSpace.GetCarSpriteFrame();
-			return frame;
+			return pSpace.GetCarSpriteFrame();
 		}
 
 		public void Place(BoardSpace pSpace)

@@ -215,8 +215,7 @@ namespace GameOfLife.Life
 		/// </summary>
 		public int rand()
 		{
-			int result = this.random.Next(32768);
-			return result;
+			return this.random.Next(32768);
 		}
 
 		/// <summary>

@@ -89,9 +89,7 @@ namespace GameOfLife.Life
 
         public bool DoRandomSpin(bool isRemote)
         {
-            bool bSpin = DoRandomSpin();
-
-            return bSpin;
+            return DoRandomSpin();
         }
 
         public bool DoRandomSpin()
@@ -335,8 +333,7 @@ namespace GameOfLife.Life
 
             // The arguments are Atan2(x, y), so the angle is measured from the screen's Y axis;
             // only differences between two touches are used.
-            float angle = (float) System.Math.Atan2(centre.X, centre.Y);
-            return angle;
+            return (float) System.Math.Atan2(centre.X, centre.Y);
         }
 
 
