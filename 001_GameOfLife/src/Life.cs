@@ -2483,9 +2483,8 @@ namespace GameOfLife
             // are drawn one at a time.
             int iDivider = (int)(sfSimulation.MeasureString(" ").X * fFontScale);
             
-            // Find out how wide 's' is so we can draw the text in the correct location
-            string s = strTrialModeMessage;
-            string[] strTemp = s.Split(' ');
+            // Find out how wide the message is so we can draw the text in the correct location
+            string[] strTemp = strTrialModeMessage.Split(' ');
 
             int iWidth;
 

@@ -680,8 +680,7 @@ namespace GameOfLife.Life
         public void save(BinaryWriter pWriter)
         {
 
-            int num = m_pMillionTokens.Count;
-            pWriter.Write(num);
+            pWriter.Write(m_pMillionTokens.Count);
             for (int i = 0; i < m_pMillionTokens.Count; ++i)
             {
                 pWriter.Write(m_pMillionTokens[i].m_denom);

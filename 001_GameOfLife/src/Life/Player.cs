@@ -624,8 +624,7 @@ namespace GameOfLife.Life
             {
                 return 0;
             }
-            int salary = m_pCareer.m_salary;
-            return salary + m_raises;
+            return m_pCareer.m_salary + m_raises;
         }
 
         public void payTaxes()
