@@ -23,8 +23,7 @@ namespace GameOfLife
         /// </summary>
         Rectangle MousePos2Cell(int x, int y)
         {
-            Rectangle r = new Rectangle((x / CellSize) * CellSize, (y / CellSize) * CellSize, CellSize, CellSize);
-            return r;
+            return new Rectangle((x / CellSize) * CellSize, (y / CellSize) * CellSize, CellSize, CellSize);
         }
 
         public byte[,] DesignGrid = new byte[GridSize, GridSize];

@@ -65,8 +65,7 @@ namespace GameOfLife
 
         private void GameFrameCtl_Paint(object sender,PaintEventArgs e)
         {
-            Graphics graphics = e.Graphics;
-            GRID.DrawGrid(graphics, gameConfig);
+            GRID.DrawGrid(e.Graphics, gameConfig);
 
             // Draw first, then advance, so each paint shows the previous state and computes the
             // next one.
