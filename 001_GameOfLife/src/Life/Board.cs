@@ -1039,7 +1039,7 @@ namespace GameOfLife.Life
 				            // was blocked and 0 when it was paid.
 				            if (m_isPNP)
 				            {
-                               m_pPendingSueDefendant.addEvent(new Event(m_pPendingSuePlaintiff.getPassNPlayId(), 0 /*sue*/, payAmt, 1));
+                               m_pPendingSueDefendant.addEvent(new Event(m_pPendingSuePlaintiff.getPassNPlayId(), (int)Event.EventType.kLawsuit, payAmt, 1));
     	                    }
     				        m_pPendingSueDefendant.useSTWCard(2);
                             String pMessage = Localization.Instance.GetString("S_AI_SUE");
@@ -1065,7 +1065,7 @@ namespace GameOfLife.Life
                         {
     				        if(m_isPNP)
 				            {
-                                m_pPendingSueDefendant.addEvent(new Event(m_pPendingSuePlaintiff.getPassNPlayId(), 0 /*sue*/, payAmt, 0));
+                                m_pPendingSueDefendant.addEvent(new Event(m_pPendingSuePlaintiff.getPassNPlayId(), (int)Event.EventType.kLawsuit, payAmt, 0));
     				        }
                             string pMessage = Localization.Instance.GetString("S_AI_SUE");
                             spaceMsg = pMessage.Replace("\\0", m_pPendingSuePlaintiff.getName());
@@ -1134,7 +1134,7 @@ namespace GameOfLife.Life
                         m_timer.start(1500);
 					    if(m_isPNP)
 					    {
-                            m_pPendingSTWPlayer.addEvent(new Event(pUser.getPassNPlayId(), 2, m_pendingSTWAmount/2, 1));
+                            m_pPendingSTWPlayer.addEvent(new Event(pUser.getPassNPlayId(), (int)Event.EventType.kUseSTW, m_pendingSTWAmount/2, 1));
 					    }
 					    else
 					    {
@@ -1156,7 +1156,7 @@ namespace GameOfLife.Life
 
 					    if(m_isPNP)
 					    {
-                            m_pPendingSTWPlayer.addEvent(new Event(pUser.getPassNPlayId(), 2, fee, 0));
+                            m_pPendingSTWPlayer.addEvent(new Event(pUser.getPassNPlayId(), (int)Event.EventType.kUseSTW, fee, 0));
 					    }
 					    else
 					    {
@@ -1235,7 +1235,7 @@ namespace GameOfLife.Life
                                 m_timer.start(3000);
                                 if (m_isPNP)
                                 {
-					                m_pPendingSTWPlayer.addEvent(new Event(m_ppPlayers[m_currPlayerIdx].getPassNPlayId(), 3, m_pendingSTWAmount, 1));
+					                m_pPendingSTWPlayer.addEvent(new Event(m_ppPlayers[m_currPlayerIdx].getPassNPlayId(), (int)Event.EventType.kSTWUsedOnYou, m_pendingSTWAmount, 1));
                                 }
                                 else
                                 {
@@ -1258,7 +1258,7 @@ namespace GameOfLife.Life
                                 pPlayer.useSTWCard(0);
                                 if (m_isPNP)
                                 {
-                                    m_pPendingSTWPlayer.addEvent(new Event(m_ppPlayers[m_currPlayerIdx].getPassNPlayId(), 3, m_pendingSTWAmount/2, 0));
+                                    m_pPendingSTWPlayer.addEvent(new Event(m_ppPlayers[m_currPlayerIdx].getPassNPlayId(), (int)Event.EventType.kSTWUsedOnYou, m_pendingSTWAmount/2, 0));
                                 }
                                 else
                                 {
@@ -2110,7 +2110,7 @@ namespace GameOfLife.Life
                             playRandomGoodSound();
                             if(m_isPNP)
                             {
-                                pPayee.addEvent(new Event(m_pCurrPlayer.getPassNPlayId(), 1/*steal*/));
+                                pPayee.addEvent(new Event(m_pCurrPlayer.getPassNPlayId(), (int)Event.EventType.kStealLifeToken));
                             }
                         }
                         else
@@ -2862,7 +2862,7 @@ namespace GameOfLife.Life
                         m_delayNextState = State.kFreeMove;
                         if (m_isPNP)
                         {
-                            pPlayer.addEvent(new Event(m_pCurrPlayer.getPassNPlayId(), 1/*steal*/));
+                            pPlayer.addEvent(new Event(m_pCurrPlayer.getPassNPlayId(), (int)Event.EventType.kStealLifeToken));
                         }
                     }
                     return;
@@ -3483,14 +3483,14 @@ namespace GameOfLife.Life
 				    if(pUser == m_pCurrPlayer)//user is human
 				    {
 						doHumanUseSTW(pUser, pUsee, amount, exempted);
-						pUsee.addEvent(new Event(pUser.getPassNPlayId(), 3, amount/2, exempted?1:0));
+						pUsee.addEvent(new Event(pUser.getPassNPlayId(), (int)Event.EventType.kSTWUsedOnYou, amount/2, exempted?1:0));
 				    }
 				    else//user is ai
 				    {
 					    doAIvsHumanUseSTW(pUser, pUsee, amount, cardType, pCardType, exempted);
 					    if(!exempted)
 					    {
-						    pUser.addEvent(new Event(pUsee.getPassNPlayId(), 2, amount/2, 0));
+						    pUser.addEvent(new Event(pUsee.getPassNPlayId(), (int)Event.EventType.kUseSTW, amount/2, 0));
 					    }
 				    }
                 }
@@ -3874,7 +3874,7 @@ namespace GameOfLife.Life
                     pDefendant.useSTWCard(2);
                     if (m_isPNP)
                     {
-                        pDefendant.addEvent(new Event(pPlaintiff.getPassNPlayId(), 0/*sue*/, 100000, 1));
+                        pDefendant.addEvent(new Event(pPlaintiff.getPassNPlayId(), (int)Event.EventType.kLawsuit, 100000, 1));
                     }
                 }
                 else
@@ -3910,7 +3910,7 @@ namespace GameOfLife.Life
                     pDefendant.transactCash(-100000);
                     if (m_isPNP)
                     {
-                        pDefendant.addEvent(new Event(pPlaintiff.getPassNPlayId(), 0/*sue*/, 100000, 0));
+                        pDefendant.addEvent(new Event(pPlaintiff.getPassNPlayId(), (int)Event.EventType.kLawsuit, 100000, 0));
                     }
                 }
                 SkipManager.Instance.AddToReport(spaceMsg);
@@ -4284,7 +4284,7 @@ namespace GameOfLife.Life
                                 if (i != m_currPlayerIdx && m_ppPlayers[i].getNumChildren() > 0)
                                 {
                                     int amount = amountToPay * m_ppPlayers[i].getNumChildren();
-                                    m_ppPlayers[i].addEvent(new Event(m_ppPlayers[m_currPlayerIdx].getPassNPlayId(), 7/*payperchild*/, amount, 0));
+                                    m_ppPlayers[i].addEvent(new Event(m_ppPlayers[m_currPlayerIdx].getPassNPlayId(), (int)Event.EventType.kOpenDaycare, amount, 0));
                                 }
                             }
                         }
