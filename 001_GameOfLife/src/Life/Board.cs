@@ -3322,7 +3322,7 @@ namespace GameOfLife.Life
             {
                 case BoardSpace.SpaceType.kBaby:
                     // Event type 5 is a baby; m_parm is 0 for a boy, 1 for a girl and 2 for twins.
-                    handleSpaceEvent(pPlayer, (int)Board.State.kStateShowingBaby, 5, pSpace.m_parm);
+                    handleSpaceEvent(pPlayer, (int)Board.State.kStateShowingBaby, (int)Event.EventType.kHaveBaby, pSpace.m_parm);
                     {
                         string actionMsg = pPlayer.getName();
                         actionMsg += " ";
@@ -3343,7 +3343,7 @@ namespace GameOfLife.Life
                     return;
                 case BoardSpace.SpaceType.kGetMarried:
                     // Event type 4 is a wedding.
-                    handleSpaceEvent(pPlayer, (int)State.kShowingWeddingAnim, 4);
+                    handleSpaceEvent(pPlayer, (int)State.kShowingWeddingAnim, (int)Event.EventType.kGetMarried);
                     {
                         string actionMsg = pPlayer.getName();
                         actionMsg += " ";
