@@ -1041,7 +1041,7 @@ namespace GameOfLife.Life
 				            {
                                m_pPendingSueDefendant.addEvent(new Event(m_pPendingSuePlaintiff.getPassNPlayId(), (int)Event.EventType.kLawsuit, payAmt, 1));
     	                    }
-    				        m_pPendingSueDefendant.useSTWCard(2);
+    				        m_pPendingSueDefendant.useSTWCard((int)ShareTheWealthCard.ShareTheWealth.kExemption);
                             String pMessage = Localization.Instance.GetString("S_AI_SUE");
                             // The "!" is removed so the exemption clause can be appended as one
                             // sentence. Polish gets its own short ending.
@@ -1146,7 +1146,7 @@ namespace GameOfLife.Life
                             SkipManager.Instance.AddToReport(spaceMsg);
 					    }
 
-                        pUser.useSTWCard(2);
+                        pUser.useSTWCard((int)ShareTheWealthCard.ShareTheWealth.kExemption);
                     }
                     else
                     {
@@ -1224,9 +1224,9 @@ namespace GameOfLife.Life
                         {
                             // If the AI holds an exemption card, it blocks automatically and no
                             // money moves.
-                            if (m_pPendingSTWPlayer.hasSTWCard(2))
+                            if (m_pPendingSTWPlayer.hasSTWCard((int)ShareTheWealthCard.ShareTheWealth.kExemption))
                             {
-                                m_pPendingSTWPlayer.useSTWCard(2);
+                                m_pPendingSTWPlayer.useSTWCard((int)ShareTheWealthCard.ShareTheWealth.kExemption);
                                 string pMessage = Localization.Instance.GetString("S_USE_EXMPT_CRD");
                                 m_scratchStr = pMessage.Replace("\\0", m_pPendingSTWPlayer.getName());
                                 m_game.HUD.ShowPopup(m_scratchStr, false, false);
@@ -1255,7 +1255,7 @@ namespace GameOfLife.Life
                                 pPlayer.transactCash(amountCollected);
                                 SoundManager.Instance.PlaySound(SoundManager.Sounds.ePlayerGetCash, false);
                                 m_timer.start(delay);
-                                pPlayer.useSTWCard(0);
+                                pPlayer.useSTWCard((int)ShareTheWealthCard.ShareTheWealth.kCollect);
                                 if (m_isPNP)
                                 {
                                     m_pPendingSTWPlayer.addEvent(new Event(m_ppPlayers[m_currPlayerIdx].getPassNPlayId(), (int)Event.EventType.kSTWUsedOnYou, m_pendingSTWAmount/2, 0));
@@ -1927,15 +1927,15 @@ namespace GameOfLife.Life
                         else
                         {
                             int oddsToWin;
-                            if (pPlayer.hasSTWCard(4))
+                            if (pPlayer.hasSTWCard((int)ShareTheWealthCard.ShareTheWealth.kSpin2Win4))
                             {
                                 oddsToWin = 40;
-                                pPlayer.useSTWCard(4);
+                                pPlayer.useSTWCard((int)ShareTheWealthCard.ShareTheWealth.kSpin2Win4);
                             }
-                            else if (pPlayer.hasSTWCard(3))
+                            else if (pPlayer.hasSTWCard((int)ShareTheWealthCard.ShareTheWealth.kSpin2Win2))
                             {
                                 oddsToWin = 20;
-                                pPlayer.useSTWCard(3);
+                                pPlayer.useSTWCard((int)ShareTheWealthCard.ShareTheWealth.kSpin2Win2);
                             }
                             else
                             {
@@ -3463,7 +3463,7 @@ namespace GameOfLife.Life
             pUser.useSTWCard(cardType);
             // Read before anything else is decided, so each branch below agrees on whether the
             // card is blocked.
-            bool exempted = pUsee.hasSTWCard(2);
+            bool exempted = pUsee.hasSTWCard((int)ShareTheWealthCard.ShareTheWealth.kExemption);
             if (cardType == 0 || cardType == 1)
             {
                 string pCardType;
@@ -3505,7 +3505,7 @@ namespace GameOfLife.Life
                         int delay = 1500;
                         if (exempted)
                         {
-                            pUsee.useSTWCard(2);
+                            pUsee.useSTWCard((int)ShareTheWealthCard.ShareTheWealth.kExemption);
                         }
                         else
                         {
@@ -3629,7 +3629,7 @@ namespace GameOfLife.Life
             {
                 string pMessage = loc.GetString("S_USE_EXMPT_CRD");
                 moreMsg = pMessage.Replace("\\0", pUsee.getName());
-                pUsee.useSTWCard(2);
+                pUsee.useSTWCard((int)ShareTheWealthCard.ShareTheWealth.kExemption);
                 m_timer.start(3000);
                 m_game.HUD.ShowPopup(moreMsg, false, false);
                 m_game.m_infoPopupTimer.start(3000);
@@ -3710,7 +3710,7 @@ namespace GameOfLife.Life
                 }
             }
 	        SoundManager.Instance.Vibrate(SoundManager.kVibrateTime);
-            if (pPlayer.hasSTWCard(1))
+            if (pPlayer.hasSTWCard((int)ShareTheWealthCard.ShareTheWealth.kPay))
             {
                 if (pPlayer.isAI())
                 {
@@ -3763,7 +3763,7 @@ namespace GameOfLife.Life
             if (!m_isPNP)
             {
 
-                if (pPlayer != m_ppPlayers[m_humanIdx] && m_ppPlayers[m_humanIdx].hasSTWCard(0))
+                if (pPlayer != m_ppPlayers[m_humanIdx] && m_ppPlayers[m_humanIdx].hasSTWCard((int)ShareTheWealthCard.ShareTheWealth.kCollect))
                 {
                     m_pPendingSTWPlayer = pPlayer;
                     displayCurrSpace((int)State.kDelay, (int)TimerVal.kShowSpaceTextTime);
@@ -3773,7 +3773,7 @@ namespace GameOfLife.Life
                 cnt[0] = cnt[1] = cnt[2] = 0;
                 for (int i = 0; i < m_numPlayers; i++)
                 {
-                    if (i != m_humanIdx && m_ppPlayers[i] != pPlayer && m_ppPlayers[i].hasSTWCard(0))
+                    if (i != m_humanIdx && m_ppPlayers[i] != pPlayer && m_ppPlayers[i].hasSTWCard((int)ShareTheWealthCard.ShareTheWealth.kCollect))
                     {
                         cnt[val] = i;
                         val++;
@@ -3787,7 +3787,7 @@ namespace GameOfLife.Life
 
                 for (int i = 0; i < m_numPlayers; i++)
                 {
-                    if (i != m_currPlayerIdx && m_ppPlayers[i].hasSTWCard(0))
+                    if (i != m_currPlayerIdx && m_ppPlayers[i].hasSTWCard((int)ShareTheWealthCard.ShareTheWealth.kCollect))
                     {
                         cnt[val] = i;
                         val++;
@@ -3829,7 +3829,7 @@ namespace GameOfLife.Life
         {
 	        SoundManager.Instance.PlaySound(SoundManager.Sounds.ePlayerSued, false);
             string pMessage, spaceMsg, moreMsg;
-            bool exempted = pDefendant.hasSTWCard(2);
+            bool exempted = pDefendant.hasSTWCard((int)ShareTheWealthCard.ShareTheWealth.kExemption);
             if (exempted && !pDefendant.isAI() && !m_isPNP)
             {
                 Localization loc = Localization.Instance;
@@ -3871,7 +3871,7 @@ namespace GameOfLife.Life
                         moreMsg1 = moreMsg1.Replace("\\0", pDefendant.getName());
                         spaceMsg += moreMsg1;
                     }
-                    pDefendant.useSTWCard(2);
+                    pDefendant.useSTWCard((int)ShareTheWealthCard.ShareTheWealth.kExemption);
                     if (m_isPNP)
                     {
                         pDefendant.addEvent(new Event(pPlaintiff.getPassNPlayId(), (int)Event.EventType.kLawsuit, 100000, 1));

@@ -802,9 +802,9 @@ namespace GameOfLife.Life
             for (int i = 0; i < m_pShareTheWealthCards.Count; i++)
             {
                 ShareTheWealthCard pCard = m_pShareTheWealthCards[i];
-                if (pCard.m_id == type || (type == 5 &&
-                                           (pCard.m_id == 3 ||
-                                            pCard.m_id == 4)))
+                if (pCard.m_id == type || (type == (int)ShareTheWealthCard.ShareTheWealth.kSpin2WinAny &&
+                                           (pCard.m_id == (int)ShareTheWealthCard.ShareTheWealth.kSpin2Win2 ||
+                                            pCard.m_id == (int)ShareTheWealthCard.ShareTheWealth.kSpin2Win4)))
                 {
                     return true;
                 }
@@ -833,7 +833,7 @@ namespace GameOfLife.Life
             for (int i = 0; i < m_pShareTheWealthCards.Count; i++)
             {
                 ShareTheWealthCard pCard = m_pShareTheWealthCards[i];
-                if (pCard.m_id == 3 || pCard.m_id == 4)
+                if (pCard.m_id == (int)ShareTheWealthCard.ShareTheWealth.kSpin2Win2 || pCard.m_id == (int)ShareTheWealthCard.ShareTheWealth.kSpin2Win4)
                 {
                     twoWins.Add(pCard);
                 }
@@ -1050,7 +1050,7 @@ namespace GameOfLife.Life
 
             int rand = LifeEngine.Instance.rand()%100;
 
-            if (m_character == Character.kBob || hasSTWCard(5))
+            if (m_character == Character.kBob || hasSTWCard((int)ShareTheWealthCard.ShareTheWealth.kSpin2WinAny))
             {
                 if (rand < 75)
                 {

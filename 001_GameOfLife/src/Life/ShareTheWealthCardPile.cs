@@ -20,31 +20,31 @@ namespace GameOfLife.Life
             // The count must match the cards added below: 1 + 4 × 5 = 21.
             m_numCards = 21;
             // This extra card makes id 2 appear five times; the other ids appear four times.
-            m_pCards.Add(ShareTheWealthCard.create(2));
+            m_pCards.Add(ShareTheWealthCard.create((int)ShareTheWealthCard.ShareTheWealth.kExemption));
             for (int n = 0; n < 4; n++)
             {
-                m_pCards.Add(ShareTheWealthCard.create(2));
+                m_pCards.Add(ShareTheWealthCard.create((int)ShareTheWealthCard.ShareTheWealth.kExemption));
             }
 
             for (int n = 0; n < 4; n++)
             {
-                m_pCards.Add(ShareTheWealthCard.create(3));
+                m_pCards.Add(ShareTheWealthCard.create((int)ShareTheWealthCard.ShareTheWealth.kSpin2Win2));
             }
 
             for (int n = 0; n < 4; n++)
             {
-                m_pCards.Add(ShareTheWealthCard.create(4));
+                m_pCards.Add(ShareTheWealthCard.create((int)ShareTheWealthCard.ShareTheWealth.kSpin2Win4));
             }
 
             for (int n = 0; n < 4; n++)
             {
-                m_pCards.Add(ShareTheWealthCard.create(1));
+                m_pCards.Add(ShareTheWealthCard.create((int)ShareTheWealthCard.ShareTheWealth.kPay));
             }
 
 
             for (int n = 0; n < 4; n++)
             {
-                m_pCards.Add(ShareTheWealthCard.create(0));
+                m_pCards.Add(ShareTheWealthCard.create((int)ShareTheWealthCard.ShareTheWealth.kCollect));
             }
       
         }
