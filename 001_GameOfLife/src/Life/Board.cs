@@ -3296,7 +3296,7 @@ namespace GameOfLife.Life
                     return;
                 default:
                     // The start spaces show no text.
-                    if (pSpace.m_id == 12 || pSpace.m_id == 0)
+                    if (pSpace.m_id == CAREER_START || pSpace.m_id == COLLEGE_START)
                     {
                         setCurrState(State.kFreeMove);
                         return;
