@@ -2450,7 +2450,7 @@ namespace GameOfLife.Life
                 Player pPlayer = m_ppPlayers[i];
                 if (pPlayer != null)
                 {
-                    if (pPlayer.getJob() != null && !m_spinningForGifts && !m_spinningToWin && !m_spinningForPension && m_spinnerValue == 10 && pPlayer.getJob().m_id == 2)
+                    if (pPlayer.getJob() != null && !m_spinningForGifts && !m_spinningToWin && !m_spinningForPension && m_spinnerValue == 10 && pPlayer.getJob().m_id == (int)CareerCard.Career.kPoliceOfficer)
                     {
                         if (pPlayer != m_pCurrPlayer)
                         {
