@@ -665,11 +665,11 @@ namespace GameOfLife.Life
         {
             m_pHouse = pHouseCard;
 
-            if (!isAI() && pHouseCard.m_id == 11 && getJob().m_id == (int)CareerCard.Career.kAthlete)
+            if (!isAI() && pHouseCard.m_id == (int)HouseCard.House.kMansion && getJob().m_id == (int)CareerCard.Career.kAthlete)
             {
                 XBLAService.Instance.UnlockAchievement(XBLAService.AchievementId.MVP);
             }
-            if (!isAI() && (pHouseCard.m_id == 11) && getJob().m_id == (int)CareerCard.Career.kDoctor)
+            if (!isAI() && (pHouseCard.m_id == (int)HouseCard.House.kMansion) && getJob().m_id == (int)CareerCard.Career.kDoctor)
             {
                 XBLAService.Instance.UnlockAchievement(XBLAService.AchievementId.TopOfTheWorld);
             }
