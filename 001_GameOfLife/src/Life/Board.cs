@@ -3150,7 +3150,7 @@ namespace GameOfLife.Life
                     }
 
                 case BoardSpace.SpaceType.kLoseJob:
-                    if (pPlayer.getSex() == 0)
+                    if (pPlayer.getSex() == Player.kMale)
                     {
                         SoundManager.Instance.PlaySound(SoundManager.Sounds.ePlayerLoseJobF, false);
                     }

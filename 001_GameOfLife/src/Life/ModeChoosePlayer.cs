@@ -726,7 +726,7 @@ namespace GameOfLife.Life
 							Life0LifeCards.Text = "x" + lifeCards.ToString();
 							// A sex value of 1 gets the woman icon. Every other value gets the man
 							// icon.
-							if (m_pPlayers[0].getSex() == 1)
+							if (m_pPlayers[0].getSex() == Player.kFemale)
 							{
 								player0gender.Source = womanIcon;
 							}
@@ -745,7 +745,7 @@ namespace GameOfLife.Life
 
 							// show life cards and money
 							Life1LifeCards.Text = "x" + lifeCards.ToString();
-							if (m_pPlayers[1].getSex() == 1)
+							if (m_pPlayers[1].getSex() == Player.kFemale)
 							{
 								player1gender.Source = womanIcon;
 							}
@@ -764,7 +764,7 @@ namespace GameOfLife.Life
 
 							// show life cards and money
 							Life2LifeCards.Text = "x" + lifeCards.ToString();
-							if (m_pPlayers[2].getSex() == 1)
+							if (m_pPlayers[2].getSex() == Player.kFemale)
 							{
 								player2gender.Source = womanIcon;
 							}
@@ -783,7 +783,7 @@ namespace GameOfLife.Life
 
 							// show life cards and money
 							Life3LifeCards.Text = "x" + lifeCards.ToString();
-							if (m_pPlayers[3].getSex() == 1)
+							if (m_pPlayers[3].getSex() == Player.kFemale)
 							{
 								player3gender.Source = womanIcon;
 							}
