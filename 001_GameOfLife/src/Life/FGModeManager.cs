@@ -13,7 +13,7 @@ namespace GameOfLife.Life
         /// returns null.
         /// </summary>
         public int m_modeStackPos;
-        public string[] m_modeStack = new string[32];
+        public string[] m_modeStack = new string[MODE_STACK_SIZE];
         private const int MODE_STACK_SIZE = 32;
 
         // pushing and popping requires the mode to be switched at the top of the frame using transition times, etc...
