@@ -79,9 +79,9 @@ namespace GameOfLife.Life
 			this.m_carSpriteFrame = Convert.ToInt32(text);
 			BoardSpace.GetToken(pDataReader, out text);
 			int length = text.Length;
-			if (length > 8)
+			if (length > MAX_BOARD_STRID_LEN)
 			{
-				length = 8;
+				length = MAX_BOARD_STRID_LEN;
 			}
 			this.m_textId = text;
 			// Default branch type; only CJ, BR, RT and B5 replace it below.
