@@ -584,7 +584,7 @@ namespace GameOfLife.Life
 			int numKids = 0;
 			// Counts occupied car seats from index 2 up to 15 as children; a seat holding -1 is
 			// empty. The car occupants array must have at least 16 entries.
-			for (int i = 2; i < 16; i++)
+			for (int i = 2; i < Player.kNumPeople; i++)
 			{
 				if (carOccupants[i] != -1)
 				{

@@ -297,7 +297,7 @@ namespace GameOfLife.Life
             int[] occupants = m_pPlayer.getCarOccupants();
             m_numKids = 0;
             // run through occupants counting kids
-            for (int i = 2; i < 16; i++)
+            for (int i = 2; i < Player.kNumPeople; i++)
             {
                 if (occupants[i] != -1)
                 {
@@ -348,7 +348,7 @@ namespace GameOfLife.Life
             int numKids = 0;
 
             // run through occupants counting kids
-            for (int i = 2; i < 16; i++)
+            for (int i = 2; i < Player.kNumPeople; i++)
             {
                 if (occupants[i] != -1)
                 {
