@@ -864,7 +864,7 @@ namespace GameOfLife.Life
             {
                 return false;
             }
-            if (m_cash < 10000)
+            if (m_cash < ModeGame.kInvestmentCost)
             {
                 return false;
             }
