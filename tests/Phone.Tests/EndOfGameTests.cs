@@ -133,19 +133,28 @@ public class EndOfGameTests
         ToMainMenu();
     }
 
-    [Fact]
-    public void RetirementToMillionaireEstatesTakesTheLargestTokenAndIsSaved()
+    /// <summary>
+    /// Bob's spin takes him to the retirement space, where he picks the left home; returns the
+    /// retirement page that opens.
+    /// </summary>
+    private ModeRetire RetireBob(ModeGame game)
     {
-        phone.Save(false, 0, 151, false, 300000, true, 90, false, 60000);
-        ModeGame game = phone.ContinueFromPlayMenu();
-        Player bob = phone.Invoke(() => ((Player[])Get(game, "m_pPlayers"))[0]);
         HumanSpins(game);
 
         // The car stops on the retirement space: the home choice shows.
         Assert.True(phone.WaitFor(() => game.m_modeBranch.IsActivated(), 60), "no home choice: " + game.m_currState);
         phone.Invoke(() => Call(game.m_modeBranch, "cardLeftImage_Tap"));
         Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModeRetire, 60), "no retirement: " + Page);
-        ModeRetire retire = (ModeRetire)Page;
+        return (ModeRetire)Page;
+    }
+
+    [Fact]
+    public void RetirementToMillionaireEstatesTakesTheLargestTokenAndIsSaved()
+    {
+        phone.Save(false, 0, 151, false, 300000, true, 90, false, 60000);
+        ModeGame game = phone.ContinueFromPlayMenu();
+        Player bob = phone.Invoke(() => ((Player[])Get(game, "m_pPlayers"))[0]);
+        ModeRetire retire = RetireBob(game);
         phone.Invoke(() =>
         {
             Assert.True(bob.isRetired());
@@ -170,11 +179,7 @@ public class EndOfGameTests
         phone.Save(false, 0, 151, false, 300000, true, 90, false, 60000);
         ModeGame game = phone.ContinueFromPlayMenu();
         phone.Invoke(() => ((Player[])Get(game, "m_pPlayers"))[0].sellHouse());
-        HumanSpins(game);
-        Assert.True(phone.WaitFor(() => game.m_modeBranch.IsActivated(), 60), "no home choice: " + game.m_currState);
-        phone.Invoke(() => Call(game.m_modeBranch, "cardLeftImage_Tap"));
-        Assert.True(phone.WaitFor(() => phone.App.RootFrame.Content is ModeRetire, 60), "no retirement: " + Page);
-        ModeRetire retire = (ModeRetire)Page;
+        ModeRetire retire = RetireBob(game);
         Assert.True(phone.WaitFor(() => ((TextBlock)Get(retire, "totalCash")).Text != null, 10));
         Assert.Equal(phone.Invoke(() => ModeChoosePlayer.getMoneyString(0)), phone.Invoke(() => ((TextBlock)Get(retire, "houseValue")).Text));
         phone.Invoke(() => ((ButtonBase)Get(retire, "buttonOK")).OnClick());
