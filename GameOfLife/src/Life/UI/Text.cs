@@ -120,8 +120,6 @@ namespace GameOfLife.Life.UI
             {
                 m_text = DivideText(m_text, m_size, m_font);
             }
-
-            m_textAligment = textAligment;
             
             m_viewportChanged = false;
             // Default viewport; Draw only uses it after SetViewport sets m_viewportChanged.
