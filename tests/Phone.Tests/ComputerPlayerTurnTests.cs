@@ -7,7 +7,7 @@ using GameOfLife.Life;
 using Xunit;
 
 /// <summary>
-/// Life tiles and reserved tokens on a computer player's turn, met in a game continued
+/// Emptied piles and reserved tokens on a computer player's turn, met in a game continued
 /// from a save of Bob, the human, and Mary, the AI, whose turn it is.
 /// </summary>
 [Collection("Phone")]
@@ -104,6 +104,25 @@ public class ComputerPlayerTurnTests
             Assert.Equal(1, phone.Invoke(() => players[1].getNumLifeCards())); // the steal came
             // John, an AI with no investment, buys one as his turn begins
             Assert.Equal(new[] { cash[0] - Board.kBabyGiftAmount, cash[1] + 2 * Board.kBabyGiftAmount, cash[2] - Board.kBabyGiftAmount - ModeGame.kInvestmentCost }, after);
+        });
+    }
+
+    [Fact]
+    public void AShareTheWealthSpaceWithThePileEmptyGivesNoCardAndTheGameGoesOn()
+    {
+        phone.Run(() =>
+        {
+            Player mary = MarysTurn(90)[1];
+            phone.Invoke(() =>
+            {
+                while (Game.m_pShareTheWealthCardPile.drawOne() != null)
+                {
+                }
+            });
+            int cards = phone.Invoke(() => mary.getShareTheWealthCards().Count);
+            phone.SpinAndLandOn(s => s.m_spaceType == BoardSpace.SpaceType.kShareTheWealth && s.m_id < 125);
+            WaitForBobsTurn();
+            Assert.Equal(cards, phone.Invoke(() => mary.getShareTheWealthCards().Count));
         });
     }
 

@@ -2152,8 +2152,7 @@ namespace GameOfLife.Life
                         setCurrState(State.kFreeMove);
                     }
                     break;
-                // Draws one Share-the-Wealth card. If the pile is empty, the state stays here;
-                // nothing else moves it on.
+                // Draws one Share-the-Wealth card. If the pile is empty, the turn goes on without one.
                 case (int)State.kGiveShareTheWealth:
                     if (DoneWaiting())
                     {
@@ -2182,6 +2181,10 @@ namespace GameOfLife.Life
                                 m_timer.start(3000);
                                 m_delayNextState = State.kFreeMove;
                             }
+                        }
+                        else
+                        {
+                            setCurrState(State.kFreeMove);
                         }
                     }
                    
