@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using GameOfLife.Life;
+using GameOfLife.Life.Templates;
 using Xunit;
 
 /// <summary>
@@ -107,6 +108,21 @@ public class ComputerPlayerTurnTests
         });
     }
 
+    /// <summary>
+    /// Empties the college career pile but for a new card of that career; returns its id.
+    /// </summary>
+    private int OneCollegeCardLeft(CareerCard.Career career)
+    {
+        phone.Invoke(() =>
+        {
+            while (Game.m_pCollegeCareerCards.drawOne() != null)
+            {
+            }
+            Game.m_pCollegeCareerCards.putBack(CareerCard.create((int)career));
+        });
+        return (int)career;
+    }
+
     [Fact]
     public void AShareTheWealthSpaceWithThePileEmptyGivesNoCardAndTheGameGoesOn()
     {
@@ -123,6 +139,43 @@ public class ComputerPlayerTurnTests
             phone.SpinAndLandOn(s => s.m_spaceType == BoardSpace.SpaceType.kShareTheWealth && s.m_id < 125);
             WaitForBobsTurn();
             Assert.Equal(cards, phone.Invoke(() => mary.getShareTheWealthCards().Count));
+        });
+    }
+
+    /// <summary>
+    /// A change of career with one college card left: Mary, the AI (whose coin flip on an even
+    /// draw changes), then Bob take that card.
+    /// </summary>
+    [Fact]
+    public void AChangeOfCareerWithOneCollegeCardLeftTakesThatCard()
+    {
+        FieldInfo random = typeof(LifeEngine).GetField("random", BindingFlags.Instance | BindingFlags.NonPublic);
+        object before = random.GetValue(LifeEngine.Instance);
+        phone.Run(() =>
+        {
+            Player[] players = MarysTurn(90);
+            int left = OneCollegeCardLeft(CareerCard.Career.kTeacher);
+            try
+            {
+                phone.Invoke(() => random.SetValue(LifeEngine.Instance, new EvenRandom()));
+                phone.SpinAndLandOn(s => s.m_spaceType == BoardSpace.SpaceType.kChangeCareer);
+                WaitForBobsTurn();
+            }
+            finally
+            {
+                phone.Invoke(() => random.SetValue(LifeEngine.Instance, before));
+            }
+            Assert.Equal(left, phone.Invoke(() => players[1].getJob().m_id));
+
+            left = OneCollegeCardLeft(CareerCard.Career.kComputer);
+            phone.SpinAndLandOn(s => s.m_spaceType == BoardSpace.SpaceType.kChangeCareer);
+            Assert.True(phone.WaitFor(() => Game.m_activeMode == Game.m_modeBranch && Game.m_modeBranch.IsActivated(), 60), "no change of career offered: " + phone.Describe());
+            Thread.Sleep(1500);
+            phone.Press(() => typeof(ModeBranchNew).GetField("leftCard", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Game.m_modeBranch)); // change career
+            Assert.True(phone.WaitFor(() => Game.m_activeMode == Game.m_modeChooseCareer && Game.m_modeChooseCareer.IsActivated(), 60), "no career shown: " + phone.Describe());
+            Thread.Sleep(1500);
+            phone.Press(() => typeof(CareerCardTemplate).GetField("bg", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(typeof(ModeChooseCareerNew).GetField("leftCard", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Game.m_modeChooseCareer)));
+            Assert.True(phone.WaitFor(() => players[0].getJob().m_id == left, 30), "the career shown not taken: " + phone.Describe());
         });
     }
 

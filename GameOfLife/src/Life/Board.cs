@@ -1508,14 +1508,15 @@ namespace GameOfLife.Life
                         int pVal = (m_OnlyOneCareerCard == true) ? 0 : val;
                         Card pCard;
 
-                        // If the pile ran empty, the player keeps their current job.
+                        // If the pile ran empty, the one card offered was drawn already (or is the
+                        // current job).
                         if (m_pCollegeCareerCardPile.getNumCards() > 0)
                         {
                             pCard = m_pCollegeCareerCardPile.drawThisCard(m_pCareerCards[pVal]);
                         }
                         else
                         {
-                            pCard = m_pCurrPlayer.getJob();
+                            pCard = m_pCareerCards[pVal];
                         }
                         m_pCurrPlayer.takeJob((CareerCard)pCard, true);
                         if (m_currState == (int)State.kChangingCareers)
@@ -2913,9 +2914,8 @@ namespace GameOfLife.Life
             else if (m_pCurrPlayer.isAI())
             {
                 setCurrState(State.kAIAnnounce);
-                // If the salaries are equal, or slot 1 is empty, slot 1 is chosen. When slot 1 is
-                // null, pCard1 ends up null.
-                if (m_pCareerCards[1] != null && m_pCareerCards[0].m_salary > m_pCareerCards[1].m_salary)
+                // Slot 0 is chosen when slot 1 is empty or pays less; equal salaries choose slot 1.
+                if (m_pCareerCards[1] == null || m_pCareerCards[0].m_salary > m_pCareerCards[1].m_salary)
                 {
                     pCard1 = m_pCareerCards[0];
                 }
