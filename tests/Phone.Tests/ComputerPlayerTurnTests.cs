@@ -14,6 +14,8 @@ using Xunit;
 [Collection("Phone")]
 public class ComputerPlayerTurnTests
 {
+    private const BindingFlags Hidden = BindingFlags.Instance | BindingFlags.NonPublic;
+
     private readonly PhoneFixture phone;
 
     public ComputerPlayerTurnTests(PhoneFixture phone)
@@ -149,7 +151,7 @@ public class ComputerPlayerTurnTests
     [Fact]
     public void AChangeOfCareerWithOneCollegeCardLeftTakesThatCard()
     {
-        FieldInfo random = typeof(LifeEngine).GetField("random", BindingFlags.Instance | BindingFlags.NonPublic);
+        FieldInfo random = typeof(LifeEngine).GetField("random", Hidden);
         object before = random.GetValue(LifeEngine.Instance);
         phone.Run(() =>
         {
@@ -171,10 +173,10 @@ public class ComputerPlayerTurnTests
             phone.SpinAndLandOn(s => s.m_spaceType == BoardSpace.SpaceType.kChangeCareer);
             Assert.True(phone.WaitFor(() => Game.m_activeMode == Game.m_modeBranch && Game.m_modeBranch.IsActivated(), 60), "no change of career offered: " + phone.Describe());
             Thread.Sleep(1500);
-            phone.Press(() => typeof(ModeBranchNew).GetField("leftCard", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Game.m_modeBranch)); // change career
+            phone.Press(() => typeof(ModeBranchNew).GetField("leftCard", Hidden).GetValue(Game.m_modeBranch)); // change career
             Assert.True(phone.WaitFor(() => Game.m_activeMode == Game.m_modeChooseCareer && Game.m_modeChooseCareer.IsActivated(), 60), "no career shown: " + phone.Describe());
             Thread.Sleep(1500);
-            phone.Press(() => typeof(CareerCardTemplate).GetField("bg", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(typeof(ModeChooseCareerNew).GetField("leftCard", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Game.m_modeChooseCareer)));
+            phone.Press(() => typeof(CareerCardTemplate).GetField("bg", Hidden).GetValue(typeof(ModeChooseCareerNew).GetField("leftCard", Hidden).GetValue(Game.m_modeChooseCareer)));
             Assert.True(phone.WaitFor(() => players[0].getJob().m_id == left, 30), "the career shown not taken: " + phone.Describe());
         });
     }
@@ -182,7 +184,7 @@ public class ComputerPlayerTurnTests
     [Fact]
     public void AnAIRetiringToMillionaireEstatesTakesTheLargestReservedToken()
     {
-        FieldInfo random = typeof(LifeEngine).GetField("random", BindingFlags.Instance | BindingFlags.NonPublic);
+        FieldInfo random = typeof(LifeEngine).GetField("random", Hidden);
         object before = random.GetValue(LifeEngine.Instance);
         phone.Run(() =>
         {
